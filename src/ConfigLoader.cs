@@ -1,0 +1,109 @@
+using System.Collections.Generic;
+using UnityEngine;
+using System;
+using LitJson;
+
+public class ConfigLoader
+{
+    public static List<T> LoadConfig<T>(string path)
+    {
+        // Returns null when no TextAsset exists at the Resources path, so callers must handle a
+        // missing table as well as an empty one.
+        TextAsset textAsset = Resources.Load<TextAsset>(path);
+        if (textAsset == null)
+            return null;
+
+        // The text must be a JSON array whose element fields match T, because LitJson maps it
+        // straight into a list.
+        List<T> List = JsonMapper.ToObject<List<T>>(textAsset.text);
+        return List;
+    }
+
+    public static GlobalDefine.ConfigData_Game LoadGameConfig()
+    {
+        return null;
+    }
+
+    /// <summary>
+    /// 读取成就配置表
+    /// </summary>
+    /// <returns></returns>
+    public static List<GlobalDefine.ConfigData_Achievement> LoadAchievementConfig()
+    {
+        string path = "Configs/AchievementConfig";
+        TextAsset textAsset = Resources.Load<TextAsset>(path);
+        if (textAsset == null)
+            return null;
+
+        List<GlobalDefine.ConfigData_Achievement> List = JsonMapper.ToObject<List<GlobalDefine.ConfigData_Achievement>>(textAsset.text);
+        return List;
+    }
+
+    /// <summary>
+    /// 读取人物表情动作配置表
+    /// </summary>
+    /// <returns></returns>
+    public static List<GlobalDefine.ConfigData_Expression> LoadExpressionConfig()
+    {
+        string path = "Configs/ExpressionConfig";
+        TextAsset textAsset = Resources.Load<TextAsset>(path);
+        if (textAsset == null)
+            return null;
+
+        List<GlobalDefine.ConfigData_Expression> List = JsonMapper.ToObject<List<GlobalDefine.ConfigData_Expression>>(textAsset.text);
+        return List;
+    }
+
+    public static List<GlobalDefine.ConfigData_SceneObject> LoadSceneObjectConfig()
+    {
+        string path = "Configs/SceneObjectConfig";
+        TextAsset textAsset = Resources.Load<TextAsset>(path);
+        if (textAsset == null)
+            return null;
+
+        // Renumber UnitID per level. Rows are walked in file order, so the result depends on rows
+        // of one level and one type being adjacent.
+        List<GlobalDefine.ConfigData_SceneObject> List = JsonMapper.ToObject<List<GlobalDefine.ConfigData_SceneObject>>(textAsset.text);
+        //重排UnitID
+        int currentMapID = -1;
+        int currentUnitID = 1;
+        SceneObjectType currentType = SceneObjectType.None;
+        List<SceneObjectType> currentMapObjectType = new List<SceneObjectType>();
+
+        // The first row of a type within a level keeps its configured UnitID. Each following row
+        // of that type gets the counter value. For example, rows in map 1 of types A, A, A, B give
+        // A(kept), A=2, A=3, B(kept).
+        foreach (var item in List)
+        {
+            //遍历到新关卡
+            if(item.MapID != currentMapID)
+            {
+                // A fresh type list is made for each level, so the first row of every type in a
+                // new level keeps its UnitID again.
+                currentMapObjectType = new List<SceneObjectType>();
+                currentMapID = item.MapID;
+                currentUnitID = 1;
+            }
+            //遍历到新物体类型
+            if(item.Type != currentType)
+            {
+                currentType = item.Type;
+                // The counter restarts whenever the type changes, even inside one level. With A,
+                // B, A in one map, the second A is already known and gets 2.
+                currentUnitID = 1;
+            }
+
+            if (currentMapObjectType.Contains(item.Type))
+            {
+                currentUnitID++;
+                item.UnitID = currentUnitID;
+            }
+            else
+            {
+                currentMapObjectType.Add(item.Type);
+            }
+        }
+                
+        return List;
+    }
+}

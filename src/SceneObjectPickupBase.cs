@@ -1,0 +1,11 @@
+using UnityEngine;
+using UFEventCenter;
+
+
+/// <summary>
+/// 场景道具Item
+/// </summary>
+public class SceneObjectPickupBase : SceneObjectTriggerBase
+{
+
+}

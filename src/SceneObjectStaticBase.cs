@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// 静态场景物体
+/// </summary>
+public class SceneObjectStaticBase : SceneObjectTriggerBase
+{
+	
+}

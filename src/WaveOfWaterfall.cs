@@ -1,0 +1,79 @@
+using UnityEngine;
+
+public class WaveOfWaterfall : MonoBehaviour
+{
+	const float minLength = 0.16f;
+	const float maxLength = 0.75f;
+	const float speed = 1f;
+
+	private SpriteRenderer sprite;
+	private Vector2 size;
+	private float targetLength;
+	private bool lengthening;
+
+	void Start()
+	{
+		sprite = GetComponent<SpriteRenderer>();
+
+		size = sprite.size;
+		int temp = Random.Range(0,2);
+		float lenghtTemp = Random.Range(0f,0.25f);
+		if(temp==0)
+		{
+			// The start and turn-around targets are taken from the outer quarter of the 0.16 to
+			// 0.75 range. Growing targets fall in 0.6025 to 0.75, shrinking ones in 0.16 to
+			// 0.3075, so each swing covers at least about 0.3.
+			size.y = (0.75f-minLength)*lenghtTemp + minLength;
+			sprite.size = size;
+			lengthening = true;
+			targetLength = maxLength-(0.75f-minLength)*lenghtTemp;
+		}
+		else
+		{
+			size.y = maxLength-(0.75f-minLength)*lenghtTemp;
+			sprite.size = size;
+			lengthening = false;
+			targetLength = (0.75f-minLength)*lenghtTemp + minLength;
+		}
+	}
+
+	void Update()
+	{
+		if(lengthening)
+		{
+			// Length changes at 1 unit per second and is clamped to the target exactly when it
+			// turns around.
+			size.y += speed * Time.deltaTime;
+			if(size.y >= targetLength)
+			{
+				size.y = targetLength;
+				sprite.size = size;
+
+				lengthening = false;
+				float lenghtTemp = Random.Range(0f,0.25f);
+				targetLength = (0.75f-minLength)*lenghtTemp + minLength;
+			}
+			else
+			{
+				sprite.size = size;
+			}
+		}
+		else
+		{
+			size.y -= speed * Time.deltaTime;
+			if(size.y <= targetLength)
+			{
+				size.y = targetLength;
+				sprite.size = size;
+			
+				lengthening = true;
+				float lenghtTemp = Random.Range(0f,0.25f);
+				targetLength = maxLength-(0.75f-minLength)*lenghtTemp;
+			}
+			else
+			{
+				sprite.size = size;
+			}
+		}
+	}
+}
