@@ -836,3 +836,15 @@ public class AchievementManager : UFSingleton<AchievementManager>
 
     #endregion
 }
+
+/// <summary>
+/// 成就等级，数值用于本地化键 "AchievementLevel_" + n
+/// </summary>
+public enum AchievementLevel
+{
+    Level0 = 0,
+    Level1 = 1,
+    Level2 = 2,
+    Level3 = 3,
+    Level4 = 4,
+}

@@ -2,6 +2,14 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// 音效名称，与音频剪辑同名
+/// </summary>
+public enum SoundName
+{
+    AccBelt,
+}
+
 public class AudioManager : UFSingleton<AudioManager>
 {
     private AudioSource audioSource;            //音效播放器

@@ -34,6 +34,34 @@ public enum ReviewSDKType
 {
     DGReview,
 }
+public enum IAPSDKType
+{
+    GoogleIAP,
+}
+public enum AnalysticSDKType
+{
+    Umeng,
+}
+public enum BannerAdsSDKType
+{
+    AdmobBanner,
+    FaceBookAdsBanner,
+}
+public enum GameCenterSDKType
+{
+    GameCenter,
+}
+public enum FeedbackSDKType
+{
+    AliFeedback,
+}
+/// <summary>
+/// Handed to a service manager's Initial; names the SDK package the manager stands for.
+/// </summary>
+public class SDKUnitInfo
+{
+    public SDKPackageType packageType;
+}
 /// <summary>
 /// Unidentify stays last as the fallback for unknown packages.
 /// </summary>

@@ -10,7 +10,7 @@ public class BoxGlove : MonoBehaviour {
 	public float force;
 
 	void Awake(){
-		UFEventCenter.UFEventCenter.AddListener<GlobalDefine.GameState>(UFGameEvent.OnGameStateChange,GameStateHandler);
+		UFEventCenter.AddListener<GlobalDefine.GameState>(UFGameEvent.OnGameStateChange,GameStateHandler);
 		GetComponent<Collider2D>().isTrigger = true;
 		// This overwrites any inspector value; the owning scene objects may set force again later
 		// in SetData.
@@ -18,7 +18,7 @@ public class BoxGlove : MonoBehaviour {
 	}
 
 	void OnDestroy(){
-		UFEventCenter.UFEventCenter.RemoveListener<GlobalDefine.GameState>(UFGameEvent.OnGameStateChange,GameStateHandler);
+		UFEventCenter.RemoveListener<GlobalDefine.GameState>(UFGameEvent.OnGameStateChange,GameStateHandler);
 	}
 
 	void GameStateHandler(GlobalDefine.GameState gameState){
@@ -51,7 +51,7 @@ public class BoxGlove : MonoBehaviour {
 
 			// 拳击动画
 			actived = true;
-			UFEventCenter.UFEventCenter.BroadCast<GlobalDefine.GameplayEvent,object>(UFGameEvent.GP_GameplayEvent,GlobalDefine.GameplayEvent.HitByBoxGlove,null);
+			UFEventCenter.BroadCast<GlobalDefine.GameplayEvent,object>(UFGameEvent.GP_GameplayEvent,GlobalDefine.GameplayEvent.HitByBoxGlove,null);
 		}
 		//载具撞击 碰撞效果
 		else if(collider.CompareTag("Vehicle")){
@@ -66,7 +66,7 @@ public class BoxGlove : MonoBehaviour {
 			}
 			// 拳击动画
 			actived = true;
-			UFEventCenter.UFEventCenter.BroadCast<GlobalDefine.GameplayEvent,object>(UFGameEvent.GP_GameplayEvent,GlobalDefine.GameplayEvent.HitByBoxGlove,null);
+			UFEventCenter.BroadCast<GlobalDefine.GameplayEvent,object>(UFGameEvent.GP_GameplayEvent,GlobalDefine.GameplayEvent.HitByBoxGlove,null);
 		}
 		
 	}

@@ -26,7 +26,7 @@ public class CheckShowReview : MonoBehaviour
     private void ShowReviewForm()
     {
         // The confirm handler starts the review request.
-        UFSingleton<UFUIManager>.Instance.ShowUIForm(UIFormName.AlertForm, onSureButtonClick:()=> {
+        UFSingleton<UFUIManager>.Instance.ShowUIForm(UIFormName.AlertForm, event1:()=> {
 
             Singleton<SDKBinding>.Instance.Review(ReviewSDKType.DGReview, (success) =>
             {
@@ -60,7 +60,7 @@ public class CheckShowReview : MonoBehaviour
             // The alert is closed straight away without waiting for the review result.
             UFSingleton<UFUIManager>.Instance.CloseUIForm();
 
-        }, onCancelButtonClick: () =>
+        }, event2: () =>
          {
              UFSingleton<UFUIManager>.Instance.CloseUIForm();
          });

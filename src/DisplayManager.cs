@@ -98,7 +98,7 @@ public class DisplayManager : UFSingleton<DisplayManager>
     {
         // Without a vehicle the posture is ignored, because only the vehicle model takes a posture
         // index.
-        if (vehicleType == GlobalDefine.VehicleType.NoVehicle)
+        if (vehicleType == GlobalDefine.VehicleType.None)
         {
             GameObject stickManWithoutVehicle = EntityFactory.CreateStickManForDisplay(characterType);
             UFSingleton<DisplayManager>.Instance.DisplayModel(stickManWithoutVehicle, false);
@@ -116,7 +116,7 @@ public class DisplayManager : UFSingleton<DisplayManager>
     /// </summary>
     public void DisplayStickMan(GlobalDefine.CharacterType characterType, GlobalDefine.VehicleType vehicleType, int postureIndex)
     {
-        if (vehicleType == GlobalDefine.VehicleType.NoVehicle)
+        if (vehicleType == GlobalDefine.VehicleType.None)
         {
             GameObject stickManWithoutVehicle = EntityFactory.CreateStickManForDisplay(characterType);
             UFSingleton<DisplayManager>.Instance.DisplayModel(stickManWithoutVehicle, false);

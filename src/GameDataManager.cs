@@ -419,7 +419,7 @@ public class GameDataManager : UFSingleton<GameDataManager>
             else
             {
                 CurrencyType type = (CurrencyType) Enum.Parse(typeof(CurrencyType), uData.entityType.ToString());
-                UFSingleton<DailyRewardManager>.Instance.AddDailyReward(type, uData.concreteValue, uData.lastTime);
+                UFSingleton<DailyRewardManager>.Instance.AddDailyReward(type, uData.concreteValue, uData.lastTime, true);
             }
         }
         else
@@ -642,7 +642,7 @@ public class GameDataManager : UFSingleton<GameDataManager>
     //x: sceneID, y: bestScore
     public Vector2 GetBestScore()
     {
-        return new Vector2(gameData.bestScene, gameData.bestScore);
+        return new Vector2(gameData.bestScene, (float)gameData.bestScore);
     }
 
     #endregion

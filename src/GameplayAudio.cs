@@ -1,5 +1,5 @@
 using UnityEngine;
-using GlobalDefine;
+using static GlobalDefine;
 public class GameplayAudio : MonoBehaviour
 {
     private float lastAudioScore;

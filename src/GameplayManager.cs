@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityFramework;
 using DG.Tweening;
-using GlobalDefine;
+using static GlobalDefine;
 using Anima2D;
 using System.Linq;
 using UnityFramework.Timer;
@@ -135,7 +135,7 @@ public class GameplayManager : UFSingleton<GameplayManager>
                 {
                     if (gameplayData.selectedVehicle != VehicleType.None)
                     {
-                        UFEventCenter.BroadCast(GlobalDefine.UFGameEvent.OnGameStateChange, GlobalDefine.GameState.OnShowLaunchButton);
+                        UFEventCenter.BroadCast(UFGameEvent.OnGameStateChange, GlobalDefine.GameState.OnShowLaunchButton);
                     };
                     gameplayData.launchTimer = -1;
                 }

@@ -37,11 +37,11 @@ public class GenPostureIcon : MonoBehaviour
     }
     IEnumerator IEnum_GenPostureIcons()
     {        
-        for(int i=0;i<(int)GlobalDefine.VehicleType.Count;i++)
+        for(int i=0;i<(int)GlobalDefine.VehicleType.Length;i++)
         {
             GlobalDefine.VehicleType vehicleType = (GlobalDefine.VehicleType)i;
             VehicleBase vehicle = Resources.Load<VehicleBase>("Prefabs/Vehicles/"+ vehicleType.ToString());
-            for (int j=0;j<(int)GlobalDefine.CharacterType.Count;j++)
+            for (int j=0;j<(int)GlobalDefine.CharacterType.Length;j++)
             {
                 GlobalDefine.CharacterType characterType = (GlobalDefine.CharacterType)j;
                 string path = "Prefabs/Vehicles/" + vehicleType.ToString()+"/"+ characterType.ToString();

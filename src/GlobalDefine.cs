@@ -776,6 +776,7 @@ public class GlobalDefine
         OnEnterBackground,//进入后台
         OnExitBackground,//回到游戏
         OnApplicationQuit,//游戏退出
+        OnFirstDelay,
     }
 
     public enum GoodsType
@@ -864,6 +865,7 @@ public class GlobalDefine
         DisconnectCharacter,
         HitByBoxGlove,
         HitByFallingObjects,
+        ButtonClick,
     }
     /// <summary>
     /// These are referenced by number in the achievement config. MenuForm is 1.
@@ -879,7 +881,7 @@ public class GlobalDefine
     }
     /// <summary>
     /// The numeric values are stored in config tables and used as dictionary keys, so members must
-    /// not be reordered. Length (9) marks the end.
+    /// not be reordered. Length (9) marks the end of the vehicles; members after it are only named in code.
     /// </summary>
     public enum VehicleType
     {
@@ -893,6 +895,9 @@ public class GlobalDefine
         BombCart,//炸弹小车
         Motorcycle,//摩托车
         Length,
+        AppleOS,
+        Cannon,
+        SPACE_SHIP,
     }
 
     //动作类型 载具_角色_序号
@@ -1023,6 +1028,11 @@ public class GlobalDefine
         Money = 1,
         Diamonds,
         Coins
+    }
+
+    public enum PlayPrefsType
+    {
+        GameData,
     }
     #endregion
 }

@@ -9,7 +9,7 @@ public class LogoScene : MonoBehaviour
     private void Awake()
     {
         // Stretch the logo to fill the screen whatever the resolution.
-        logo.rectTransform.StretchToFullScreen(); //自适应
+        UITools.StretchToFullScreen(logo.rectTransform); //自适应
         // After 1 second the logo fades to black over 2 seconds.
         logo.DOColor(Color.black, 2).SetDelay(1);
         // The core objects are spawned 0.1 seconds in, while the logo is still showing.

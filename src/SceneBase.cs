@@ -30,7 +30,7 @@ public class SceneBase : MonoBehaviour
         }
         for (var i = 0; i < layers.Length; i++)
         {
-            layers[i].SetLayerSorting(GlobalDefine.SortingLayer.SCENE_LAYER_ORDERS[i]);
+            StickManUtils.SetLayerSorting(layers[i], GlobalDefine.SortingLayer.SCENE_LAYER_ORDERS[i]);
         }
 
         //初始化碰撞

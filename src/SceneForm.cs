@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityFramework.UI;
 using UnityFramework;
 using UnityEngine.Events;
-using GlobalDefine;
+using static GlobalDefine;
 using UnityEngine.UI.Extensions;
 
 /// <summary>
@@ -55,7 +55,7 @@ public class SceneForm : UIFormBase
         backButton.onClick.AddListener(() =>
         {
             UFSingleton<AudioManager>.Instance.PlayAudio("OnClick");
-            UFSingleton<UFUIManager>.Instance.ShowUIForm(GlobalDefine.UIFormName.MenuForm);
+            UFSingleton<UFUIManager>.Instance.ShowUIForm(UIFormName.MenuForm);
         });
         playButton.onClick.AddListener(() =>
         {
@@ -77,7 +77,7 @@ public class SceneForm : UIFormBase
         // called on a destroyed form.
         UFEventCenter.AddListener<GameData>(UFGameEvent.OnGameDataChange, GameDataHandler);
         UFEventCenter.AddListener<AchievementData>(UFGameEvent.OnAchievementComplete, AchievementCompleteHandler);
-        UFEventCenter.AddListener<GlobalDefine.UIFormName, bool>(UFGameEvent.UI_OnUIFormShowClose, UIFormShowCloseHandler);
+        UFEventCenter.AddListener<UIFormName, bool>(UFGameEvent.UI_OnUIFormShowClose, UIFormShowCloseHandler);
 
 
         // Builds the scene pages once per form instance, so config changes made later are not
@@ -98,7 +98,7 @@ public class SceneForm : UIFormBase
         base.OnStart();
         // Center content is scaled from a base of 1.5 corrected for the screen, so the scroller's
         // fixed 285x333 size keeps its look across resolutions.
-        transform.Find("Content/Center").localScale = Vector3.one * UFUnityTools.GetScreenCorrectValue(1.5f);
+        transform.Find("Content/Center").localScale = Vector3.one * UFUnityTools.GetScreenCorrectValue(1.5f, 1f);
     }
     
 

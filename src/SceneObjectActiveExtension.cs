@@ -108,7 +108,7 @@ public static class SceneObjectActiveExtension
             angle += Mathf.Sign(dx) * 180;
         }
 
-        angle = (angle + origionAngle).ClampAngleIn180();
+        angle = UFUnityTools.ClampAngleIn180(angle + origionAngle);
         // Negated because Unity rotates counter-clockwise while this angle grows clockwise from
         // +y.
         t._transform.eulerAngles = new Vector3(0, 0, -angle);

@@ -18,7 +18,7 @@ public class SceneObjectBase_AccelerateBelt : SceneObjectTriggerBase
 
     protected override string[] GetTriggerObjectTags()
     {
-        return new string[] { GlobalDefine.TagName.StickMan.ToString() };
+        return new string[] { GlobalDefine.TagInfo.STICK_MAN };
     }
 
     protected override void _OnTriggerEnter(GameObject targetGo)

@@ -21,11 +21,11 @@ public class SceneObjectCollision_Rocket : SceneObjectCollisionBase
         base.InitialComponent();
         // Starts kinematic so it stays in place until Launch gives it velocity.
         _rigidbody.isKinematic = true;
-        frowardTriggerArea.Initial(new string[] { GlobalDefine.TagName.StickManBody.ToString(), GlobalDefine.TagName.Vehicle.ToString() }, go =>
+        frowardTriggerArea.Initial(new string[] { GlobalDefine.TagInfo.STICK_MAN_BODY, GlobalDefine.TagInfo.VEHICLE }, go =>
          {
              Explosion();
          }, null);
-        topTriggerArea.Initial(new string[] { GlobalDefine.TagName.StickManBody.ToString(), GlobalDefine.TagName.Vehicle.ToString() }, go =>
+        topTriggerArea.Initial(new string[] { GlobalDefine.TagInfo.STICK_MAN_BODY, GlobalDefine.TagInfo.VEHICLE }, go =>
         {
             // Only the first valid rider attaches, so a rocket never holds two joints.
             if (isTopTriggered == false)

@@ -1,5 +1,5 @@
 using UnityEngine;
-using UFEventCenter;
+using static UFEventCenter;
 
 /// <summary>
 /// Stands in the scene as a placeholder and spawns the real scene object at its own transform,
@@ -33,11 +33,11 @@ public class SceneObjectHolder : MonoBehaviour
 		// Clears any editor preview children so that only the spawned object stays under this
 		// holder.
 		UFUnityTools.DestroyAllChildObject(transform);
-		UFEventCenter.UFEventCenter.AddListener<GlobalDefine.GameState>(UFGameEvent.OnGameStateChange,GameStateHandler);
+		UFEventCenter.AddListener<GlobalDefine.GameState>(UFGameEvent.OnGameStateChange,GameStateHandler);
 	}
 
 	void OnDestroy(){
-		UFEventCenter.UFEventCenter.RemoveListener<GlobalDefine.GameState>(UFGameEvent.OnGameStateChange,GameStateHandler);
+		UFEventCenter.RemoveListener<GlobalDefine.GameState>(UFGameEvent.OnGameStateChange,GameStateHandler);
 	}
 
 	void GameStateHandler(GlobalDefine.GameState gameState){

@@ -1,5 +1,5 @@
 using UnityEngine;
-using UFEventCenter;
+using static UFEventCenter;
 
 
 /// <summary>

@@ -13,7 +13,7 @@ public class SceneObjectPickup_Star : SceneObjectPickupBase
 		// respawn it, and then notifies the UI.
 		UFSingleton<GameDataManager>.Instance.AddCurrency (CurrencyType.Star, 1, true);
 		UFSingleton<GameDataManager>.Instance.SaveStarSpawnState (UFSingleton<GameplayManager>.Instance.gameplayData.selectedScene,data.id);
-		UFEventCenter.UFEventCenter.BroadCast<CurrencyType,int> (UFGameEvent.Data_OnCurrencyChange,CurrencyType.Star,1);
+		UFEventCenter.BroadCast<CurrencyType,int> (UFGameEvent.Data_OnCurrencyChange,CurrencyType.Star,1);
 
 		// The call passes false so that the collect effect and the sound play.
 		DestroySelf (false);

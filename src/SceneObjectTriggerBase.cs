@@ -1,5 +1,5 @@
 using UnityEngine;
-using UFEventCenter;
+using static UFEventCenter;
 
 /// <summary>
 /// Base for objects that react when a child TriggerArea2D reports a matching tag entering or

@@ -39,7 +39,7 @@ public class SceneObjectTrigger_FireEngine : SceneObjectTriggerBase
         {
             // Turns the pipe toward the stick man every physics step; the -40 offset lines up the
             // pipe art with the aim direction.
-            StickManUtils._LookAt(waterPipe, StickManUtils.ToVector2(UFSingleton<GameplayManager>.Instance.GetStickManPosition()), ORIGION_ANGLE);
+            StickManUtils._LookAt(waterPipe, UFSingleton<GameplayManager>.Instance.GetStickManPosition().ToVector2(), ORIGION_ANGLE);
             // The water starts pushing only 0.5 s after the stick man enters; before that the pipe
             // just aims.
             if (Time.time > activeTime + DELAY_TIME)

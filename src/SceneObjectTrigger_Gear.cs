@@ -81,7 +81,7 @@ public class SceneObjectTrigger_Gear : SceneObjectStaticBase
         UFSingleton<GameplayManager>.Instance.GetStickMan().AddRigidbodyVelocity(new Vector2(direction * force * GlobalDefine.GameConfig.GLOBAL_FORCE_COEF, 0));
         if (targetGo.GetComponent<StickManBodyPart>() != null)
         {
-            targetGo.GetComponent<StickManBodyPart>().OnFracture();
+            targetGo.GetComponent<StickManBodyPart>().OnFracture(1000);
         }
 
         triggerTimer = 0.2f;

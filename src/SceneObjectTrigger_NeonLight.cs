@@ -30,7 +30,7 @@ public class SceneObjectTrigger_NeonLight : SceneObjectTriggerBase
         base._OnTriggerEnter(targetGo);
 
         // Every hit breaks all joints, not only the part that touched.
-        UFSingleton<GameplayManager>.Instance.GetStickMan().FractureAll();
+        UFSingleton<GameplayManager>.Instance.GetStickMan().FractureAll(1000);
         // The direction runs from the target toward the light, so the target is pulled in, not
         // pushed away.
         AddVelocityToTargetGo(targetGo, (transform.position - targetGo.transform.position).ToVector2().normalized * force * GlobalDefine.GameConfig.GLOBAL_FORCE_COEF);

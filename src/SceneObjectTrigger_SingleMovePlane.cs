@@ -16,7 +16,7 @@ public class SceneObjectTrigger_SingleMovePlane : SceneObjectTriggerBase
         main.SetActive(false);
         // Every contact with a figure body part adds a push of 30 along +x, so repeated contacts
         // keep adding to it.
-        collisionArea.Initial(new string[] { GlobalDefine.TagName.StickManBody.ToString() }, go =>
+        collisionArea.Initial(new string[] { GlobalDefine.TagInfo.STICK_MAN_BODY }, go =>
         {
             GameplayManager.Instance.GetStickMan().AddRigidbodyVelocity(force);
         }, null);

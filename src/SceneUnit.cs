@@ -127,9 +127,9 @@ public class SceneUnit : MonoBehaviour
 
     void UpdateState()
     {
-        // checkTempData lets a temporary unlock count, matching the refresh in
+        // includeTemp lets a temporary unlock count, matching the refresh in
         // EntityTempUnlockHandler.
-        bool unlocked = UFSingleton < GameDataManager >.Instance.GetEntityUnlockState(GlobalDefine.EntityType.Scene, sceneID, checkTempData: true);
+        bool unlocked = UFSingleton < GameDataManager >.Instance.GetEntityUnlockState(GlobalDefine.EntityType.Scene, sceneID, includeTemp: true);
 
         if (unlocked)
         {

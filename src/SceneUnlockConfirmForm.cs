@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GlobalDefine;
+using static GlobalDefine;
 using DG.Tweening;
 using UnityFramework.UI;
 using UnityEngine.Events;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using GlobalDefine;
+using static GlobalDefine;
 using DG.Tweening;
 using System.Linq;
 using UnityFramework.UI;
@@ -151,7 +151,7 @@ public class SceneUnlockForm : UIFormBase
             return;
         }
         //消费类型
-        GlobalDefine.CurrencyType type = UFSingleton<GameDataManager>.Instance.GetCurrencyType(unlockInfo.ElementAt(index).Key);
+        CurrencyType type = UFSingleton<GameDataManager>.Instance.GetCurrencyType(unlockInfo.ElementAt(index).Key);
         //消费数量
         int value = unlockInfo.ElementAt(index).Value;
         //消费成功
@@ -165,7 +165,7 @@ public class SceneUnlockForm : UIFormBase
             // arrives; z = 1 marks a successful unlock.
             UFSingleton<UFUIManager>.Instance.ShowUIForm(UIFormName.SceneUnlockTipForm);
             UpdateUIFormData uData = new UpdateUIFormData() {
-                uiFormName = GlobalDefine.UIFormName.SceneUnlockTipForm,
+                uiFormName = UIFormName.SceneUnlockTipForm,
                 content = new Vector3Int((int)data.GetEntityType(),data.ID,1)
             };
             UFEventCenter.BroadCast(UFGameEvent.UI_UpdateFormContent, uData);

@@ -95,13 +95,13 @@ public class StartSceneDisplay : MonoBehaviour
         if (vehicle != null) Destroy(vehicle.gameObject);
 
         // Random ranges start at 1, so the first enum value is never picked at random.
-        GlobalDefine.VehicleType vehicleType = (GlobalDefine.VehicleType)Random.Range(1, (int)GlobalDefine.VehicleType.Count);
-        GlobalDefine.CharacterType characterType = (GlobalDefine.CharacterType)UnityEngine.Random.Range(1, (int)GlobalDefine.CharacterType.Count);
+        GlobalDefine.VehicleType vehicleType = (GlobalDefine.VehicleType)Random.Range(1, (int)GlobalDefine.VehicleType.Length);
+        GlobalDefine.CharacterType characterType = (GlobalDefine.CharacterType)UnityEngine.Random.Range(1, (int)GlobalDefine.CharacterType.Length);
 
         int line = 1;
 
         // A vehicle set in the inspector wins over the random one.
-        if(this._vehicleType != GlobalDefine.VehicleType.Default)
+        if(this._vehicleType != GlobalDefine.VehicleType.None)
         {
             vehicleType = this._vehicleType;
         }

@@ -3,6 +3,14 @@ using System.Collections.Generic;
 using UnityEngine;
 using Anima2D;
 
+/// <summary>
+/// The int a keyframe passes to AnimationCB.
+/// </summary>
+public enum AnimationEventType
+{
+    LaunchStickMan = 0,
+}
+
 public class AnimationCBHandler : MonoBehaviour
 {
     //关键帧回调个这个函数，传一个int

@@ -88,7 +88,7 @@ public class StickManBodyPart : MonoBehaviour
 
 		if (UFSingleton<GameplayManager>.Instance.gameplayData != null)
 		{
-			if (UFSingleton<GameplayManager>.Instance.gameplayData.selectedVehicle == PropsType.None)
+			if (UFSingleton<GameplayManager>.Instance.gameplayData.selectedVehicle == GlobalDefine.VehicleType.None)
 			{
 				SetBodyAngle(false);
 			}

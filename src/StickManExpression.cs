@@ -2,6 +2,19 @@ using System.Linq;
 using UnityEngine;
 using System.Collections.Generic;
 
+/// <summary>
+/// Face organs; the names are matched against the organ children under Body/Head/Container.
+/// </summary>
+public enum FaceOrginsType
+{
+	Face,
+	Eyebrows,
+	Eyes,
+	Nose,
+	Ear,
+	ExtraFace,
+}
+
 public class ExpressionUnitData
 {
 	public GameObject expressionGo;

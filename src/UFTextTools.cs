@@ -147,6 +147,15 @@ public class UFProfiler
     }
 
 }
+/// <summary>
+/// 设备类型，由UFUnityTools.GetDeviceType按屏幕宽高比判断
+/// </summary>
+public enum IPhoneDeviceType
+{
+    IPad,
+    IPhone,
+    IPhoneX,
+}
 public class UFUnityTools
 {
     #region UI

@@ -124,6 +124,24 @@ public static class UnityExtension
         return new Vector3(vector.x, vector.y, 0f);
     }
     /// <summary>
+    /// 骨骼的世界坐标
+    /// </summary>
+    /// <param name="bone"></param>
+    /// <returns></returns>
+    public static Vector3 GetPosition(this Anima2D.Bone2D bone)
+    {
+        return bone.transform.position;
+    }
+    /// <summary>
+    /// 骨骼的世界欧拉角
+    /// </summary>
+    /// <param name="bone"></param>
+    /// <returns></returns>
+    public static Vector3 GetEulerAngle(this Anima2D.Bone2D bone)
+    {
+        return bone.transform.eulerAngles;
+    }
+    /// <summary>
     /// 设置SpriteRenderer 透明度
     /// </summary>
     /// <param name="sprite"></param>
@@ -199,7 +217,7 @@ public static class UnityExtension
 
         return points;
     }
-    public static Vector2[] GetCanvasPoints(this UnityFramework.UI.UFUIManager uiManager)
+    public static Vector2[] GetCanvasPoints(this UFUIManager uiManager)
     {
         Vector2[] points = new Vector2[4];
 

@@ -37,6 +37,7 @@ public enum UIFormEvent
 {
     UpdateOpenVideoButton,
     ShowPanel,
+    Refresh,
 }
 /// <summary>
 /// None is pinned to zero so a default value means no object; the other values number on from it.
