@@ -321,7 +321,7 @@ public class AchievementManager : UFSingleton<AchievementManager>
 
     void SceneUnlockHandler(int sceneID)
     {
-        this.OnAchievementProgress(GlobalDefine.AchievementType.SingleLevelAcquireStars, sceneID, 1);
+        this.OnAchievementProgress(GlobalDefine.AchievementType.SingleLevelUnlock, sceneID, 1);
         // The two-argument overload uses matching ID 0, which updates every entry of the type.
         this.OnAchievementProgress(GlobalDefine.AchievementType.AllLevelUnlock, 1);
     }

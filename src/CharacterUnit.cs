@@ -110,7 +110,8 @@ public class CharacterUnit : MonoBehaviour
             if(characterForm != null)
             {
                 characterForm.OnEntityUnlockClick(GlobalDefine.EntityType.Character, (int)characterType, ()=> {
-					
+					UFSingleton<UFUIManager>.Instance.ShowUIForm(UIFormName.SceneUnlockForm);
+					UFEventCenter.BroadCast<UpdateUIFormData>(UFGameEvent.UI_UpdateFormContent, data);
 				});
             }
 

@@ -282,12 +282,11 @@ public class ComboPage : MonoBehaviour
         // The dictionary is replaced, not cleared, after the slide-out tweens have been started on
         // its transforms.
         currentInfos = new Dictionary<int, Transform>();
+        if(combo > 0)
+            UFEventCenter.BroadCast<GlobalDefine.GameplayEvent, object>(UFGameEvent.GP_GameplayEvent, GlobalDefine.GameplayEvent.MaxCombo, combo);
         combo = 0;
         _currentCombo = 0;
         maxIcon = -1;
         SetPattern(1);
-
-        if(combo > 0)
-            UFEventCenter.BroadCast<GlobalDefine.GameplayEvent, object>(UFGameEvent.GP_GameplayEvent, GlobalDefine.GameplayEvent.MaxCombo, combo);
     }
 }

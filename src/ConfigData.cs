@@ -43,7 +43,7 @@ public class ConfigData
 
     /// <summary>
     /// Must run before any lookup below; until then every table is null and the getters fall back
-    /// to 0, -1, null or empty results. sceneObjects is never assigned here.
+    /// to 0, -1, null or empty results.
     /// </summary>
     public static void Initial()
     {
@@ -51,6 +51,7 @@ public class ConfigData
         characters = ConfigLoader.LoadConfig<GlobalDefine.ConfigData_Character>("Configs/CharacterConfig");
         vehicles = ConfigLoader.LoadConfig<GlobalDefine.ConfigData_Vehicle>("Configs/VehicleConfig");
         scenes = ConfigLoader.LoadConfig<GlobalDefine.ConfigData_Scene>("Configs/SceneConfig");            //场景信息
+        sceneObjects = ConfigLoader.LoadSceneObjectConfig();
         items = ConfigLoader.LoadConfig<GlobalDefine.ConfigData_Item>("Configs/ItemConfig");              //商品信息
         firstPurchase = ConfigLoader.LoadConfig<GlobalDefine.ConfigData_Item>("Configs/FirstPurchaseConfig");
         commons = ConfigLoader.LoadConfig<GlobalDefine.ConfigData_Common>("Configs/CommonConifg");

@@ -42,6 +42,8 @@ public class GameController : UFSingleton<GameController>
         UFSingleton<GameplayManager>.Instance.Initial();
         UFSingleton<AudioManager>.Instance.Initial();
         UFSingleton<FxManager>.Instance.Initial();
+        // Pays the by-day packages bought on earlier days; nothing else wakes it after a restart.
+        _ = UFSingleton<DailyRewardManager>.Instance;
         // TimeManager stops game time on OnGamePause and restores it on OnGameResume, so it must be
         // listening before the first pause.
         _ = UFSingleton<TimeManager>.Instance;
@@ -84,7 +86,6 @@ public class GameController : UFSingleton<GameController>
     public void EnterMenuScene(bool fromGameplay)
     {
         ChangeState(GameState.MenuScene, GameState.OnEnterMenuScene);
-        UFSingleton<UFUIManager>.Instance.ShowUIForm(fromGameplay ? UIFormName.SceneForm : UIFormName.MenuForm);
 
         // The review prompt checks once, in its Start, whether the player has played long enough;
         // a fresh one makes that check on every return to the menu.
@@ -94,6 +95,8 @@ public class GameController : UFSingleton<GameController>
             Destroy(review);
         }
         gameObject.AddComponent<CheckShowReview>();
+
+        UFSingleton<UFUIManager>.Instance.ShowUIForm(fromGameplay ? UIFormName.SceneForm : UIFormName.MenuForm);
     }
 
     /// <summary>
@@ -103,11 +106,6 @@ public class GameController : UFSingleton<GameController>
     public void EnterGameplayScene()
     {
         int sceneID = UFSingleton<GameplayManager>.Instance.gameplayData.selectedScene;
-        // The form is open before the broadcast, as the first tutorial unit points at its buttons.
-        if (UFSingleton<UFUIManager>.Instance.currentNormalName != UIFormName.GameplayForm)
-        {
-            UFSingleton<UFUIManager>.Instance.ShowUIForm(UIFormName.GameplayForm);
-        }
         if (sceneID == loadedScene)
         {
             ChangeState(GameState.WaitForLaunch, GameState.OnReplay);
@@ -116,6 +114,11 @@ public class GameController : UFSingleton<GameController>
         {
             loadedScene = sceneID;
             ChangeState(GameState.WaitForLaunch, GameState.OnEnterGameplayScene);
+        }
+        // GameplayManager opens the form itself on a replay; a first entry opens it here.
+        if (UFSingleton<UFUIManager>.Instance.currentNormalName != UIFormName.GameplayForm)
+        {
+            UFSingleton<UFUIManager>.Instance.ShowUIForm(UIFormName.GameplayForm);
         }
         UFEventCenter.BroadCast(UFGameEvent.OnGameStateChange, GameState.WaitForLaunch);
     }

@@ -43,7 +43,8 @@ public class PostureUnit : MonoBehaviour
             if (panel != null)
             {
                 panel.OnEntityUnlockClick(GlobalDefine.EntityType.Posture, (int)postureType, delegate () {
-
+                    UFSingleton<UFUIManager>.Instance.ShowUIForm(UIFormName.SceneUnlockForm);
+                    UFEventCenter.BroadCast(UFGameEvent.UI_UpdateFormContent, uifData);
                 });
             }
         });

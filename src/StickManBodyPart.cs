@@ -316,6 +316,7 @@ public class StickManBodyPart : MonoBehaviour
 
 	private void OnInjury(float collisionForce)
 	{
+		UFEventCenter.BroadCast<GlobalDefine.GameplayEvent, object>(UFGameEvent.GP_GameplayEvent, GlobalDefine.GameplayEvent.StickManInjury, collisionForce);
 	}
 
 	private void OnCollisionEnter2D(Collision2D collision)

@@ -57,7 +57,8 @@ public class VehicleUnit : MonoBehaviour
             {
                 charForm.OnEntityUnlockClick(GlobalDefine.EntityType.Vehicle, (int)vehicleType, () =>
                 {
-
+                    UFSingleton<UFUIManager>.Instance.ShowUIForm(UIFormName.SceneUnlockForm);
+                    UFEventCenter.BroadCast(UFGameEvent.UI_UpdateFormContent, form);
                 });
             }
         });

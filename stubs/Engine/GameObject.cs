@@ -134,6 +134,18 @@ namespace UnityEngine
             foreach (var child in go.m_Transform.m_Children) Register(child.m_GameObject);
         }
 
+        internal void LeaveScene()
+        {
+            m_InScene = false;
+            EngineHost.s_Objects.Remove(this);
+            foreach (var c in m_Components)
+            {
+                var mb = c as MonoBehaviour;
+                if (mb != null) EngineHost.s_Behaviours.Remove(mb);
+            }
+            foreach (var child in m_Transform.m_Children) child.m_GameObject.LeaveScene();
+        }
+
         // First pass of Instantiate: the objects and blank components; fields are copied afterwards.
         internal static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
         {

@@ -140,6 +140,8 @@ namespace UnityEngine
             Vector3 ws = lossyScale;
             Detach();
             Attach(p);
+            // Put under an asset, a hierarchy becomes part of it: how a host gives a prefab placeholder content.
+            if (p != null && !p.m_GameObject.m_InScene && go.m_InScene) go.LeaveScene();
             if (worldPositionStays)
             {
                 rotation = wr;

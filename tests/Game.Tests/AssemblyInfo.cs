@@ -1,2 +1,0 @@
-// The engine stand-in is static: tests run one at a time.
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
