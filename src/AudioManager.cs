@@ -107,6 +107,8 @@ public class AudioManager : UFSingleton<AudioManager>
             musicSource.minDistance = 1;
             musicSource.loop = true;
             musicSource.volume = _musicVolume;
+            // Music saved as switched off stays muted, as SwitchMusicState and SetMusicState leave it.
+            musicSource.mute = !musicOn;
         }
         // Clips are cached after settings and sources are set up. Any play call before Initial
         // finds no clip and no source.

@@ -28,6 +28,10 @@ public class CheckShowReview : MonoBehaviour
         // The confirm handler starts the review request.
         UFSingleton<UFUIManager>.Instance.ShowUIForm(UIFormName.AlertForm, event1:()=> {
 
+            // The alert is closed first, without waiting for the review result; closed after the
+            // request, a result that comes back at once would have its reward form closed instead.
+            UFSingleton<UFUIManager>.Instance.CloseUIForm();
+
             Singleton<SDKBinding>.Instance.Review(ReviewSDKType.DGReview, (success) =>
             {
                 // The diamonds are granted only when the review callback reports success.
@@ -56,9 +60,6 @@ public class CheckShowReview : MonoBehaviour
                     UFEventCenter.BroadCast(UFGameEvent.UI_UpdateFormContent, rewardUIData);
                 }
             });
-
-            // The alert is closed straight away without waiting for the review result.
-            UFSingleton<UFUIManager>.Instance.CloseUIForm();
 
         }, event2: () =>
          {

@@ -23,9 +23,8 @@ public class MathTools
     /// </summary>
     public static List<int> SplitNumber(int number, int size = -1)
     {
-        // Numbers above 10^size return size nines. Note that 10^size itself is not caught here and
-        // yields size+1 digits: 1000 with size 3 gives [0,0,0,1].
-        if (size!=-1&&number > Mathf.Pow(10, size))
+        // Numbers of more than size digits (10^size and above) return size nines.
+        if (size!=-1&&number >= Mathf.Pow(10, size))
         {
             List<int> result1 = new List<int>();
             for (int i = 0; i < size; i++)

@@ -79,6 +79,13 @@ public class OnlineReward : MonoBehaviour
         {
             todayRewardIndex = -1;
             lastAcquireRewardDay = DateTime.Today;
+            lastTimerPassTime = 0;
+        }
+        else
+        {
+            // The saved index is the reward being counted (past the last once all are paid); one
+            // back, so CheckStartNextReward resumes it instead of skipping it.
+            todayRewardIndex--;
         }
         contents = new List<Vector3Int>();
 
@@ -123,6 +130,7 @@ public class OnlineReward : MonoBehaviour
         }
         else
         {
+            todayRewardIndex = contents.Count;
             acquireRewardButton.gameObject.SetActive(false);
         }
     }

@@ -1,10 +1,38 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
+using UnityFramework.UI;
 using Xunit;
 using GameState = GlobalDefine.GameState;
+using Object = UnityEngine.Object;
 
 public class StartTests : RunningGame
 {
+    static GameController Game => UFSingleton<GameController>.Instance;
+
+    static List<GameState> Listen()
+    {
+        var seen = new List<GameState>();
+        UFEventCenter.AddListener<GameState>(UFGameEvent.OnGameStateChange, seen.Add);
+        return seen;
+    }
+
+    static void PauseFormContent()
+    {
+        PauseForm form = PrefabContent(UFUIDefine.GetUIFormPath(UIFormName.PauseForm)).GetComponent<PauseForm>();
+        foreach (Button toggle in new[] { form.button_Vibration, form.button_Videotape })
+        {
+            new GameObject("On").transform.SetParent(toggle.transform);
+            new GameObject("Off").transform.SetParent(toggle.transform);
+        }
+    }
+
+    static double Progress(GlobalDefine.AchievementType type)
+    {
+        return UFSingleton<AchievementManager>.Instance.GetAchievements(type)[0].progress;
+    }
+
     [Fact]
     public void LogoSceneStartsTheGameIntoTheMenu()
     {
@@ -13,5 +41,127 @@ public class StartTests : RunningGame
         Assert.Equal(11, ConfigData.GetSceneNumber() + 1);
         Assert.Equal(0, UFSingleton<GameDataManager>.Instance.GetCurrencyNumber(CurrencyType.Coins));
         Assert.Equal(UIFormName.MenuForm, UFSingleton<UFUIManager>.Instance.currentNormalName);
+
+        UFSingleton<GameDataManager>.Instance.AddCurrency(CurrencyType.Coins, 120);
+        EngineHost.SendApplicationPause(true);
+        PlayerPrefs.Save();
+        Restart();
+
+        Assert.Equal(120, UFSingleton<GameDataManager>.Instance.GetCurrencyNumber(CurrencyType.Coins));
+        Assert.Equal(GameState.MenuScene, Game.gameState);
+        Assert.Equal(UIFormName.MenuForm, UFSingleton<UFUIManager>.Instance.currentNormalName);
+    }
+
+    [Fact]
+    public void EnteringASceneLoadsItOnceThenStopsAtTheBlankStickManPrefab()
+    {
+        // Scene_1's placeholder gets the layers and points the scene code finds by index and path.
+        Transform scene = PrefabContent("Prefabs/Scenes/Scene_1", typeof(SceneBase)).transform;
+        foreach (string path in new[] { "Layer_0", "Layer_1", "Layer_2", "Layer_3", "Layer_4", "Layer_5",
+            "Common/Coordinate/LeftBottom", "Common/Coordinate/RightTop", "Common/PlayerPos", "Common/VehiclePos" })
+        {
+            Transform parent = scene;
+            foreach (string name in path.Split('/'))
+            {
+                Transform child = parent.Find(name);
+                if (child == null)
+                {
+                    child = new GameObject(name).transform;
+                    child.SetParent(parent);
+                }
+                parent = child;
+            }
+        }
+
+        // The stick man prefab is loaded as the abstract StickManBase: its blank placeholder can't
+        // carry it, so Resources.Load gives null and Instantiate(null) throws, as the engine does.
+        Assert.Throws<ArgumentException>(() => UFSingleton<GameplayManager>.Instance.OnSceneSelect(1));
+        Assert.Equal(GameState.WaitForLaunch, Game.gameState);
+        Assert.Single(Object.FindObjectsOfType<SceneBase>());
+
+        Assert.Throws<ArgumentException>(() => Game.EnterGameplayScene());
+        Assert.Single(Object.FindObjectsOfType<SceneBase>());
+    }
+
+    [Fact]
+    public void ARoundStartsCountsDownRecoversPausesAndResumes()
+    {
+        PauseFormContent();
+        List<GameState> seen = Listen();
+
+        Game.StartGame();
+        Game.CountDown();
+        Game.CountDown();
+        Assert.Equal(GameState.CountDown, Game.gameState);
+        Assert.True(Game.IsGamePlayingOrCountDown());
+        Game.RecoverFromCountDown();
+        Assert.True(Game.IsGamePlaying());
+
+        Game.PauseGame();
+        Assert.Equal(GameState.GamePause, Game.gameState);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(UIFormName.PauseForm, UFSingleton<UFUIManager>.Instance.currentPopupName);
+        float gameTime = Time.time;
+        EngineHost.Run(0.5f);
+        Assert.Equal(gameTime, Time.time);
+
+        Object.FindObjectOfType<PauseForm>().button_Resume.onClick.Invoke();
+        Assert.Equal(GameState.GamePlaying, Game.gameState);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(UIFormName.None, UFSingleton<UFUIManager>.Instance.currentPopupName);
+        Assert.Equal(new[] { GameState.OnGameStart, GameState.OnCountDown, GameState.OnRecoverFromCountDown,
+            GameState.OnGamePause, GameState.OnGameResume }, seen);
+    }
+
+    [Fact]
+    public void CountDownLeftRunningEndsTheGameAndResetGoesBackToLaunch()
+    {
+        double ended = Progress(GlobalDefine.AchievementType.TotalGameTimes);
+        double resets = Progress(GlobalDefine.AchievementType.ClickResetButtonTimes);
+        Game.StartGame();
+        Game.CountDown();
+        EngineHost.Run(2f);
+        Assert.Equal(GameState.CountDown, Game.gameState);
+        EngineHost.Run(0.6f);
+        Assert.Equal(GameState.GameEnd, Game.gameState);
+        Assert.Equal(ended + 1, Progress(GlobalDefine.AchievementType.TotalGameTimes));
+
+        // AchievementManager hears OnReset first; GameplayManager then rebuilds the stick man from
+        // its blank prefab and throws, as on entering a scene.
+        Assert.Throws<ArgumentException>(() => Game.ResetGame());
+        Assert.Equal(GameState.WaitForLaunch, Game.gameState);
+        Assert.Equal(resets + 1, Progress(GlobalDefine.AchievementType.ClickResetButtonTimes));
+    }
+
+    [Fact]
+    public void QuittingFromThePausePopupGoesBackToTheMenu()
+    {
+        PauseFormContent();
+        Transform tips = PrefabContent(UFUIDefine.GetUIFormPath(UIFormName.SceneForm)).GetComponent<SceneForm>().tipsNode;
+        new GameObject("Number", typeof(Text)).transform.SetParent(tips);
+        Game.StartGame();
+        Game.PauseGame();
+        List<GameState> seen = Listen();
+        int events = AnalysticManager.Events.Count;
+
+        Object.FindObjectOfType<PauseForm>().button_Quit.onClick.Invoke();
+
+        Assert.Equal(GameState.MenuScene, Game.gameState);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(UIFormName.SceneForm, UFSingleton<UFUIManager>.Instance.currentNormalName);
+        Assert.Equal(new[] { GameState.OnGameResume, GameState.OnEnterMenuScene, GameState.OnQuit }, seen);
+        Assert.Contains("FinishLevel Level_" + UFSingleton<GameplayManager>.Instance.gameplayData.selectedScene,
+            AnalysticManager.Events.GetRange(events, AnalysticManager.Events.Count - events));
+    }
+
+    [Fact]
+    public void BackgroundForegroundAndQuitReachTheListeners()
+    {
+        List<GameState> seen = Listen();
+        EngineHost.SendApplicationPause(true);
+        EngineHost.SendApplicationPause(false);
+        EngineHost.Quit();
+        Assert.Equal(new[] { GameState.OnEnterBackground, GameState.OnExitBackground, GameState.OnApplicationQuit }, seen);
+        Assert.Equal(GameState.MenuScene, Game.gameState);
     }
 }

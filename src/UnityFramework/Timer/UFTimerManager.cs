@@ -303,8 +303,8 @@ namespace UnityFramework.Timer
             }
         }
         /// <summary>
-        /// Starts the next loop. If the count is used up, it fires onLoopsOver instead and queues
-        /// removal when autoKill is set.
+        /// Starts the next loop. If the count is used up, it stops, fires onLoopsOver instead and
+        /// queues removal when autoKill is set.
         /// </summary>
         public void RestartTimer()
         {
@@ -312,6 +312,7 @@ namespace UnityFramework.Timer
             {
                 if (data.loopTimes <= 0) //完成
                 {
+                    data.running = false;
                     onLoopsOver?.Invoke();
                     if (data.autoKill)
                     {

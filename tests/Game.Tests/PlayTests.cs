@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityFramework.UI;
+using Xunit;
+
+public class PlayTests : RunningGame
+{
+    static GameDataManager Data => UFSingleton<GameDataManager>.Instance;
+    static AudioManager Audio => UFSingleton<AudioManager>.Instance;
+
+    static MenuForm Menu => UnityEngine.Object.FindObjectOfType<MenuForm>();
+
+    // The settings popup's vibration and video buttons show an On or an Off child.
+    static SettingForm OpenSettings()
+    {
+        SettingForm form = PrefabContent(UFUIDefine.GetUIFormPath(UIFormName.SettingForm)).GetComponent<SettingForm>();
+        foreach (Button button in new[] { form.button_Vibration, form.button_Videotape })
+        {
+            new GameObject("On").transform.SetParent(button.transform, false);
+            new GameObject("Off").transform.SetParent(button.transform, false);
+        }
+        Menu.button_Setting.onClick.Invoke();
+        EngineHost.Run(1f);
+        return UnityEngine.Object.FindObjectOfType<SettingForm>();
+    }
+
+    [Fact]
+    public void MenuShareReachesTheShareService()
+    {
+        int before = ShareManager.Requests.Count;
+        Menu.button_Share.onClick.Invoke();
+        Assert.Equal(before + 1, ShareManager.Requests.Count);
+        Assert.Equal(ShareContentType.Webpage, ShareManager.Requests[before]);
+    }
+
+    [Fact]
+    public void SettingsKeepVolumesAndVibrationAcrossARestart()
+    {
+        SettingForm settings = OpenSettings();
+        settings.slider_Music.value = 0.3f;
+        settings.slider_Sound.value = 0.6f;
+        bool vibration = PlayerSettingData.OpenCamVibration;
+        settings.button_Vibration.onClick.Invoke();
+        Restart();
+
+        settings = OpenSettings();
+        Assert.Equal((0.3f, 0.6f), (Audio.musicVolume, Audio.soundVolume));
+        Assert.Equal((0.3f, 0.6f), (settings.slider_Music.value, settings.slider_Sound.value));
+        Assert.Equal(0.3f, Audio.transform.Find("Music").GetComponent<AudioSource>().volume);
+        Assert.Equal(!vibration, settings.button_Vibration.transform.Find("On").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void MusicAndSoundSwitchedOffStayOffAfterARestart()
+    {
+        Audio.SetMusicState(false);
+        Audio.SetSoundState(false);
+        Restart();
+        Assert.False(Audio.musicOn || Audio.soundOn);
+        Assert.True(Audio.transform.Find("Music").GetComponent<AudioSource>().mute);
+    }
+
+    static Transform Child(GameObject root, string path, params Type[] components)
+    {
+        Transform parent = root.transform;
+        foreach (string name in path.Split('/'))
+        {
+            Transform child = parent.Find(name);
+            if (child == null)
+            {
+                child = new GameObject(name, typeof(RectTransform)).transform;
+                child.SetParent(parent, false);
+            }
+            parent = child;
+        }
+        foreach (Type component in components)
+        {
+            parent.gameObject.AddComponent(component);
+        }
+        return parent;
+    }
+
+    // The scene list as its prefabs lay it out: the scroller's pages under Content/Center, a card per
+    // scene with its locked and unlocked faces, and star slots.
+    static void SceneListContent()
+    {
+        GameObject form = PrefabContent(UFUIDefine.GetUIFormPath(UIFormName.SceneForm));
+        SceneForm sceneForm = form.GetComponent<SceneForm>();
+        sceneForm.sceneScroller.transform.SetParent(Child(form, "Content/Center"), false);
+        Child(sceneForm.sceneScroller.gameObject, "Content");
+        Child(sceneForm.tipsNode.gameObject, "Count", typeof(Text));
+        GameObject card = PrefabContent("Prefabs/UI/SceneUnit", typeof(SceneUnit));
+        foreach (string state in new[] { "LockState", "UnlockState" })
+        {
+            Child(card, state + "/Bottom", typeof(Image));
+            Child(card, state + "/Bottom/Name", typeof(Text));
+        }
+        Child(card, "LockState/Cost");
+        GameObject star = PrefabContent("Prefabs/UI/StarUnit");
+        Child(star, "Active");
+        Child(star, "Disactive");
+    }
+
+    [Fact]
+    public void TutorialStartsOnTheSceneListOnlyWhileAtItsFirstUnit()
+    {
+        SceneListContent();
+        Menu.button_Start.onClick.Invoke();
+        EngineHost.Run(1f);
+        TutorialTipPage tip = UnityEngine.Object.FindObjectOfType<TutorialTipPage>();
+        Assert.True(UFSingleton<TutorialManager>.Instance.isTutorialing);
+        Assert.True(GameObject.Find("RootCanvas/GlobalBlock").activeSelf && tip.gameObject.activeInHierarchy);
+        Assert.Equal(UFSingleton<UFLocalization>.Instance.GetLocalizationText("Tutorial_0_0"), tip.descriptionText.text);
+
+        PlayerPrefs.SetInt("TutorialProgress", -1);
+        PlayerPrefs.Save();
+        Restart();
+        SceneListContent();
+        Menu.button_Start.onClick.Invoke();
+        EngineHost.Run(1f);
+        Assert.False(UFSingleton<TutorialManager>.Instance.isTutorialing);
+        Assert.Equal(UIFormName.SceneForm, UFSingleton<UFUIManager>.Instance.currentNormalName);
+    }
+
+    [Fact]
+    public void BestScorePerSceneIsKeptAndTheTutorialSceneScoresNothing()
+    {
+        var scores = new List<(int, float)>();
+        UFEventCenter.AddListener<int, float>(UFGameEvent.Data_SceneScore, (scene, score) => scores.Add((scene, score)));
+        Data.OnSceneScore(1, 4000);
+        Data.OnSceneScore(1, 3000);
+        Data.OnSceneScore(2, 2500);
+        Data.OnSceneScore(0, 9000);
+        Assert.Equal(new[] { (1, 4000f), (2, 2500f) }, scores);
+        Assert.Equal(new Vector2(1, 4000), Data.GetBestScore());
+        Assert.Equal(6500, UFSingleton<AchievementManager>.Instance.GetAchievement(GlobalDefine.AchievementType.TotalScore, 0).progress);
+
+        EngineHost.SendApplicationPause(true);
+        EngineHost.Quit();
+        Restart();
+        Assert.Equal((4000f, 2500f, 0f), (Data.GetSceneScore(1), Data.GetSceneScore(2), Data.GetSceneScore(0)));
+        Assert.Equal(new Vector2(1, 4000), Data.GetBestScore());
+    }
+
+    [Fact]
+    public void ACollectedStarIsPaidAndKeptForItsSceneOnly()
+    {
+        var changes = new List<(CurrencyType, int)>();
+        UFEventCenter.AddListener<CurrencyType, int>(UFGameEvent.Data_OnCurrencyChange, (type, value) => changes.Add((type, value)));
+        Data.AddCurrency(CurrencyType.Star, 1);
+        Data.SaveStarSpawnState(1, 2);
+        Assert.Equal(new[] { (CurrencyType.Star, 1) }, changes);
+        Assert.Equal(1, Data.GetCurrencyNumber(CurrencyType.Star));
+        Assert.Equal(1, UFSingleton<AchievementManager>.Instance.GetAchievement(GlobalDefine.AchievementType.AcquireTotalStar, 0).progress);
+
+        Restart();
+        Assert.Equal(1, PlayerPrefs.GetInt("Star1_2"));
+        Assert.Equal((1, 0), (Data.GetAcquiredStarNumber(1), Data.GetAcquiredStarNumber(2)));
+        Assert.False(Data.GetStarSpawnState(1, 2));
+        Assert.True(Data.GetStarSpawnState(1, 3));
+    }
+
+    [Fact]
+    public void APostureWhoseNameDoesNotParseIsLoggedAndStillUnlocked()
+    {
+        var errors = new List<string>();
+        Application.LogCallback log = (text, stack, type) => { if (type != LogType.Log) errors.Add(text); };
+        Application.logMessageReceived += log;
+        GlobalDefine.PostureType bad = (GlobalDefine.PostureType)999;
+        Assert.False(Data.GetPostureUnlockState(bad));
+        Data.Unlock(GlobalDefine.EntityType.Posture, 999);
+        Application.logMessageReceived -= log;
+        Assert.True(Data.GetPostureUnlockState(bad));
+        Assert.Equal(new[] { "姿势信息错误" }, errors);
+        Assert.Equal(1, UFSingleton<AchievementManager>.Instance.GetAchievement(GlobalDefine.AchievementType.AllPostureUnlock, 0).progress);
+    }
+}
