@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityFramework.UI;
@@ -122,6 +123,45 @@ public class PlayTests : RunningGame
         EngineHost.Run(1f);
         Assert.False(UFSingleton<TutorialManager>.Instance.isTutorialing);
         Assert.Equal(UIFormName.SceneForm, UFSingleton<UFUIManager>.Instance.currentNormalName);
+    }
+
+    // A round ends on what the stick man's observer measured in flight; physics isn't here, so the test sets it.
+    static GameSettlingArgs EndRound(float flying, int rotations, int fractures, int wrecks)
+    {
+        GameplayManager play = UFSingleton<GameplayManager>.Instance;
+        GameObject stickMan = new GameObject("StickMan");
+        stickMan.AddComponent<StickManHumanoid>();
+        play.gameplayData.ob = stickMan.AddComponent<StickManObserver>();
+        StickManStateData state = play.gameplayData.ob.stateData;
+        (state.flyingTotalTime, state.rotateTimes, state.fractureTimes, state.vehicleDestroyTimes) = (flying, rotations, fractures, wrecks);
+        GameSettlingArgs settled = null;
+        UFEventCenter.AddListener<UpdateUIFormData>(UFGameEvent.UI_UpdateFormContent, data => settled = data.content as GameSettlingArgs ?? settled);
+        UFSingleton<GameController>.Instance.EndGame();
+        UnityEngine.Object.Destroy(stickMan);
+        EngineHost.Step();
+        return settled;
+    }
+
+    [Fact]
+    public void RoundSettlementScoresEachPartPaysCappedCoinsAndKeepsTheBest()
+    {
+        GameEndForm endForm = PrefabContent(UFUIDefine.GetUIFormPath(UIFormName.GameEndForm)).GetComponent<GameEndForm>();
+        foreach (Transform part in new[] { endForm.part_Flying, endForm.part_Rotation, endForm.part_Fracture, endForm.part_Destroy })
+        {
+            new GameObject("Value", typeof(Text)).transform.SetParent(part, false);
+            new GameObject("Score", typeof(Text)).transform.SetParent(part, false);
+        }
+        UFSingleton<GameplayManager>.Instance.gameplayData.selectedScene = 1;
+        GameSettlingArgs first = EndRound(10, 20, 30, 40);
+        Assert.Equal(new[] { 10f, 2960f, 20f, 7900f, 30f, 2940f, 40f, 7880f }, new[] { first.flying, first.rotation, first.fracture, first.destroy }.SelectMany(part => part));
+        Assert.Equal((21680f, 666), (first.totalScore, first.acquireCoins));
+        Assert.Equal(666, Data.GetCurrencyNumber(CurrencyType.Coins));
+        Assert.Equal(UIFormName.GameEndForm, UFSingleton<UFUIManager>.Instance.currentPopupName);
+
+        GameSettlingArgs second = EndRound(2, 1, 0, 0);
+        Assert.Equal((987f, 39), (second.totalScore, second.acquireCoins));
+        Assert.Equal(705, Data.GetCurrencyNumber(CurrencyType.Coins));
+        Assert.Equal(21680f, Data.GetSceneScore(1));
     }
 
     [Fact]
