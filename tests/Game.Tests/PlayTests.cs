@@ -63,26 +63,6 @@ public class PlayTests : RunningGame
         Assert.True(Audio.transform.Find("Music").GetComponent<AudioSource>().mute);
     }
 
-    static Transform Child(GameObject root, string path, params Type[] components)
-    {
-        Transform parent = root.transform;
-        foreach (string name in path.Split('/'))
-        {
-            Transform child = parent.Find(name);
-            if (child == null)
-            {
-                child = new GameObject(name, typeof(RectTransform)).transform;
-                child.SetParent(parent, false);
-            }
-            parent = child;
-        }
-        foreach (Type component in components)
-        {
-            parent.gameObject.AddComponent(component);
-        }
-        return parent;
-    }
-
     // The scene list as its prefabs lay it out: the scroller's pages under Content/Center, a card per
     // scene with its locked and unlocked faces, and star slots.
     static void SceneListContent()

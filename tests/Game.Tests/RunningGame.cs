@@ -74,6 +74,29 @@ public abstract unsafe class RunningGame : IDisposable
         return prefab;
     }
 
+    /// <summary>
+    /// The child at path below root (made if missing), with the components given.
+    /// </summary>
+    protected static Transform Child(GameObject root, string path, params Type[] components)
+    {
+        Transform parent = root.transform;
+        foreach (string name in path.Split('/'))
+        {
+            Transform child = parent.Find(name);
+            if (child == null)
+            {
+                child = new GameObject(name, typeof(RectTransform)).transform;
+                child.SetParent(parent, false);
+            }
+            parent = child;
+        }
+        foreach (Type component in components)
+        {
+            parent.gameObject.AddComponent(component);
+        }
+        return parent;
+    }
+
     static object Content(Transform parent, string name, Type type)
     {
         if (type.IsArray)

@@ -24,7 +24,7 @@ public class ShopTests : RunningGame
     /// </summary>
     static Button ShopBuyButton(int itemId)
     {
-        UnlockTests.Child(PrefabContent("Prefabs/UI/PackageItemUnit", typeof(PackageItemUnit)), "BuyButton", typeof(Button));
+        Child(PrefabContent("Prefabs/UI/PackageItemUnit", typeof(PackageItemUnit)), "BuyButton", typeof(Button));
         PrefabContent("Prefabs/UI/ShopPageUnit", typeof(ShopPageUnit));
         UI.ShowUIForm(UIFormName.ShopForm);
         ShopForm shop = Object.FindObjectOfType<ShopForm>();
@@ -85,7 +85,7 @@ public class ShopTests : RunningGame
             UFEventCenter.BroadCast(UFGameEvent.UI_UpdateFormContent, new UpdateUIFormData { uiFormName = UIFormName.PackagePurchasePopupForm, content = Item(6) });
             return Object.FindObjectOfType<PackagePurchasePopupForm>();
         }
-        UnlockTests.Child(PrefabContent(UFUIDefine.GetUIFormPath(UIFormName.PackagePurchasePopupForm)), "Content");
+        Child(PrefabContent(UFUIDefine.GetUIFormPath(UIFormName.PackagePurchasePopupForm)), "Content");
         Resources.Load<GameObject>("Prefabs/UI/Packages/Package_1").AddComponent<RectTransform>();
         Data.AddCurrency(CurrencyType.Coins, 3000);
 
@@ -139,8 +139,8 @@ public class ShopTests : RunningGame
             EngineHost.Step();
             SaveAndRestart();
             GameObject claimForm = PrefabContent(UFUIDefine.GetUIFormPath(UIFormName.ClaimRewardForm));
-            UnlockTests.Child(claimForm, "container/Row/Icon", typeof(Image));
-            UnlockTests.Child(claimForm, "container/Row/Text", typeof(Text));
+            Child(claimForm, "container/Row/Icon", typeof(Image));
+            Child(claimForm, "container/Row/Text", typeof(Text));
             EngineHost.Run(5f);
             Assert.Equal(50 + 20 * Math.Min(day, 7), Diamonds);
             Assert.Equal(day <= 7 ? "+20" : null, Object.FindObjectOfType<ClaimRewardForm>()?.container.GetComponentInChildren<Text>().text);

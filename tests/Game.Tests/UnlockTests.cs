@@ -28,29 +28,6 @@ public class UnlockTests : RunningGame
         UFSingleton<DisplayManager>.Instance.container = new GameObject("Container").transform;
     }
 
-    /// <summary>
-    /// The child at path below root (made if missing), with the components given.
-    /// </summary>
-    internal static Transform Child(GameObject root, string path, params Type[] components)
-    {
-        Transform parent = root.transform;
-        foreach (string name in path.Split('/'))
-        {
-            Transform child = parent.Find(name);
-            if (child == null)
-            {
-                child = new GameObject(name, typeof(RectTransform)).transform;
-                child.SetParent(parent, false);
-            }
-            parent = child;
-        }
-        foreach (Type type in components)
-        {
-            parent.gameObject.AddComponent(type);
-        }
-        return parent;
-    }
-
     static ConfigData_Scene Scene(int id) => ConfigData.scenes.Single(row => row.ID == id);
 
     static ConfigData_Vehicle Vehicle(VehicleType type) => ConfigData.vehicles.Single(row => row.ID == (int)type);
