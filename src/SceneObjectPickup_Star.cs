@@ -10,8 +10,8 @@ public class SceneObjectPickup_Star : SceneObjectPickupBase
 		}
 		base._OnTriggerEnter (targetGo);
 		// Awards one star, records it as collected for this scene so SceneObjectHolder won't
-		// respawn it, and then notifies the UI.
-		UFSingleton<GameDataManager>.Instance.AddCurrency (CurrencyType.Star, 1, true);
+		// respawn it, and then notifies the UI and the achievements once, with the star recorded.
+		UFSingleton<GameDataManager>.Instance.AddCurrency (CurrencyType.Star, 1, false);
 		UFSingleton<GameDataManager>.Instance.SaveStarSpawnState (UFSingleton<GameplayManager>.Instance.gameplayData.selectedScene,data.id);
 		UFEventCenter.BroadCast<CurrencyType,int> (UFGameEvent.Data_OnCurrencyChange,CurrencyType.Star,1);
 

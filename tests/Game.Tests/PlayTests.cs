@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityFramework.UI;
@@ -167,14 +168,30 @@ public class PlayTests : RunningGame
     [Fact]
     public void ACollectedStarIsPaidAndKeptForItsSceneOnly()
     {
+        GameObject star = new GameObject("Star");
+        star.SetActive(false);
+        star.AddComponent<SceneObjectPickup_Star>().data.id = 2;
+        GameObject area = new GameObject("TriggerArea");
+        area.transform.SetParent(star.transform);
+        area.AddComponent<BoxCollider2D>();
+        TriggerArea2D trigger = area.AddComponent<TriggerArea2D>();
+        star.SetActive(true);
+        GameObject body = new GameObject("Spine", typeof(BoxCollider2D)) { tag = "StickManBody" };
+        UFSingleton<GameplayManager>.Instance.gameplayData.selectedScene = 1;
+        UFSingleton<GameController>.Instance.StartGame();
         var changes = new List<(CurrencyType, int)>();
         UFEventCenter.AddListener<CurrencyType, int>(UFGameEvent.Data_OnCurrencyChange, (type, value) => changes.Add((type, value)));
-        Data.AddCurrency(CurrencyType.Star, 1);
-        Data.SaveStarSpawnState(1, 2);
+
+        // What the physics engine sends when a body part enters the star's trigger.
+        typeof(TriggerArea2D).GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(trigger, new object[] { body.GetComponent<Collider2D>() });
+        EngineHost.Step();
+        Assert.True(star == null);
         Assert.Equal(new[] { (CurrencyType.Star, 1) }, changes);
         Assert.Equal(1, Data.GetCurrencyNumber(CurrencyType.Star));
         Assert.Equal(1, UFSingleton<AchievementManager>.Instance.GetAchievement(GlobalDefine.AchievementType.AcquireTotalStar, 0).progress);
 
+        EngineHost.SendApplicationPause(true);
+        PlayerPrefs.Save();
         Restart();
         Assert.Equal(1, PlayerPrefs.GetInt("Star1_2"));
         Assert.Equal((1, 0), (Data.GetAcquiredStarNumber(1), Data.GetAcquiredStarNumber(2)));
