@@ -134,11 +134,14 @@ namespace UnityEngine
             }
         }
 
-        // OnApplicationQuit to every script; PlayerPrefs are saved, as the engine does when quitting.
+        // As the engine quits: OnApplicationQuit to every script, every object destroyed (OnDisable,
+        // OnDestroy), then PlayerPrefs saved.
         public static void Quit()
         {
             foreach (var mb in s_Behaviours.ToArray())
                 if (mb.m_Awoken && !mb.m_Destroyed && mb.gameObject.activeInHierarchy) Send(mb, "OnApplicationQuit");
+            foreach (var go in s_Objects.ToArray())
+                if (go.m_Transform.m_Parent == null) DestroyNow(go);
             PlayerPrefs.Save();
         }
 

@@ -184,8 +184,7 @@ public class RewardTests : RunningGame
         achievements.AcquireReward(achievements.GetAchievement(AchievementType.SingleLevelUnlock, 2));
         Assert.Equal((12300, 20), Wallet());
 
-        UnityEngine.Object.Destroy(achievements.gameObject);
-        EngineHost.Step();
+        EngineHost.Quit();
         Restart();
         coins = UFSingleton<AchievementManager>.Instance.GetAchievement(AchievementType.AcquireCoins, 0);
         Assert.True(coins.IsComplete() && coins.alreadyAcquireReward);

@@ -160,8 +160,8 @@ public class StartTests : RunningGame
         List<GameState> seen = Listen();
         EngineHost.SendApplicationPause(true);
         EngineHost.SendApplicationPause(false);
+        Assert.Equal(GameState.MenuScene, Game.gameState);
         EngineHost.Quit();
         Assert.Equal(new[] { GameState.OnEnterBackground, GameState.OnExitBackground, GameState.OnApplicationQuit }, seen);
-        Assert.Equal(GameState.MenuScene, Game.gameState);
     }
 }
