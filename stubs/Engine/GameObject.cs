@@ -257,21 +257,19 @@ namespace UnityEngine
             return list.ToArray();
         }
 
+        // The object itself is always searched; its inactive children only with includeInactive.
         static bool Collect<T>(GameObject go, bool includeInactive, List<T> list, bool firstOnly)
         {
-            if (includeInactive || go.ActiveChain)
+            foreach (var c in go.m_Components)
             {
-                foreach (var c in go.m_Components)
+                if (c is T)
                 {
-                    if (c is T)
-                    {
-                        list.Add((T)(object)c);
-                        if (firstOnly) return true;
-                    }
+                    list.Add((T)(object)c);
+                    if (firstOnly) return true;
                 }
             }
             foreach (var child in go.m_Transform.m_Children)
-                if (Collect(child.m_GameObject, includeInactive, list, firstOnly) && firstOnly) return true;
+                if ((includeInactive || child.m_GameObject.m_ActiveSelf) && Collect(child.m_GameObject, includeInactive, list, firstOnly) && firstOnly) return true;
             return false;
         }
 

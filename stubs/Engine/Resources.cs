@@ -1,8 +1,10 @@
-// Stand-in for the Unity engine: Resources (text files from the Resources folders; blank placeholders for art and prefabs),
-// TextAsset and ScriptableObject.
+// Stand-in for the Unity engine: Resources (text files from the Resources folders; blank placeholders for art and prefabs,
+// a prefab's with blank content for its scripts' links), TextAsset and ScriptableObject.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text;
 
 namespace UnityEngine
@@ -11,7 +13,7 @@ namespace UnityEngine
     {
         static readonly string[] s_TextExtensions = { ".json", ".txt", ".bytes" };
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
-        static readonly Dictionary<string, Type> s_Scripts = new Dictionary<string, Type>();
+        static List<Type> s_Scripts;
         static List<string> s_Roots;
 
         // Every folder named Resources below Application.dataPath.
@@ -39,15 +41,19 @@ namespace UnityEngine
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
 
-        // The same path and type give the same object.
+        // The same path and type give the same object; a prefab is one object, whatever component is asked of it.
         public static Object Load(string path, Type systemTypeInstance)
         {
-            string key = systemTypeInstance.FullName + ":" + path;
+            bool prefab = systemTypeInstance == typeof(GameObject) || typeof(Component).IsAssignableFrom(systemTypeInstance);
+            string key = (prefab ? "prefab" : systemTypeInstance.FullName) + ":" + path;
             Object asset;
-            if (s_Cache.TryGetValue(key, out asset) && asset != null) return asset;
-            asset = Create(path, systemTypeInstance);
-            if (asset != null) s_Cache[key] = asset;
-            return asset;
+            if (!s_Cache.TryGetValue(key, out asset) || asset == null)
+            {
+                asset = Create(path, systemTypeInstance);
+                if (asset != null) s_Cache[key] = asset;
+            }
+            if (!prefab || systemTypeInstance == typeof(GameObject)) return asset;
+            return ((GameObject)asset).GetComponent(systemTypeInstance);
         }
 
         static Object Create(string path, Type type)
@@ -60,12 +66,14 @@ namespace UnityEngine
             }
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                // A prefab: a blank object, not in the scene, with the script of that name (else the component asked for).
+                // A prefab: a blank object, not in the scene, with the script of that name (else the component
+                // asked for, or the one script that derives from it), and blank content for its scripts' links.
                 var go = new GameObject(name, false, false);
-                Type script = FindScript(name);
+                Type script = FindScript(t => t.Name == name) ?? (type.IsAbstract ? FindScript(type.IsAssignableFrom) : null);
                 if (script != null) go.AddComponent(script);
-                else if (type != typeof(GameObject)) go.AddComponent(type);
-                return type == typeof(GameObject) ? go : go.GetComponent(type);
+                else if (type != typeof(GameObject) && !type.IsAbstract) go.AddComponent(type);
+                foreach (var mb in go.GetComponents<MonoBehaviour>()) Link(mb);
+                return go;
             }
             // Art: a blank placeholder.
             if (type.IsAbstract) return null;
@@ -85,28 +93,52 @@ namespace UnityEngine
             return null;
         }
 
-        static Type FindScript(string name)
+        // The first of the game's concrete scripts that fits.
+        static Type FindScript(Func<Type, bool> fits)
         {
-            Type found;
-            if (s_Scripts.TryGetValue(name, out found)) return found;
-            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            if (s_Scripts == null)
             {
-                if (assembly.IsDynamic || assembly == typeof(Object).Assembly) continue;
-                string an = assembly.GetName().Name;
-                if (an.StartsWith("System") || an.StartsWith("Microsoft") || an == "mscorlib" || an == "netstandard") continue;
-                Type[] types;
-                try { types = assembly.GetTypes(); }
-                catch (System.Reflection.ReflectionTypeLoadException e) { types = e.Types; }
-                foreach (var t in types)
+                s_Scripts = new List<Type>();
+                foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
                 {
-                    if (t != null && t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters)
-                    {
-                        s_Scripts[name] = t;
-                        return t;
-                    }
+                    if (assembly.IsDynamic || assembly == typeof(Object).Assembly) continue;
+                    string an = assembly.GetName().Name;
+                    if (an.StartsWith("System") || an.StartsWith("Microsoft") || an == "mscorlib" || an == "netstandard") continue;
+                    Type[] types;
+                    try { types = assembly.GetTypes(); }
+                    catch (System.Reflection.ReflectionTypeLoadException e) { types = e.Types; }
+                    foreach (var t in types)
+                        if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters) s_Scripts.Add(t);
                 }
             }
-            return null;
+            return s_Scripts.Find(t => fits(t));
+        }
+
+        // What the engine fills from a prefab: each empty link of the script (public or [SerializeField])
+        // to an object or a component gets a blank child named after it, three for an array; a list is empty.
+        static void Link(MonoBehaviour script)
+        {
+            const BindingFlags fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            for (Type type = script.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+                foreach (FieldInfo field in type.GetFields(fields))
+                    if ((field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsInitOnly && !field.IsNotSerialized && field.GetValue(script) == null)
+                        field.SetValue(script, Content(script.transform, field.Name, field.FieldType));
+        }
+
+        static object Content(Transform parent, string name, Type type)
+        {
+            if (type.IsArray)
+            {
+                Array array = Array.CreateInstance(type.GetElementType(), 3);
+                for (int i = 0; i < array.Length; i++) array.SetValue(Content(parent, name + i, type.GetElementType()), i);
+                return array;
+            }
+            if (typeof(IList).IsAssignableFrom(type) && !type.IsAbstract) return Activator.CreateInstance(type);
+            if (type != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract)) return null;
+            var child = new GameObject(name, false, true);
+            child.m_Transform.Attach(parent);
+            if (type == typeof(GameObject)) return child;
+            return child.GetComponent(type) ?? child.AddComponent(type);
         }
 
         public static T[] LoadAll<T>(string path) where T : Object

@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityFramework.UI;
 using Xunit;
+using GameState = GlobalDefine.GameState;
 
 public class PlayTests : RunningGame
 {
@@ -17,7 +18,7 @@ public class PlayTests : RunningGame
     // The settings popup's vibration and video buttons show an On or an Off child.
     static SettingForm OpenSettings()
     {
-        SettingForm form = PrefabContent(UFUIDefine.GetUIFormPath(UIFormName.SettingForm)).GetComponent<SettingForm>();
+        SettingForm form = Resources.Load<GameObject>(UFUIDefine.GetUIFormPath(UIFormName.SettingForm)).GetComponent<SettingForm>();
         foreach (Button button in new[] { form.button_Vibration, form.button_Videotape })
         {
             new GameObject("On").transform.SetParent(button.transform, false);
@@ -68,19 +69,19 @@ public class PlayTests : RunningGame
     // scene with its locked and unlocked faces, and star slots.
     static void SceneListContent()
     {
-        GameObject form = PrefabContent(UFUIDefine.GetUIFormPath(UIFormName.SceneForm));
+        GameObject form = Resources.Load<GameObject>(UFUIDefine.GetUIFormPath(UIFormName.SceneForm));
         SceneForm sceneForm = form.GetComponent<SceneForm>();
         sceneForm.sceneScroller.transform.SetParent(Child(form, "Content/Center"), false);
         Child(sceneForm.sceneScroller.gameObject, "Content");
         Child(sceneForm.tipsNode.gameObject, "Count", typeof(Text));
-        GameObject card = PrefabContent("Prefabs/UI/SceneUnit", typeof(SceneUnit));
+        GameObject card = Resources.Load<SceneUnit>("Prefabs/UI/SceneUnit").gameObject;
         foreach (string state in new[] { "LockState", "UnlockState" })
         {
             Child(card, state + "/Bottom", typeof(Image));
             Child(card, state + "/Bottom/Name", typeof(Text));
         }
         Child(card, "LockState/Cost");
-        GameObject star = PrefabContent("Prefabs/UI/StarUnit");
+        GameObject star = Resources.Load<GameObject>("Prefabs/UI/StarUnit");
         Child(star, "Active");
         Child(star, "Disactive");
     }
@@ -106,6 +107,59 @@ public class PlayTests : RunningGame
         Assert.Equal(UIFormName.SceneForm, UFSingleton<UFUIManager>.Instance.currentNormalName);
     }
 
+    // Each part of the settlement popup shows a Value and a Score.
+    static void GameEndContent()
+    {
+        GameEndForm endForm = Resources.Load<GameObject>(UFUIDefine.GetUIFormPath(UIFormName.GameEndForm)).GetComponent<GameEndForm>();
+        foreach (Transform part in new[] { endForm.part_Flying, endForm.part_Rotation, endForm.part_Fracture, endForm.part_Destroy })
+        {
+            Child(part.gameObject, "Value", typeof(Text));
+            Child(part.gameObject, "Score", typeof(Text));
+        }
+    }
+
+    [Fact]
+    public void ARoundPlayedFromTheSceneListEndsByItselfAndPaysItsScore()
+    {
+        PlayerPrefs.SetInt("TutorialProgress", -1);
+        PlayerPrefs.Save();
+        Restart();
+        SceneListContent();
+        RoundContent(1);
+        GameEndContent();
+        Child(Resources.Load<GameObject>(UFUIDefine.GetUIFormPath(UIFormName.GameplayForm)).GetComponent<GameplayForm>().startButton.gameObject, "Icon");
+        var logged = new List<string>();
+        Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) logged.Add(text + stack); };
+        Application.logMessageReceived += log;
+        var heard = new List<GameState>();
+        UFEventCenter.AddListener<GameState>(UFGameEvent.OnGameStateChange, heard.Add);
+
+        Menu.button_Start.onClick.Invoke();
+        EngineHost.Run(1f);
+        UnityEngine.Object.FindObjectsOfType<SceneUnit>().Single(card => card.sceneID == 1).selectButton.onClick.Invoke();
+        EngineHost.Run(1f);
+        GameplayForm play = UnityEngine.Object.FindObjectOfType<GameplayForm>();
+        play.startButton.OnPointerDown(null);
+        EngineHost.Run(0.5f);
+        play.startButton.OnPointerUp(null);
+        // What the physics engine sends as the stick man leaves the ground.
+        GameObject ground = new GameObject("Ground", typeof(BoxCollider2D)) { tag = "Ground" };
+        StickManBase stickMan = UFSingleton<GameplayManager>.Instance.GetStickMan();
+        typeof(StickManBase).GetMethod("OnTriggerExit2D", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(stickMan, new object[] { ground.GetComponent<Collider2D>() });
+        EngineHost.Run(7f);
+        Application.logMessageReceived -= log;
+
+        Assert.Empty(logged);
+        Assert.Equal(GameState.GameEnd, UFSingleton<GameController>.Instance.gameState);
+        GameEndForm endForm = UnityEngine.Object.FindObjectOfType<GameEndForm>();
+        int coins = Data.GetCurrencyNumber(CurrencyType.Coins);
+        Assert.InRange(coins, 30, 666);
+        Assert.Equal((((int)Data.GetSceneScore(1)).ToString(), "+" + coins), (endForm.text_TotalScore.text, endForm.text_Coins.text));
+        Assert.Contains("StartLevel Level_1", AnalysticManager.Events);
+        Assert.Equal(new[] { GameState.OnEnterGameplayScene, GameState.WaitForLaunch, GameState.OnStickManExitVehicle,
+            GameState.OnStartButtonClick, GameState.OnGameStart, GameState.OnCountDown, GameState.OnGameEnd }, heard);
+    }
+
     // A round ends on what the stick man's observer measured in flight; physics isn't here, so the test sets it.
     static GameSettlingArgs EndRound(float flying, int rotations, int fractures, int wrecks)
     {
@@ -126,12 +180,7 @@ public class PlayTests : RunningGame
     [Fact]
     public void RoundSettlementScoresEachPartPaysCappedCoinsAndKeepsTheBest()
     {
-        GameEndForm endForm = PrefabContent(UFUIDefine.GetUIFormPath(UIFormName.GameEndForm)).GetComponent<GameEndForm>();
-        foreach (Transform part in new[] { endForm.part_Flying, endForm.part_Rotation, endForm.part_Fracture, endForm.part_Destroy })
-        {
-            new GameObject("Value", typeof(Text)).transform.SetParent(part, false);
-            new GameObject("Score", typeof(Text)).transform.SetParent(part, false);
-        }
+        GameEndContent();
         UFSingleton<GameplayManager>.Instance.gameplayData.selectedScene = 1;
         GameSettlingArgs first = EndRound(10, 20, 30, 40);
         Assert.Equal(new[] { 10f, 2960f, 20f, 7900f, 30f, 2940f, 40f, 7880f }, new[] { first.flying, first.rotation, first.fracture, first.destroy }.SelectMany(part => part));

@@ -19,7 +19,7 @@ public class RewardTests : RunningGame
     // ClaimRewardForm shows a row (icon and amount) per currency paid.
     static void ClaimRows()
     {
-        Transform rows = PrefabContent(UFUIDefine.GetUIFormPath(UIFormName.ClaimRewardForm)).GetComponent<ClaimRewardForm>().container;
+        Transform rows = Resources.Load<GameObject>(UFUIDefine.GetUIFormPath(UIFormName.ClaimRewardForm)).GetComponent<ClaimRewardForm>().container;
         for (int i = 0; i < 2; i++)
         {
             GameObject row = new GameObject("Row" + i, typeof(RectTransform), typeof(Image));

@@ -1,9 +1,7 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
-using UnityFramework.UI;
 
 // The engine stand-in is static: tests run one at a time.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -38,40 +36,8 @@ public abstract unsafe class RunningGame : IDisposable
             }
         }
         ResetStatics(typeof(Singleton<SDKBinding>));
-        foreach (UIFormName form in Enum.GetValues(typeof(UIFormName)))
-        {
-            Type script = typeof(UIFormBase).Assembly.GetType(form.ToString());
-            if (script != null && typeof(UIFormBase).IsAssignableFrom(script))
-            {
-                PrefabContent(UFUIDefine.GetUIFormPath(form));
-            }
-        }
         FirstScene.Load();
         EngineHost.Run(1f);
-    }
-
-    /// <summary>
-    /// Gives a prefab's blank placeholder the content its scripts link: a child named after each empty
-    /// field that holds an object, carrying the field's component, two of them for an array, and empty lists.
-    /// </summary>
-    protected static GameObject PrefabContent(string path, Type loadedAs = null)
-    {
-        UnityEngine.Object asset = Resources.Load(path, loadedAs ?? typeof(GameObject));
-        GameObject prefab = asset as GameObject ?? ((Component)asset).gameObject;
-        foreach (MonoBehaviour script in prefab.GetComponents<MonoBehaviour>())
-        {
-            for (Type type = script.GetType(); type != typeof(UIFormBase) && type != typeof(MonoBehaviour); type = type.BaseType)
-            {
-                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if ((field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsInitOnly && field.GetValue(script) == null)
-                    {
-                        field.SetValue(script, Content(prefab.transform, field.Name, field.FieldType));
-                    }
-                }
-            }
-        }
-        return prefab;
     }
 
     /// <summary>
@@ -97,33 +63,31 @@ public abstract unsafe class RunningGame : IDisposable
         return parent;
     }
 
-    static object Content(Transform parent, string name, Type type)
+    /// <summary>
+    /// What a round's prefabs hold that their scripts look up by name: the scene's layers and points,
+    /// the stick man's posture (its body parts under Body), its expression and the pose it imitates.
+    /// </summary>
+    protected static void RoundContent(int sceneID)
     {
-        if (type.IsArray)
+        GameObject scene = Resources.Load<SceneBase>("Prefabs/Scenes/Scene_" + sceneID).gameObject;
+        foreach (string path in new[] { "Layer_0", "Layer_1", "Layer_2", "Layer_3", "Layer_4", "Layer_5",
+            "Common/Coordinate/LeftBottom", "Common/PlayerPos", "Common/VehiclePos" })
         {
-            // Two entries, as the language-indexed arrays (logos, titles) need.
-            Array array = Array.CreateInstance(type.GetElementType(), 2);
-            for (int i = 0; i < array.Length; i++)
-            {
-                array.SetValue(Content(parent, name + i, type.GetElementType()), i);
-            }
-            return array;
+            Child(scene, path);
         }
-        if (typeof(IList).IsAssignableFrom(type) && !type.IsAbstract)
+        Child(scene, "Common/Coordinate/RightTop").localPosition = new Vector3(40, 20);
+        GameObject stickMan = Resources.Load<GameObject>("Prefabs/Vehicles/None/Women/None_Women_1");
+        stickMan.AddComponent<Rigidbody2D>();
+        stickMan.AddComponent<StickManPosture>().fixedJointsWithVehicle = new Rigidbody2D[0];
+        stickMan.AddComponent<StickManHumanoid>();
+        GameObject pose = Resources.Load<StickManAnimation>("Prefabs/Animations/None_Women_1").gameObject;
+        Child(pose, "Pose", typeof(Animator));
+        foreach (GlobalDefine.BodyType part in Enum.GetValues(typeof(GlobalDefine.BodyType)))
         {
-            return Activator.CreateInstance(type);
+            Child(stickMan, "Body/" + part, typeof(Rigidbody2D), typeof(StickManBodyPart));
+            Child(pose, "Pose/" + part, typeof(Anima2D.Bone2D));
         }
-        if (type != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract))
-        {
-            return null;
-        }
-        GameObject child = new GameObject(name, typeof(RectTransform));
-        child.transform.SetParent(parent, false);
-        if (type == typeof(GameObject))
-        {
-            return child;
-        }
-        return child.GetComponent(type) ?? child.AddComponent(type);
+        Child(Resources.Load<StickManExpression>("Prefabs/Expression/Women").gameObject, "Container/Idle/Body/Head/Container");
     }
 
     static void ResetStatics(Type type)

@@ -24,8 +24,7 @@ public class ShopTests : RunningGame
     /// </summary>
     static Button ShopBuyButton(int itemId)
     {
-        Child(PrefabContent("Prefabs/UI/PackageItemUnit", typeof(PackageItemUnit)), "BuyButton", typeof(Button));
-        PrefabContent("Prefabs/UI/ShopPageUnit", typeof(ShopPageUnit));
+        Child(Resources.Load<PackageItemUnit>("Prefabs/UI/PackageItemUnit").gameObject, "BuyButton", typeof(Button));
         UI.ShowUIForm(UIFormName.ShopForm);
         ShopForm shop = Object.FindObjectOfType<ShopForm>();
         shop.buttons[(int)Item(itemId).GoodsType - 1].onClick.Invoke();
@@ -85,7 +84,7 @@ public class ShopTests : RunningGame
             UFEventCenter.BroadCast(UFGameEvent.UI_UpdateFormContent, new UpdateUIFormData { uiFormName = UIFormName.PackagePurchasePopupForm, content = Item(6) });
             return Object.FindObjectOfType<PackagePurchasePopupForm>();
         }
-        Child(PrefabContent(UFUIDefine.GetUIFormPath(UIFormName.PackagePurchasePopupForm)), "Content");
+        Child(Resources.Load<GameObject>(UFUIDefine.GetUIFormPath(UIFormName.PackagePurchasePopupForm)), "Content");
         Resources.Load<GameObject>("Prefabs/UI/Packages/Package_1").AddComponent<RectTransform>();
         Data.AddCurrency(CurrencyType.Coins, 3000);
 
@@ -138,7 +137,7 @@ public class ShopTests : RunningGame
             EngineHost.PressKey(KeyCode.P);
             EngineHost.Step();
             SaveAndRestart();
-            GameObject claimForm = PrefabContent(UFUIDefine.GetUIFormPath(UIFormName.ClaimRewardForm));
+            GameObject claimForm = Resources.Load<GameObject>(UFUIDefine.GetUIFormPath(UIFormName.ClaimRewardForm));
             Child(claimForm, "container/Row/Icon", typeof(Image));
             Child(claimForm, "container/Row/Text", typeof(Text));
             EngineHost.Run(5f);

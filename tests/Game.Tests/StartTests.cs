@@ -20,7 +20,7 @@ public class StartTests : RunningGame
 
     static void PauseFormContent()
     {
-        PauseForm form = PrefabContent(UFUIDefine.GetUIFormPath(UIFormName.PauseForm)).GetComponent<PauseForm>();
+        PauseForm form = Resources.Load<GameObject>(UFUIDefine.GetUIFormPath(UIFormName.PauseForm)).GetComponent<PauseForm>();
         foreach (Button toggle in new[] { form.button_Vibration, form.button_Videotape })
         {
             new GameObject("On").transform.SetParent(toggle.transform);
@@ -50,37 +50,6 @@ public class StartTests : RunningGame
         Assert.Equal(120, UFSingleton<GameDataManager>.Instance.GetCurrencyNumber(CurrencyType.Coins));
         Assert.Equal(GameState.MenuScene, Game.gameState);
         Assert.Equal(UIFormName.MenuForm, UFSingleton<UFUIManager>.Instance.currentNormalName);
-    }
-
-    [Fact]
-    public void EnteringASceneLoadsItOnceThenStopsAtTheBlankStickManPrefab()
-    {
-        // Scene_1's placeholder gets the layers and points the scene code finds by index and path.
-        Transform scene = PrefabContent("Prefabs/Scenes/Scene_1", typeof(SceneBase)).transform;
-        foreach (string path in new[] { "Layer_0", "Layer_1", "Layer_2", "Layer_3", "Layer_4", "Layer_5",
-            "Common/Coordinate/LeftBottom", "Common/Coordinate/RightTop", "Common/PlayerPos", "Common/VehiclePos" })
-        {
-            Transform parent = scene;
-            foreach (string name in path.Split('/'))
-            {
-                Transform child = parent.Find(name);
-                if (child == null)
-                {
-                    child = new GameObject(name).transform;
-                    child.SetParent(parent);
-                }
-                parent = child;
-            }
-        }
-
-        // The stick man prefab is loaded as the abstract StickManBase: its blank placeholder can't
-        // carry it, so Resources.Load gives null and Instantiate(null) throws, as the engine does.
-        Assert.Throws<ArgumentException>(() => UFSingleton<GameplayManager>.Instance.OnSceneSelect(1));
-        Assert.Equal(GameState.WaitForLaunch, Game.gameState);
-        Assert.Single(Object.FindObjectsOfType<SceneBase>());
-
-        Assert.Throws<ArgumentException>(() => Game.EnterGameplayScene());
-        Assert.Single(Object.FindObjectsOfType<SceneBase>());
     }
 
     [Fact]
@@ -118,6 +87,9 @@ public class StartTests : RunningGame
     {
         double ended = Progress(GlobalDefine.AchievementType.TotalGameTimes);
         double resets = Progress(GlobalDefine.AchievementType.ClickResetButtonTimes);
+        RoundContent(1);
+        UFSingleton<GameplayManager>.Instance.OnSceneSelect(1);
+        StickManBase played = UFSingleton<GameplayManager>.Instance.GetStickMan();
         Game.StartGame();
         Game.CountDown();
         EngineHost.Run(2f);
@@ -126,10 +98,10 @@ public class StartTests : RunningGame
         Assert.Equal(GameState.GameEnd, Game.gameState);
         Assert.Equal(ended + 1, Progress(GlobalDefine.AchievementType.TotalGameTimes));
 
-        // AchievementManager hears OnReset first; GameplayManager then rebuilds the stick man from
-        // its blank prefab and throws, as on entering a scene.
-        Assert.Throws<ArgumentException>(() => Game.ResetGame());
+        Game.ResetGame();
+        EngineHost.Step();
         Assert.Equal(GameState.WaitForLaunch, Game.gameState);
+        Assert.True(played == null && UFSingleton<GameplayManager>.Instance.GetStickMan() != null);
         Assert.Equal(resets + 1, Progress(GlobalDefine.AchievementType.ClickResetButtonTimes));
     }
 
@@ -137,7 +109,7 @@ public class StartTests : RunningGame
     public void QuittingFromThePausePopupGoesBackToTheMenu()
     {
         PauseFormContent();
-        Transform tips = PrefabContent(UFUIDefine.GetUIFormPath(UIFormName.SceneForm)).GetComponent<SceneForm>().tipsNode;
+        Transform tips = Resources.Load<GameObject>(UFUIDefine.GetUIFormPath(UIFormName.SceneForm)).GetComponent<SceneForm>().tipsNode;
         new GameObject("Number", typeof(Text)).transform.SetParent(tips);
         Game.StartGame();
         Game.PauseGame();

@@ -17,7 +17,7 @@ public class UnlockTests : RunningGame
     public UnlockTests()
     {
         // The price buttons of the unlock popup carry an icon and a label.
-        GameObject form = PrefabContent(UFUIDefine.GetUIFormPath(UIFormName.SceneUnlockForm));
+        GameObject form = Resources.Load<GameObject>(UFUIDefine.GetUIFormPath(UIFormName.SceneUnlockForm));
         foreach (string button in new[] { "button_Option11", "button_Option21", "button_Option22" })
         {
             Child(form, button + "/Icon", typeof(Image));
@@ -54,14 +54,13 @@ public class UnlockTests : RunningGame
     /// </summary>
     static CharacterForm OpenCharacterForm()
     {
-        GameObject form = PrefabContent(UFUIDefine.GetUIFormPath(UIFormName.CharacterForm));
+        GameObject form = Resources.Load<GameObject>(UFUIDefine.GetUIFormPath(UIFormName.CharacterForm));
         foreach (string tab in new[] { "vehicleButton/Active", "vehicleButton/Disactive", "characterButton/Active", "characterButton/Disactive" })
         {
             Child(form, tab);
         }
-        PrefabContent("Prefabs/UI/VehicleDetailPopup", typeof(VehicleDetailPopup));
-        GameObject vehicleCard = PrefabContent("Prefabs/UI/VehicleUnit", typeof(VehicleUnit));
-        GameObject characterCard = PrefabContent("Prefabs/UI/CharacterUnit", typeof(CharacterUnit));
+        GameObject vehicleCard = Resources.Load<VehicleUnit>("Prefabs/UI/VehicleUnit").gameObject;
+        GameObject characterCard = Resources.Load<CharacterUnit>("Prefabs/UI/CharacterUnit").gameObject;
         foreach (string path in new[] { "UnlockState/SelectState", "LockState/Cost", "DetailPos" })
         {
             Child(vehicleCard, path);
