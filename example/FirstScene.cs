@@ -1,5 +1,6 @@
 // The engine's part of loading the game's first scene: the objects the scripts find there by name, with
-// the fields a scene saves set before they wake, and LogoScene, which starts the game.
+// the fields a scene saves set before they wake, and LogoScene, which starts the game; and what the
+// Gameplay scene holds when the game loads it.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -55,6 +56,8 @@ public static class FirstScene
 
         new GameObject("EventSystem", typeof(EventSystem));
         new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+        // The Gameplay scene, where GameController plays a level, has its own camera.
+        EngineHost.Scenes[GlobalDefine.SceneName.GAMEPLAY] = () => new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
 
         // LogoScene's link is set before it wakes, as a scene's saved fields are.
         GameObject logoHolder = new GameObject("LogoScene");

@@ -1,4 +1,6 @@
+using System.Collections;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityFramework.Timer;
 using GameState = GlobalDefine.GameState;
 
@@ -100,21 +102,38 @@ public class GameController : UFSingleton<GameController>
     }
 
     /// <summary>
-    /// Plays the selected scene (GameplayManager.gameplayData.selectedScene): a new scene is loaded
-    /// (OnEnterGameplayScene), the scene already loaded is played again in place (OnReplay).
+    /// Plays the selected scene (GameplayManager.gameplayData.selectedScene): a new scene comes with
+    /// the Gameplay scene, which takes the old level and stick man with the scene they were in
+    /// (OnEnterGameplayScene once it has loaded); the scene already loaded is played again in place
+    /// (OnReplay).
     /// </summary>
     public void EnterGameplayScene()
     {
         int sceneID = UFSingleton<GameplayManager>.Instance.gameplayData.selectedScene;
         if (sceneID == loadedScene)
         {
-            ChangeState(GameState.WaitForLaunch, GameState.OnReplay);
+            EnterLoadedScene(GameState.OnReplay);
         }
         else
         {
             loadedScene = sceneID;
-            ChangeState(GameState.WaitForLaunch, GameState.OnEnterGameplayScene);
+            SceneManager.LoadScene(GlobalDefine.SceneName.GAMEPLAY);
+            StartCoroutine(IEnum_EnterLoadedScene());
         }
+    }
+
+    /// <summary>
+    /// A scene loads at the end of the frame it is asked for, so the level is entered on the next.
+    /// </summary>
+    IEnumerator IEnum_EnterLoadedScene()
+    {
+        yield return null;
+        EnterLoadedScene(GameState.OnEnterGameplayScene);
+    }
+
+    void EnterLoadedScene(GameState stateChange)
+    {
+        ChangeState(GameState.WaitForLaunch, stateChange);
         // GameplayManager opens the form itself on a replay; a first entry opens it here.
         if (UFSingleton<UFUIManager>.Instance.currentNormalName != UIFormName.GameplayForm)
         {

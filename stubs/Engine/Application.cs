@@ -83,7 +83,8 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        // Scenes are engine content: the scene loaded is empty. What DontDestroyOnLoad kept stays.
+        // Scenes are engine content: the scene loaded holds what the host gave for it (EngineHost.Scenes), else
+        // nothing. What DontDestroyOnLoad kept stays.
         // Called during a frame, the load happens at the end of that frame.
         public static void LoadScene(string sceneName) { EngineHost.LoadScene(sceneName); }
     }

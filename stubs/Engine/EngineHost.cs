@@ -31,6 +31,9 @@ namespace UnityEngine
         public static event Action FrameUpdate;
         public static event Action Resetting;
 
+        // What the host builds as a scene's named objects when a scene of that name loads.
+        public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
+
         public static string persistentDataPath
         {
             get
@@ -478,6 +481,8 @@ namespace UnityEngine
             foreach (var go in s_Objects.ToArray())
                 if (go.m_Transform.m_Parent == null && !go.m_DontDestroy) DestroyNow(go);
             Application.loadedLevelName = name;
+            Action build;
+            if (Scenes.TryGetValue(name, out build)) build();
         }
 
         // ---- lookups ----

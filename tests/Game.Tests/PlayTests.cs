@@ -87,7 +87,7 @@ public class PlayTests : RunningGame
     }
 
     [Fact]
-    public void TutorialStartsOnTheSceneListOnlyWhileAtItsFirstUnit()
+    public void TutorialStartsOnTheSceneListAndGoesOnInTheTutorialSceneOnlyWhileAtItsFirstUnit()
     {
         SceneListContent();
         Menu.button_Start.onClick.Invoke();
@@ -96,6 +96,18 @@ public class PlayTests : RunningGame
         Assert.True(UFSingleton<TutorialManager>.Instance.isTutorialing);
         Assert.True(GameObject.Find("RootCanvas/GlobalBlock").activeSelf && tip.gameObject.activeInHierarchy);
         Assert.Equal(UFSingleton<UFLocalization>.Instance.GetLocalizationText("Tutorial_0_0"), tip.descriptionText.text);
+
+        // Tapping the highlighted card ends unit 0 and enters the tutorial scene, where unit 1 starts.
+        RoundContent(0);
+        Button card = GameObject.Find("SceneUnit_0/selectButton").GetComponent<Button>();
+        Action tap = card.onClick.Invoke;
+        EngineHost.FrameUpdate += tap;
+        EngineHost.Step();
+        EngineHost.FrameUpdate -= tap;
+        EngineHost.Run(1f);
+        Assert.Equal(1, TutorialManager.TutorialProgress);
+        Assert.True(UFSingleton<TutorialManager>.Instance.isTutorialing && tip.gameObject.activeInHierarchy);
+        Assert.Equal(UFSingleton<UFLocalization>.Instance.GetLocalizationText("Tutorial_1_0"), tip.descriptionText.text);
 
         PlayerPrefs.SetInt("TutorialProgress", -1);
         PlayerPrefs.Save();

@@ -64,18 +64,21 @@ public abstract unsafe class RunningGame : IDisposable
     }
 
     /// <summary>
-    /// What a round's prefabs hold that their scripts look up by name: the scene's layers and points,
+    /// What a round's prefabs hold that their scripts look up by name: the scenes' layers and points,
     /// the stick man's posture (its body parts under Body), its expression and the pose it imitates.
     /// </summary>
-    protected static void RoundContent(int sceneID)
+    protected static void RoundContent(params int[] sceneIDs)
     {
-        GameObject scene = Resources.Load<SceneBase>("Prefabs/Scenes/Scene_" + sceneID).gameObject;
-        foreach (string path in new[] { "Layer_0", "Layer_1", "Layer_2", "Layer_3", "Layer_4", "Layer_5",
-            "Common/Coordinate/LeftBottom", "Common/PlayerPos", "Common/VehiclePos" })
+        foreach (int sceneID in sceneIDs)
         {
-            Child(scene, path);
+            GameObject scene = Resources.Load<SceneBase>("Prefabs/Scenes/Scene_" + sceneID).gameObject;
+            foreach (string path in new[] { "Layer_0", "Layer_1", "Layer_2", "Layer_3", "Layer_4", "Layer_5",
+                "Common/Coordinate/LeftBottom", "Common/PlayerPos", "Common/VehiclePos" })
+            {
+                Child(scene, path);
+            }
+            Child(scene, "Common/Coordinate/RightTop").localPosition = new Vector3(40, 20);
         }
-        Child(scene, "Common/Coordinate/RightTop").localPosition = new Vector3(40, 20);
         GameObject stickMan = Resources.Load<GameObject>("Prefabs/Vehicles/None/Women/None_Women_1");
         stickMan.AddComponent<Rigidbody2D>();
         stickMan.AddComponent<StickManPosture>().fixedJointsWithVehicle = new Rigidbody2D[0];

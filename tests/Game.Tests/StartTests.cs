@@ -53,6 +53,29 @@ public class StartTests : RunningGame
     }
 
     [Fact]
+    public void AnotherSceneTakesTheOldLevelAwayAndTheSameSceneIsReplayedInPlace()
+    {
+        RoundContent(1, 2);
+        UFSingleton<GameDataManager>.Instance.Unlock(GlobalDefine.EntityType.Scene, 2);
+        GameplayManager play = UFSingleton<GameplayManager>.Instance;
+        play.OnSceneSelect(1);
+        EngineHost.Step();
+        SceneBase level = Object.FindObjectOfType<SceneBase>();
+        List<GameState> seen = Listen();
+        play.OnSceneSelect(1);
+        EngineHost.Step();
+        Assert.Same(level, Assert.Single(Object.FindObjectsOfType<SceneBase>()));
+        Assert.Equal(GameState.OnReplay, seen[0]);
+
+        Game.EnterMenuScene(false);
+        play.OnSceneSelect(2);
+        EngineHost.Step();
+        Assert.Equal("Scene_2", Assert.Single(Object.FindObjectsOfType<SceneBase>()).name);
+        Assert.Single(Object.FindObjectsOfType<StickManBase>());
+        Assert.Equal(GameState.WaitForLaunch, Game.gameState);
+    }
+
+    [Fact]
     public void ARoundStartsCountsDownRecoversPausesAndResumes()
     {
         PauseFormContent();
@@ -89,6 +112,7 @@ public class StartTests : RunningGame
         double resets = Progress(GlobalDefine.AchievementType.ClickResetButtonTimes);
         RoundContent(1);
         UFSingleton<GameplayManager>.Instance.OnSceneSelect(1);
+        EngineHost.Step();
         StickManBase played = UFSingleton<GameplayManager>.Instance.GetStickMan();
         Game.StartGame();
         Game.CountDown();
