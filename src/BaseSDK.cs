@@ -56,11 +56,10 @@ public enum FeedbackSDKType
     AliFeedback,
 }
 /// <summary>
-/// Handed to a service manager's Initial; names the SDK package the manager stands for.
+/// Handed to a service manager's Initial, which keeps it as its sdkInfo.
 /// </summary>
 public class SDKUnitInfo
 {
-    public SDKPackageType packageType;
 }
 /// <summary>
 /// Unidentify stays last as the fallback for unknown packages.

@@ -29,13 +29,13 @@ public class SDKBinding : Singleton<SDKBinding>
     public SDKBinding()
     {
         videoAdsManager = new VideoAdsManager();
-        videoAdsManager.Initial(new SDKUnitInfo() { packageType = SDKPackageType.Unidentify });
+        videoAdsManager.Initial(new SDKUnitInfo());
 
         shareManager = new ShareManager();
-        shareManager.Initial(new SDKUnitInfo() { packageType = SDKPackageType.Share });
+        shareManager.Initial(new SDKUnitInfo());
 
         reviewManager = new ReviewManager();
-        reviewManager.Initial(new SDKUnitInfo() { packageType = SDKPackageType.DG });
+        reviewManager.Initial(new SDKUnitInfo());
     }
 
     #region 内购

@@ -5,23 +5,14 @@
 public class Singleton<T> where T : class, new()
 {
     private static T _Instance;
-    private static readonly object _lock = new object();
 
     public static T Instance
     {
         get
         {
-            // The first check skips the lock on the common path. The second check inside the lock
-            // stops two threads from both creating an instance.
             if (_Instance == null)
             {
-                lock (_lock)
-                {
-                    if (_Instance == null)
-                    {
-                        _Instance = new T();
-                    }
-                }
+                _Instance = new T();
             }
             return _Instance;
         }

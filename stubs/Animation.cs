@@ -27,13 +27,6 @@ namespace UnityEngine
             bools[name] = value;
         }
 
-        // A trigger reads as a bool: set until something resets it.
-        public bool GetBool(string name)
-        {
-            bool value;
-            return bools.TryGetValue(name, out value) && value;
-        }
-
         public void SetTrigger(string name)
         {
             bools[name] = true;
@@ -129,10 +122,6 @@ namespace UnityEngine
             }
             Keyframe k0 = m_Keys[i];
             Keyframe k1 = m_Keys[i + 1];
-            if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent))
-            {
-                return k0.value;
-            }
             float dt = k1.time - k0.time;
             float t = (time - k0.time) / dt;
             float t2 = t * t;

@@ -29,11 +29,6 @@ namespace UnityEngine.Events
         {
             return listeners.ToArray();
         }
-
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
     }
 
     [Serializable]

@@ -165,22 +165,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed class CircleCollider2D : Collider2D
-    {
-    }
-
-    public sealed class PolygonCollider2D : Collider2D
-    {
-    }
-
-    public sealed class EdgeCollider2D : Collider2D
-    {
-    }
-
-    public sealed class CapsuleCollider2D : Collider2D
-    {
-    }
-
     // What a collision message carries, seen from the script receiving it: collider is the other one.
     public class Collision2D
     {
@@ -251,17 +235,10 @@ namespace UnityEngine
 
         public float breakForce { get; set; } = float.PositiveInfinity;
 
-        public float breakTorque { get; set; } = float.PositiveInfinity;
-
         // Nothing is simulated, so the joint carries no load.
         public Vector2 reactionForce
         {
             get { return Vector2.zero; }
-        }
-
-        public float reactionTorque
-        {
-            get { return 0f; }
         }
     }
 
@@ -276,8 +253,6 @@ namespace UnityEngine
     public sealed class HingeJoint2D : AnchoredJoint2D
     {
         public JointAngleLimits2D limits { get; set; }
-
-        public bool useLimits { get; set; }
 
         // The connected body's rotation relative to this joint's body, in degrees (the world
         // stands in for a missing connected body).
@@ -316,34 +291,9 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = -5;
 
-        // Pairs of layers whose collisions are ignored; always kept as (low, high).
-        private static readonly HashSet<long> ignoredLayerPairs = new HashSet<long>();
-
-        static Physics2D()
-        {
-            EngineHost.Resetting += () => ignoredLayerPairs.Clear();
-        }
-
+        // There is no collision world, so there is nothing to ignore.
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
         {
-            if (ignore)
-            {
-                ignoredLayerPairs.Add(LayerPair(layer1, layer2));
-            }
-            else
-            {
-                ignoredLayerPairs.Remove(LayerPair(layer1, layer2));
-            }
-        }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-        {
-            return ignoredLayerPairs.Contains(LayerPair(layer1, layer2));
-        }
-
-        private static long LayerPair(int layer1, int layer2)
-        {
-            return layer1 < layer2 ? ((long)layer1 << 32) | (uint)layer2 : ((long)layer2 << 32) | (uint)layer1;
         }
 
         // There is no collision world, so queries find nothing.

@@ -13,8 +13,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
 
         public int sortingOrder { get; set; }
-
-        public string sortingLayerName { get; set; } = "Default";
     }
 
     public sealed class SpriteRenderer : Renderer
@@ -29,10 +27,6 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         public Rect rect { get; private set; }
-    }
-
-    public class Material : Object
-    {
     }
 
     public enum TextureFormat
@@ -233,15 +227,6 @@ namespace UnityEngine
                 eye.z + position.z);
         }
 
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 eye = transform.position;
-            return new Vector3(
-                ((position.x - eye.x) / HalfWidth + 1f) / 2f * Screen.width,
-                ((position.y - eye.y) / orthographicSize + 1f) / 2f * Screen.height,
-                position.z - eye.z);
-        }
-
         // From the near clip plane straight into the screen.
         public Ray ScreenPointToRay(Vector3 position)
         {
@@ -307,10 +292,6 @@ namespace UnityEngine
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; }
-
-        public Camera worldCamera { get; set; }
-
         public bool overrideSorting { get; set; }
 
         public int sortingOrder { get; set; }
@@ -321,8 +302,6 @@ namespace UnityEngine
         public float alpha { get; set; } = 1f;
 
         public bool interactable { get; set; } = true;
-
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     // The immediate-mode GUI: nothing is drawn and no one clicks.

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: Application, Screen, the platform enums and SceneManager.
 using System;
-using System.Runtime.InteropServices;
 
 namespace UnityEngine
 {
@@ -23,22 +22,6 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage { get { return EngineHost.systemLanguage; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
         public static string loadedLevelName { get; internal set; } = "";
-        public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static int targetFrameRate { get; set; } = -1;
-
-        public static RuntimePlatform platform
-        {
-            get
-            {
-                if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows)) return RuntimePlatform.WindowsPlayer;
-                if (RuntimeInformation.IsOSPlatform(OSPlatform.OSX)) return RuntimePlatform.OSXPlayer;
-                return RuntimePlatform.LinuxPlayer;
-            }
-        }
-
-        // OnApplicationQuit to every script, and PlayerPrefs are saved, as the engine does on quitting.
-        public static void Quit() { EngineHost.Quit(); }
     }
 
     public static class Screen
@@ -52,19 +35,6 @@ namespace UnityEngine
         NotReachable = 0,
         ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2,
-    }
-
-    // Unity's values.
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
     }
 
     // Unity's values.

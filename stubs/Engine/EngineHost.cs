@@ -50,19 +50,7 @@ namespace UnityEngine
 
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
-        public static void SetScreenSize(int width, int height)
-        {
-            s_ScreenWidth = width;
-            s_ScreenHeight = height;
-        }
-
         public static void PressKey(KeyCode key) { Input.Press(key); }
-
-        public static void PressMouse(int button, Vector3 position)
-        {
-            Input.mousePosition = position;
-            Input.Press(KeyCode.Mouse0 + button);
-        }
 
         public static void Run(float seconds, float deltaTime = 1f / 60f)
         {

@@ -37,21 +37,5 @@ namespace UnityEngine
         {
             return System.Array.IndexOf(s_Layers, layerName);
         }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < 32 ? s_Layers[layer] ?? "" : "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (var n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer != -1) mask |= 1 << layer;
-            }
-            return mask;
-        }
     }
 }

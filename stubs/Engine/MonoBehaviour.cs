@@ -58,7 +58,6 @@ namespace UnityEngine
         // ---- Invoke ----
 
         public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
         public bool IsInvoking() { return EngineHost.IsInvoking(this, null); }
         public bool IsInvoking(string methodName) { return EngineHost.IsInvoking(this, methodName); }
         public void CancelInvoke() { EngineHost.CancelInvoke(this, null); }

@@ -11,18 +11,13 @@ namespace UnityEngine
 {
     public class Object
     {
-        static int s_NextId;
-
         [NonSerialized] internal bool m_Destroyed;
         [NonSerialized] string m_Name = "";
-        [NonSerialized] readonly int m_InstanceId = --s_NextId;
 
         public string name { get { return GetName(); } set { SetName(value); } }
 
         internal virtual string GetName() { return m_Name; }
         internal virtual void SetName(string value) { m_Name = value; }
-
-        public int GetInstanceID() { return m_InstanceId; }
 
         public override string ToString() { return Alive(this) ? name + " (" + GetType().FullName + ")" : "null"; }
 
@@ -196,11 +191,6 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t)
         {
             if (Alive(obj)) EngineHost.DestroyLater(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (Alive(obj)) EngineHost.DestroyNow(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)

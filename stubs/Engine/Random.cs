@@ -5,8 +5,6 @@ namespace UnityEngine
     {
         static System.Random s_Random = new System.Random();
 
-        public static void InitState(int seed) { s_Random = new System.Random(seed); }
-
         // [0, 1], both ends included.
         public static float value { get { return s_Random.Next(0, (1 << 24) + 1) / (float)(1 << 24); } }
 
@@ -18,16 +16,6 @@ namespace UnityEngine
             if (minInclusive == maxExclusive) return minInclusive;
             // Reversed bounds: (maxExclusive, minInclusive], as the engine does.
             return maxExclusive + 1 + s_Random.Next(minInclusive - maxExclusive);
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = Range(0f, 2f * Mathf.PI);
-                float radius = Mathf.Sqrt(value);
-                return new Vector2(Mathf.Cos(angle) * radius, Mathf.Sin(angle) * radius);
-            }
         }
     }
 }

@@ -4,7 +4,6 @@ namespace UnityEngine
     public static class Time
     {
         internal static double s_Time;
-        internal static double s_UnscaledTime;
         internal static double s_FixedTime;
         internal static double s_Realtime;
         internal static float s_DeltaTime;
@@ -16,9 +15,7 @@ namespace UnityEngine
 
         public static float time { get { return (float)(s_InFixedStep ? s_FixedTime : s_Time); } }
         public static float deltaTime { get { return s_InFixedStep ? s_FixedDeltaTime : s_DeltaTime; } }
-        public static float unscaledTime { get { return (float)s_UnscaledTime; } }
         public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-        public static float fixedTime { get { return (float)s_FixedTime; } }
         public static float fixedDeltaTime { get { return s_FixedDeltaTime; } set { s_FixedDeltaTime = Mathf.Max(value, 0.0001f); } }
         public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = Mathf.Max(value, 0f); } }
         public static float realtimeSinceStartup { get { return (float)s_Realtime; } }
@@ -30,13 +27,12 @@ namespace UnityEngine
             s_UnscaledDeltaTime = dt;
             s_DeltaTime = dt * s_TimeScale;
             s_Time += s_DeltaTime;
-            s_UnscaledTime += dt;
             s_Realtime += dt;
         }
 
         internal static void Reset()
         {
-            s_Time = s_UnscaledTime = s_FixedTime = s_Realtime = 0;
+            s_Time = s_FixedTime = s_Realtime = 0;
             s_DeltaTime = s_UnscaledDeltaTime = 0f;
             s_FrameCount = 0;
             s_InFixedStep = false;

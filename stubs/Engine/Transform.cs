@@ -61,7 +61,6 @@ namespace UnityEngine
         }
 
         public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-        public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
         static Vector3 Divide(Vector3 a, Vector3 b)
         {
@@ -111,13 +110,6 @@ namespace UnityEngine
         public int childCount { get { return m_Children.Count; } }
 
         public Transform GetChild(int index) { return m_Children[index]; }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent)
-                if (t == parent) return true;
-            return false;
-        }
 
         public void SetParent(Transform p) { SetParent(p, true); }
 
@@ -200,7 +192,6 @@ namespace UnityEngine
             return roots;
         }
 
-        public int GetSiblingIndex() { return Math.Max(0, Siblings().IndexOf(this)); }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
@@ -232,17 +223,10 @@ namespace UnityEngine
 
         internal RectTransform() { }
 
-        public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
         public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
         public Vector2 anchoredPosition { get { return m_AnchoredPosition; } set { m_AnchoredPosition = value; } }
         public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
         public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
-
-        public Vector3 anchoredPosition3D
-        {
-            get { return new Vector3(m_AnchoredPosition.x, m_AnchoredPosition.y, m_LocalPosition.z); }
-            set { m_AnchoredPosition = value; m_LocalPosition.z = value.z; }
-        }
 
         Rect ParentRect { get { var p = m_Parent as RectTransform; return p != null ? p.rect : Rect.zero; } }
 

@@ -23,17 +23,13 @@ public class REC : MonoBehaviour
         }
     }
 
-    public bool IsRecording { get; private set; }
-
     public void StartRecord()
     {
-        IsRecording = true;
         Debug.Log("[REC stand-in] recording started (nothing is recorded)");
     }
 
     public void StopRecord()
     {
-        IsRecording = false;
         Debug.Log("[REC stand-in] recording stopped");
     }
 }

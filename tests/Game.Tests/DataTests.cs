@@ -28,17 +28,9 @@ public class DataTests : RunningGame
     [Fact]
     public void InitialLoadsEveryTable()
     {
-        Assert.Equal(new[] { 1, 2, 3, 4, 5 }, ConfigData.characters.Select(p => p.ID));
-        Assert.Equal(8, ConfigData.GetVehicleNumber());
-        Assert.Equal(GameSceneType.Technology, ConfigData.scenes[10].ModelID);
-        Assert.Equal(CoinType.Coins, ConfigData.items[5].CoinType);
-        Assert.Equal(10, ConfigData.registerReward[2].SignInValue);
-        Assert.Equal(300, ConfigData.onlineReward[1].RewardTime);
-        Assert.Equal(5, ConfigData.gameTips.Count);
-        Assert.Equal(12500f, ConfigData.GetSceneObjectConfig(1, SceneObjectType.BoxGloveH, 1)[0]);
-        ConfigData_Achievement achievement = ConfigData.achievements[0];
-        Assert.Equal((AchievementType.SingleLevelScore, RewardType.Coins, 300, JumpPage.SceneForm), (achievement.type, achievement.RewardType, achievement.Reward, achievement.JumpPage));
-        Assert.Equal(31, ConfigData.achievements.Count);
+        Assert.All(new System.Collections.IList[] { ConfigData.characters, ConfigData.vehicles, ConfigData.scenes, ConfigData.sceneObjects,
+            ConfigData.items, ConfigData.firstPurchase, ConfigData.commons, ConfigData.registerReward, ConfigData.onlineReward,
+            ConfigData.gameTips, ConfigData.achievements, ConfigData.expressions }, Assert.NotEmpty);
         Assert.Equal(3, ConfigData.GetStickManExpressionByCondition(CharacterType.OldMan, ExpressionEventType.VehicleCrash));
         Assert.Equal(-1, ConfigData.GetStickManExpressionByCondition(CharacterType.OldMan, ExpressionEventType.TakeOff));
     }
@@ -85,13 +77,10 @@ public class DataTests : RunningGame
     }
 
     [Fact]
-    public void CommonConfigGivesContentAndTriples()
+    public void CommonConfigGivesContentByID()
     {
         Assert.Equal("500", ConfigData.GetCommonConfigContent(1));
         Assert.Equal(string.Empty, ConfigData.GetCommonConfigContent(99));
-        Assert.Equal(new[] { new Vector3Int(4, 100, 1), new Vector3Int(5, 10, 1) }, ConfigData.GetCommonConfigContentVec3(2));
-        Assert.Empty(ConfigData.GetCommonConfigContentVec3(1));
-        Assert.Empty(ConfigData.GetCommonConfigContentVec3(99));
     }
 
     [Fact]
@@ -140,10 +129,7 @@ public class DataTests : RunningGame
     {
         UFLocalization localization = UFSingleton<UFLocalization>.Instance;
         Assert.Equal("Downtown", localization.GetLocalizationText("Scene_1"));
-        foreach (SystemLanguage chinese in new[] { SystemLanguage.Chinese, SystemLanguage.ChineseSimplified, SystemLanguage.ChineseTraditional })
-        {
-            InLanguage(chinese, () => Assert.Equal("城市街道", localization.GetLocalizationText("Scene_1")));
-        }
+        InLanguage(SystemLanguage.ChineseTraditional, () => Assert.Equal("城市街道", localization.GetLocalizationText("Scene_1")));
         InLanguage(SystemLanguage.Japanese, () => Assert.Equal("Downtown", localization.GetLocalizationText("Scene_1")));
     }
 

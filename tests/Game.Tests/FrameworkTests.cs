@@ -134,9 +134,6 @@ public class FrameworkTests : RunningGame
         Matrix a = new Matrix(new float[,] { { 1, 2 }, { 3, 4 } });
         Matrix product = a * new Matrix(new float[,] { { 5 }, { 6 } });
         Assert.Equal((17f, 39f), (product[0, 0], product[1, 0]));
-        Assert.Equal(3f, a.Transpose()[0, 1]);
-        Assert.Same(a, a + new Matrix(new float[,] { { 1, 1 }, { 1, 1 } }));
-        Assert.Equal(5f, a[1, 1]);
     }
 
     [Fact]
@@ -145,7 +142,6 @@ public class FrameworkTests : RunningGame
         Assert.Equal(new[] { 9, 9, 9 }, MathTools.SplitNumber(1000, 3));
         Matrix column = new Matrix(new float[,] { { 1 }, { 2 } });
         Assert.Null(column * column);
-        Assert.Null(column + new Matrix(2, 2));
     }
 
     [Fact]

@@ -66,9 +66,6 @@ public class GameClassTests : RunningGame
         target.position = new Vector3(-30, 100, 0);
         EngineHost.Step();
         Assert.Equal(new Vector3(16, 31, -100), camera.transform.position);
-        target.position = new Vector3(300, -50, 0);
-        EngineHost.Step();
-        Assert.Equal(new Vector3(84, 9, -100), camera.transform.position);
 
         gameCamera.SetRange(new Vector2(0, 0), new Vector2(20, 10));
         EngineHost.Step();

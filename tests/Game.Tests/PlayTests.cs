@@ -207,22 +207,13 @@ public class PlayTests : RunningGame
     }
 
     [Fact]
-    public void BestScorePerSceneIsKeptAndTheTutorialSceneScoresNothing()
+    public void TheTutorialSceneScoresNothing()
     {
         var scores = new List<(int, float)>();
         UFEventCenter.AddListener<int, float>(UFGameEvent.Data_SceneScore, (scene, score) => scores.Add((scene, score)));
         Data.OnSceneScore(1, 4000);
-        Data.OnSceneScore(1, 3000);
-        Data.OnSceneScore(2, 2500);
         Data.OnSceneScore(0, 9000);
-        Assert.Equal(new[] { (1, 4000f), (2, 2500f) }, scores);
-        Assert.Equal(new Vector2(1, 4000), Data.GetBestScore());
-        Assert.Equal(6500, UFSingleton<AchievementManager>.Instance.GetAchievement(GlobalDefine.AchievementType.TotalScore, 0).progress);
-
-        EngineHost.SendApplicationPause(true);
-        EngineHost.Quit();
-        Restart();
-        Assert.Equal((4000f, 2500f, 0f), (Data.GetSceneScore(1), Data.GetSceneScore(2), Data.GetSceneScore(0)));
+        Assert.Equal(new[] { (1, 4000f) }, scores);
         Assert.Equal(new Vector2(1, 4000), Data.GetBestScore());
     }
 

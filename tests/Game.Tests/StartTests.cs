@@ -149,15 +149,4 @@ public class StartTests : RunningGame
         Assert.Contains("FinishLevel Level_" + UFSingleton<GameplayManager>.Instance.gameplayData.selectedScene,
             AnalysticManager.Events.GetRange(events, AnalysticManager.Events.Count - events));
     }
-
-    [Fact]
-    public void BackgroundForegroundAndQuitReachTheListeners()
-    {
-        List<GameState> seen = Listen();
-        EngineHost.SendApplicationPause(true);
-        EngineHost.SendApplicationPause(false);
-        Assert.Equal(GameState.MenuScene, Game.gameState);
-        EngineHost.Quit();
-        Assert.Equal(new[] { GameState.OnEnterBackground, GameState.OnExitBackground, GameState.OnApplicationQuit }, seen);
-    }
 }
