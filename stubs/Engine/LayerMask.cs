@@ -5,7 +5,8 @@ namespace UnityEngine
 {
     public struct LayerMask
     {
-        // The project's layer settings: Unity's built-in layers and the names in GlobalDefine.CollisionLayer.
+        // The project's layer settings: Unity's built-in layers, the names in GlobalDefine.CollisionLayer and
+        // DisplayModel, the layer DisplayManager puts its preview on.
         static readonly string[] s_Layers = BuildTable();
 
         static string[] BuildTable()
@@ -22,6 +23,7 @@ namespace UnityEngine
             t[11] = "BrokenVehicle";
             t[12] = "VehicleIgnoreStickMan";
             t[13] = "Ground";
+            t[14] = "DisplayModel";
             return t;
         }
 

@@ -119,6 +119,8 @@ public class UnlockTests : RunningGame
         Assert.Equal(new[] { (CharacterType.Programmer, CharacterType.Women) }, selections);
         Assert.Equal(CharacterType.Programmer, Selection.selectedCharacter);
         Assert.Equal(PostureType.None_Programmer_1, Selection.selectedPosture);
+        Assert.NotEqual(-1, LayerMask.NameToLayer("DisplayModel"));
+        Assert.Equal(LayerMask.NameToLayer("DisplayModel"), UFSingleton<DisplayManager>.Instance.container.GetChild(0).gameObject.layer);
     }
 
     [Fact]
