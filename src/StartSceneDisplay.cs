@@ -49,6 +49,7 @@ public class StartSceneDisplay : MonoBehaviour
         _camera.transform.position = new Vector3(25.9f, -59.9f, -100);
 
         LoadScene();
+        CreateStickManWithVehicle();
     }
 
     private void CreateCharacterAndLaunch()

@@ -79,18 +79,30 @@ public abstract unsafe class RunningGame : IDisposable
             }
             Child(scene, "Common/Coordinate/RightTop").localPosition = new Vector3(40, 20);
         }
-        GameObject stickMan = Resources.Load<GameObject>("Prefabs/Vehicles/None/Women/None_Women_1");
-        stickMan.AddComponent<Rigidbody2D>();
-        stickMan.AddComponent<StickManPosture>().fixedJointsWithVehicle = new Rigidbody2D[0];
-        stickMan.AddComponent<StickManHumanoid>();
+        PostureContent(GlobalDefine.VehicleType.None, GlobalDefine.CharacterType.Women);
         GameObject pose = Resources.Load<StickManAnimation>("Prefabs/Animations/None_Women_1").gameObject;
         Child(pose, "Pose", typeof(Animator));
         foreach (GlobalDefine.BodyType part in Enum.GetValues(typeof(GlobalDefine.BodyType)))
         {
-            Child(stickMan, "Body/" + part, typeof(Rigidbody2D), typeof(StickManBodyPart));
             Child(pose, "Pose/" + part, typeof(Anima2D.Bone2D));
         }
-        Child(Resources.Load<StickManExpression>("Prefabs/Expression/Women").gameObject, "Container/Idle/Body/Head/Container");
+    }
+
+    /// <summary>
+    /// A posture 1 prefab: its rigidbody and scripts, its body parts under Body; and its character's expression.
+    /// </summary>
+    protected static GameObject PostureContent(GlobalDefine.VehicleType vehicle, GlobalDefine.CharacterType character)
+    {
+        GameObject stickMan = Resources.Load<GameObject>(GlobalDefine.PrefabPath.VEHICLE + vehicle + "/" + character + "/" + vehicle + "_" + character + "_1");
+        stickMan.AddComponent<Rigidbody2D>();
+        stickMan.AddComponent<StickManPosture>().fixedJointsWithVehicle = new Rigidbody2D[0];
+        stickMan.AddComponent<StickManHumanoid>();
+        foreach (GlobalDefine.BodyType part in Enum.GetValues(typeof(GlobalDefine.BodyType)))
+        {
+            Child(stickMan, "Body/" + part, typeof(Rigidbody2D), typeof(StickManBodyPart));
+        }
+        Child(Resources.Load<StickManExpression>("Prefabs/Expression/" + character).gameObject, "Container/Idle/Body/Head/Container");
+        return stickMan;
     }
 
     static void ResetStatics(Type type)

@@ -53,6 +53,50 @@ public class StartTests : RunningGame
     }
 
     [Fact]
+    public void TheMenuShowcaseHoldsARiderOnItsVehicleStillUntilGLaunchesThem()
+    {
+        // The DisplayScene prefab and the showcase's vehicle, as the engine's prefabs hold them.
+        GameObject scene = Resources.Load<GameObject>("Prefabs/DisplayScene/DisplayScene");
+        for (int i = 5; i >= 0; i--)
+        {
+            Child(scene, "Layer_" + i).SetAsFirstSibling();
+        }
+        Child(scene, "SceneObjects/Accelerate", typeof(AreaEffector2D));
+        Child(scene, "Common/Coordinate/LeftBottom");
+        Child(scene, "Common/Coordinate/RightTop").localPosition = new Vector3(40, 20);
+        Child(scene, "Common/VehiclePos").localPosition = new Vector3(3, 4);
+        GameObject cart = Resources.Load<VehicleBase>(GlobalDefine.PrefabPath.VEHICLE + GlobalDefine.VehicleType.ShoppingCart).gameObject;
+        cart.AddComponent<Rigidbody2D>().mass = 3;
+        for (var character = GlobalDefine.CharacterType.Women; character < GlobalDefine.CharacterType.Length; character++)
+        {
+            Child(cart, "Postures/" + character + "/1");
+            PostureContent(GlobalDefine.VehicleType.ShoppingCart, character);
+        }
+        var logged = new List<string>();
+        Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) logged.Add(text + stack); };
+        Application.logMessageReceived += log;
+
+        // The menu scene's showcase, its inspector field set before it wakes.
+        GameObject holder = new GameObject("StartSceneDisplay");
+        holder.SetActive(false);
+        holder.AddComponent<StartSceneDisplay>()._vehicleType = GlobalDefine.VehicleType.ShoppingCart;
+        holder.SetActive(true);
+        EngineHost.Run(0.1f);
+        VehicleBase vehicle = Assert.Single(Object.FindObjectsOfType<VehicleBase>());
+        StickManBase stickMan = Assert.Single(Object.FindObjectsOfType<StickManBase>());
+        Assert.Equal((GlobalDefine.VehicleType.ShoppingCart, new Vector3(3, 4)), (vehicle.vehicleType, vehicle.transform.position));
+        Assert.True(vehicle.GetRigidBody().isKinematic && stickMan.GetComponent<Rigidbody2D>().isKinematic);
+        Assert.Equal(15f, Object.FindObjectOfType<AreaEffector2D>().forceMagnitude);
+
+        EngineHost.PressKey(KeyCode.G);
+        EngineHost.Step();
+        Application.logMessageReceived -= log;
+        Assert.Empty(logged);
+        Assert.False(vehicle.GetRigidBody().isKinematic || stickMan.GetComponent<Rigidbody2D>().isKinematic);
+        Assert.NotEqual(Vector2.zero, vehicle.GetRigidBody().velocity);
+    }
+
+    [Fact]
     public void AnotherSceneTakesTheOldLevelAwayAndTheSameSceneIsReplayedInPlace()
     {
         RoundContent(1, 2);
