@@ -130,8 +130,10 @@ public class PlayTests : RunningGame
         }
     }
 
-    [Fact]
-    public void ARoundPlayedFromTheSceneListEndsByItselfAndPaysItsScore()
+    // Scene 1 entered from the menu's scene list past the tutorial, with a round's content and what
+    // content adds to the prefabs; then, after beforeLaunch, the start button held 0.5 s and let go and
+    // what the physics engine sends as the stick man leaves the ground.
+    static GameplayForm PlaySceneOne(Action content, Action<GameplayForm> beforeLaunch = null)
     {
         PlayerPrefs.SetInt("TutorialProgress", -1);
         PlayerPrefs.Save();
@@ -140,24 +142,39 @@ public class PlayTests : RunningGame
         RoundContent(1);
         GameEndContent();
         Child(Resources.Load<GameObject>(UFUIDefine.GetUIFormPath(UIFormName.GameplayForm)).GetComponent<GameplayForm>().startButton.gameObject, "Icon");
-        var logged = new List<string>();
-        Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) logged.Add(text + stack); };
-        Application.logMessageReceived += log;
-        var heard = new List<GameState>();
-        UFEventCenter.AddListener<GameState>(UFGameEvent.OnGameStateChange, heard.Add);
+        content();
 
         Menu.button_Start.onClick.Invoke();
         EngineHost.Run(1f);
         UnityEngine.Object.FindObjectsOfType<SceneUnit>().Single(card => card.sceneID == 1).selectButton.onClick.Invoke();
         EngineHost.Run(1f);
         GameplayForm play = UnityEngine.Object.FindObjectOfType<GameplayForm>();
+        beforeLaunch?.Invoke(play);
         play.startButton.OnPointerDown(null);
         EngineHost.Run(0.5f);
         play.startButton.OnPointerUp(null);
-        // What the physics engine sends as the stick man leaves the ground.
         GameObject ground = new GameObject("Ground", typeof(BoxCollider2D)) { tag = "Ground" };
-        StickManBase stickMan = UFSingleton<GameplayManager>.Instance.GetStickMan();
-        typeof(StickManBase).GetMethod("OnTriggerExit2D", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(stickMan, new object[] { ground.GetComponent<Collider2D>() });
+        Send(UFSingleton<GameplayManager>.Instance.GetStickMan(), "OnTriggerExit2D", ground);
+        return play;
+    }
+
+    // A trigger message as the physics engine sends it to a script, for the collider of other.
+    static void Send<T>(T script, string message, GameObject other)
+    {
+        typeof(T).GetMethod(message, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(script, new object[] { other.GetComponent<Collider2D>() });
+    }
+
+    [Fact]
+    public void ARoundPlayedFromTheSceneListEndsByItselfAndPaysItsScore()
+    {
+        var logged = new List<string>();
+        Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) logged.Add(text + stack); };
+        var heard = new List<GameState>();
+        PlaySceneOne(() =>
+        {
+            Application.logMessageReceived += log;
+            UFEventCenter.AddListener<GameState>(UFGameEvent.OnGameStateChange, heard.Add);
+        });
         EngineHost.Run(7f);
         Application.logMessageReceived -= log;
 
@@ -170,6 +187,157 @@ public class PlayTests : RunningGame
         Assert.Contains("StartLevel Level_1", AnalysticManager.Events);
         Assert.Equal(new[] { GameState.OnEnterGameplayScene, GameState.WaitForLaunch, GameState.OnStickManExitVehicle,
             GameState.OnStartButtonClick, GameState.OnGameStart, GameState.OnCountDown, GameState.OnGameEnd }, heard);
+    }
+
+    // What the physics engine would give each frame: the stick man turned by degrees, or moved by a step.
+    static void EachFrame(float seconds, float degrees, Vector3 step)
+    {
+        Transform stickMan = UFSingleton<GameplayManager>.Instance.GetStickMan().transform;
+        Action move = () => { stickMan.eulerAngles += new Vector3(0, 0, degrees); stickMan.position += step; };
+        EngineHost.FrameUpdate += move;
+        EngineHost.Run(seconds);
+        EngineHost.FrameUpdate -= move;
+    }
+
+    [Fact]
+    public void FlipsInFlightMakeAComboThatEndsTwoSecondsAfterTheLastOne()
+    {
+        var heard = new List<(GlobalDefine.GameplayEvent, object)>();
+        PlaySceneOne(() =>
+        {
+            // The gameplay form's combo page, with a Text on each tally.
+            ComboPage page = Resources.Load<ComboPage>("Prefabs/UI/ComboPage");
+            page.transform.SetParent(Resources.Load<GameplayForm>(UFUIDefine.GetUIFormPath(UIFormName.GameplayForm)).transform, false);
+            foreach (Transform info in page.comboInfos)
+            {
+                Child(info.gameObject, "Text", typeof(Text));
+            }
+        });
+        UFEventCenter.AddListener<GlobalDefine.GameplayEvent, object>(UFGameEvent.GP_GameplayEvent, (type, arg) => heard.Add((type, arg)));
+        EachFrame(2f, 12, Vector3.zero);
+        EngineHost.Run(2f);
+
+        GlobalDefine.GameplayEvent[] kinds = { GlobalDefine.GameplayEvent.Rotation, GlobalDefine.GameplayEvent.Combo, GlobalDefine.GameplayEvent.MaxCombo };
+        // The page counts a flip while the flip is being told, so its combo is heard first.
+        Assert.Equal(new (GlobalDefine.GameplayEvent, object)[] {
+            (GlobalDefine.GameplayEvent.Combo, 1), (GlobalDefine.GameplayEvent.Rotation, null), (GlobalDefine.GameplayEvent.Combo, 2), (GlobalDefine.GameplayEvent.Rotation, null),
+            (GlobalDefine.GameplayEvent.Combo, 3), (GlobalDefine.GameplayEvent.Rotation, null), (GlobalDefine.GameplayEvent.MaxCombo, 3) },
+            heard.Where(e => kinds.Contains(e.Item1)));
+        Assert.Equal("Flip*3", UnityEngine.Object.FindObjectOfType<ComboPage>().comboInfos[0].GetComponentInChildren<Text>().text);
+    }
+
+    [Fact]
+    public void ABoxGloveSetOffInFlightPunchesTheHeadAndBreaksIt()
+    {
+        var heard = new List<object>();
+        GameObject head = null;
+        PlaySceneOne(() =>
+        {
+            // Scene 1 holds a box glove; its prefab has the trigger area and the glove; the head has a collider.
+            GameObject scene = Resources.Load<GameObject>("Prefabs/Scenes/Scene_1");
+            SceneObjectHolder holder = Child(scene, "Layer_3/Holder_BoxGloveInStage_1", typeof(SceneObjectHolder)).GetComponent<SceneObjectHolder>();
+            (holder._type, holder.data) = ("BoxGloveInStage", new SceneObjectData { id = 1 });
+            GameObject box = Resources.Load<SceneObjectTrigger_BoxGloveInStage>(GlobalDefine.PrefabPath.SCENE_OBJECT + "BoxGloveInStage").gameObject;
+            Child(box, "TriggerArea", typeof(BoxCollider2D), typeof(TriggerArea2D));
+            Child(box, "Glove", typeof(BoxCollider2D), typeof(BoxGlove));
+            Child(Resources.Load<GameObject>("Prefabs/Vehicles/None/Women/None_Women_1"), "Body/Head", typeof(BoxCollider2D));
+        }, play =>
+        {
+            UFEventCenter.AddListener<SceneObjectType, object>(UFGameEvent.GP_OnSceneObjectActive, (type, obj) => heard.Add(type));
+            UFEventCenter.AddListener<GlobalDefine.GameplayEvent, object>(UFGameEvent.GP_GameplayEvent, (type, arg) => heard.Add(type));
+            UFEventCenter.AddListener<GlobalDefine.ExpressionEventType>(UFGameEvent.GP_ExpressionEvent, type => heard.Add(type));
+            head = UFSingleton<GameplayManager>.Instance.GetStickMan().GetBody("Head").gameObject;
+            Send(UnityEngine.Object.FindObjectOfType<TriggerArea2D>(), "OnTriggerEnter2D", head);
+            Assert.Empty(heard);
+        });
+        BoxGlove glove = UnityEngine.Object.FindObjectOfType<BoxGlove>();
+        Assert.Equal(1250f, glove.force);
+        heard.Clear();
+        Send(UnityEngine.Object.FindObjectOfType<TriggerArea2D>(), "OnTriggerEnter2D", head);
+        Send(glove, "OnTriggerEnter2D", head);
+        Assert.Equal(new object[] { SceneObjectType.BoxGloveInStage, GlobalDefine.ExpressionEventType.Fracture, GlobalDefine.GameplayEvent.StickManFracture, GlobalDefine.GameplayEvent.HitByBoxGlove }, heard);
+        GameSettlingArgs settled = null;
+        UFEventCenter.AddListener<UpdateUIFormData>(UFGameEvent.UI_UpdateFormContent, data => settled = data.content as GameSettlingArgs ?? settled);
+        UFSingleton<GameController>.Instance.EndGame();
+        Assert.Equal(1f, settled.fracture[0]);
+    }
+
+    [Fact]
+    public void ANewFlightHeightIsAnnouncedAndTheRadarIsSlidAwayAndBackAsSaved()
+    {
+        PlaySceneOne(() =>
+        {
+            // The gameplay form's radar: the map's corners, the button's arrow and the banner's text.
+            RadarPage radar = Resources.Load<RadarPage>("Prefabs/UI/RadarPage");
+            radar.transform.SetParent(Resources.Load<GameplayForm>(UFUIDefine.GetUIFormPath(UIFormName.GameplayForm)).transform, false);
+            Child(radar.sceneImage.gameObject, "LeftBottom");
+            Child(radar.sceneImage.gameObject, "RightTop").GetComponent<RectTransform>().anchoredPosition = new Vector2(280, 100);
+            Child(radar.radarButton.gameObject, "Image");
+            Child(radar.heightInfo.gameObject, "Text", typeof(Text));
+        });
+        RadarPage page = UnityEngine.Object.FindObjectOfType<RadarPage>();
+        EachFrame(1f, 0, Vector3.up);
+        // It starts falling; the next frame sees the top.
+        EachFrame(0.01f, 0, Vector3.down);
+        EngineHost.Step();
+        Assert.Equal("New height: 600 m", page.heightInfo.GetComponentInChildren<Text>().text);
+        Assert.True(UFSingleton<AchievementManager>.Instance.GetAchievement(GlobalDefine.AchievementType.SingleLevelFlyHeight, 1).IsComplete());
+
+        page.radarButton.onClick.Invoke();
+        EngineHost.Run(0.5f);
+        Assert.Equal(new Vector2(-page.sceneImage.rectTransform.sizeDelta.x, 0), page.radarGo.GetComponent<RectTransform>().anchoredPosition);
+        Assert.Equal(0, PlayerPrefs.GetInt("radarOn"));
+        page.radarButton.onClick.Invoke();
+        EngineHost.Run(0.5f);
+        Assert.Equal(Vector2.zero, page.radarGo.GetComponent<RectTransform>().anchoredPosition);
+        Assert.Equal(1, PlayerPrefs.GetInt("radarOn"));
+    }
+
+    [Fact]
+    public void TheTuningPanelSetsTheLaunchForceTheImitatedJumpLaunchesWith()
+    {
+        PlaySceneOne(() =>
+        {
+            // An InputField under each of the panel's nodes.
+            InlineAdjustForm panel = Resources.Load<InlineAdjustForm>(UFUIDefine.GetUIFormPath(UIFormName.InlineAdjustForm));
+            foreach (FieldInfo node in typeof(InlineAdjustForm).GetFields().Where(field => field.FieldType == typeof(Transform)))
+            {
+                Child(((Transform)node.GetValue(panel)).gameObject, "InputField", typeof(InputField));
+            }
+        }, play =>
+        {
+            play.inlineAdjustButton.onClick.Invoke();
+            EngineHost.Run(1f);
+            InlineAdjustForm panel = UnityEngine.Object.FindObjectOfType<InlineAdjustForm>();
+            Func<Transform, InputField> field = node => node.GetComponentInChildren<InputField>();
+            Assert.Equal(("20", "8"), (field(panel.force_h).text, field(panel.force_v).text));
+            (field(panel.force_h).text, field(panel.force_v).text, field(panel.shake_time_y).text) = ("40", "10", "abc");
+            GameObject.Find("RootCanvas/Popup/UIMask").GetComponent<Button>().onClick.Invoke();
+            EngineHost.Run(1f);
+            Assert.Equal((new Vector3(40, 10, 0), Vector3.zero), (GlobalDefine.GameConfig.LAUNCH_FORCE, GlobalDefine.GameConfig.SHAKE_CAMERA_TIME));
+        });
+
+        // The Jump clip's keyframe.
+        UnityEngine.Object.FindObjectOfType<AnimationCBHandler>().AnimationCB(0);
+        EngineHost.Step();
+        Vector2 velocity = UFSingleton<GameplayManager>.Instance.GetStickMan().GetBody("Spine")._rigidbody.velocity;
+        Assert.True(velocity.y > 0);
+        Assert.Equal(4f, velocity.x / velocity.y, 3);
+    }
+
+    [Fact]
+    public void DebugKeysAddCurrencyAndTempUnlockTheFirstVehicle()
+    {
+        var unlocked = new List<(GlobalDefine.EntityType, int, bool)>();
+        UFEventCenter.AddListener<GlobalDefine.EntityType, int, bool>(UFGameEvent.Data_EntityTempUnlock, (type, id, state) => unlocked.Add((type, id, state)));
+        EngineHost.PressKey(KeyCode.F4);
+        EngineHost.Step();
+        Assert.Equal((1000000, 10000), (Data.GetCurrencyNumber(CurrencyType.Coins), Data.GetCurrencyNumber(CurrencyType.Diamonds)));
+
+        EngineHost.PressKey(KeyCode.F5);
+        EngineHost.Run(0.1f);
+        Assert.Equal(new[] { (GlobalDefine.EntityType.Vehicle, 1, true) }, unlocked);
+        Assert.True(Data.GetTempUnlockState(GlobalDefine.EntityType.Vehicle, 1));
     }
 
     // A round ends on what the stick man's observer measured in flight; physics isn't here, so the test sets it.
@@ -235,7 +403,7 @@ public class PlayTests : RunningGame
         UFEventCenter.AddListener<CurrencyType, int>(UFGameEvent.Data_OnCurrencyChange, (type, value) => changes.Add((type, value)));
 
         // What the physics engine sends when a body part enters the star's trigger.
-        typeof(TriggerArea2D).GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(trigger, new object[] { body.GetComponent<Collider2D>() });
+        Send(trigger, "OnTriggerEnter2D", body);
         EngineHost.Step();
         Assert.True(star == null);
         Assert.Equal(new[] { (CurrencyType.Star, 1) }, changes);
