@@ -256,10 +256,7 @@ public class PlayTests : RunningGame
         Send(UnityEngine.Object.FindObjectOfType<TriggerArea2D>(), "OnTriggerEnter2D", head);
         Send(glove, "OnTriggerEnter2D", head);
         Assert.Equal(new object[] { SceneObjectType.BoxGloveInStage, GlobalDefine.ExpressionEventType.Fracture, GlobalDefine.GameplayEvent.StickManFracture, GlobalDefine.GameplayEvent.HitByBoxGlove }, heard);
-        GameSettlingArgs settled = null;
-        UFEventCenter.AddListener<UpdateUIFormData>(UFGameEvent.UI_UpdateFormContent, data => settled = data.content as GameSettlingArgs ?? settled);
-        UFSingleton<GameController>.Instance.EndGame();
-        Assert.Equal(1f, settled.fracture[0]);
+        Assert.Equal(1f, Settle().fracture[0]);
     }
 
     [Fact]
@@ -349,11 +346,18 @@ public class PlayTests : RunningGame
         play.gameplayData.ob = stickMan.AddComponent<StickManObserver>();
         StickManStateData state = play.gameplayData.ob.stateData;
         (state.flyingTotalTime, state.rotateTimes, state.fractureTimes, state.vehicleDestroyTimes) = (flying, rotations, fractures, wrecks);
+        GameSettlingArgs settled = Settle();
+        UnityEngine.Object.Destroy(stickMan);
+        EngineHost.Step();
+        return settled;
+    }
+
+    // The game ended now, and the settlement it hands the end popup.
+    static GameSettlingArgs Settle()
+    {
         GameSettlingArgs settled = null;
         UFEventCenter.AddListener<UpdateUIFormData>(UFGameEvent.UI_UpdateFormContent, data => settled = data.content as GameSettlingArgs ?? settled);
         UFSingleton<GameController>.Instance.EndGame();
-        UnityEngine.Object.Destroy(stickMan);
-        EngineHost.Step();
         return settled;
     }
 

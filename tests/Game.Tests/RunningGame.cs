@@ -71,13 +71,7 @@ public abstract unsafe class RunningGame : IDisposable
     {
         foreach (int sceneID in sceneIDs)
         {
-            GameObject scene = Resources.Load<SceneBase>("Prefabs/Scenes/Scene_" + sceneID).gameObject;
-            foreach (string path in new[] { "Layer_0", "Layer_1", "Layer_2", "Layer_3", "Layer_4", "Layer_5",
-                "Common/Coordinate/LeftBottom", "Common/PlayerPos", "Common/VehiclePos" })
-            {
-                Child(scene, path);
-            }
-            Child(scene, "Common/Coordinate/RightTop").localPosition = new Vector3(40, 20);
+            SceneContent(Resources.Load<SceneBase>("Prefabs/Scenes/Scene_" + sceneID).gameObject);
         }
         PostureContent(GlobalDefine.VehicleType.None, GlobalDefine.CharacterType.Women);
         GameObject pose = Resources.Load<StickManAnimation>("Prefabs/Animations/None_Women_1").gameObject;
@@ -86,6 +80,23 @@ public abstract unsafe class RunningGame : IDisposable
         {
             Child(pose, "Pose/" + part, typeof(Anima2D.Bone2D));
         }
+    }
+
+    /// <summary>
+    /// What a scene's prefab holds: its six layers as its first children (SceneBase takes them by index) and its points.
+    /// </summary>
+    protected static GameObject SceneContent(GameObject scene)
+    {
+        for (int i = 0; i < 6; i++)
+        {
+            Child(scene, "Layer_" + i).SetSiblingIndex(i);
+        }
+        foreach (string path in new[] { "Common/Coordinate/LeftBottom", "Common/PlayerPos", "Common/VehiclePos" })
+        {
+            Child(scene, path);
+        }
+        Child(scene, "Common/Coordinate/RightTop").localPosition = new Vector3(40, 20);
+        return scene;
     }
 
     /// <summary>

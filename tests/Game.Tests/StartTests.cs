@@ -56,14 +56,8 @@ public class StartTests : RunningGame
     public void TheMenuShowcaseHoldsARiderOnItsVehicleStillUntilGLaunchesThem()
     {
         // The DisplayScene prefab and the showcase's vehicle, as the engine's prefabs hold them.
-        GameObject scene = Resources.Load<GameObject>("Prefabs/DisplayScene/DisplayScene");
-        for (int i = 5; i >= 0; i--)
-        {
-            Child(scene, "Layer_" + i).SetAsFirstSibling();
-        }
+        GameObject scene = SceneContent(Resources.Load<GameObject>("Prefabs/DisplayScene/DisplayScene"));
         Child(scene, "SceneObjects/Accelerate", typeof(AreaEffector2D));
-        Child(scene, "Common/Coordinate/LeftBottom");
-        Child(scene, "Common/Coordinate/RightTop").localPosition = new Vector3(40, 20);
         Child(scene, "Common/VehiclePos").localPosition = new Vector3(3, 4);
         GameObject cart = Resources.Load<VehicleBase>(GlobalDefine.PrefabPath.VEHICLE + GlobalDefine.VehicleType.ShoppingCart).gameObject;
         cart.AddComponent<Rigidbody2D>().mass = 3;
