@@ -269,6 +269,14 @@ public class AchievementManager : UFSingleton<AchievementManager>
         }
     }
 
+    /// <summary>
+    /// Runs on both pause and resume, so progress is written when the app goes to the background.
+    /// </summary>
+    void OnApplicationPause(bool pause)
+    {
+        SaveDataToLocal();
+    }
+
     void OnDestroy()
     {
         UFEventCenter.RemoveListener<int, float>(UFGameEvent.Data_SceneScore, SceneScoreHandler);
@@ -282,7 +290,7 @@ public class AchievementManager : UFSingleton<AchievementManager>
         UFEventCenter.RemoveListener<SceneObjectType, object>(UFGameEvent.GP_OnSceneObjectActive, SceneObjectActiveHandler); //场景物体事件
         UFEventCenter.RemoveListener<GlobalDefine.GameState>(UFGameEvent.OnGameStateChange, GameStateHandler); //游戏状态变化事件
         UFEventCenter.RemoveListener<StickManStateData>(UFGameEvent.GP_StickManStateData, StickManStateDataHandler);
-        // Progress is written to PlayerPrefs only here, when the manager is destroyed.
+        // Progress is written to PlayerPrefs here and on pause.
         SaveDataToLocal();
     }
 

@@ -105,20 +105,16 @@ public class ConfigData
         return sceneID == 0;
     }
 
-    /// <summary>
-    /// OrderBy returns a new sequence that is discarded, so the list comes back in file order, not
-    /// by sort.
-    /// </summary>
     public static List<GlobalDefine.ConfigData_Character> GetCharacterList()
     {
-        characters.OrderBy(p => p.sort);
+        characters = characters.OrderBy(p => p.sort).ToList();
 
         return characters;
     }
 
     public static List<GlobalDefine.ConfigData_Vehicle> GetVehicleList()
     {
-        vehicles.OrderBy(p => p.sort);
+        vehicles = vehicles.OrderBy(p => p.sort).ToList();
 
         return vehicles;
     }
@@ -159,8 +155,7 @@ public class ConfigData
 
         }
 
-        // The sorted result is discarded, so the list keeps file order.
-        list.OrderBy(p => p.sort);
+        list = list.OrderBy(p => p.sort).ToList();
 
         return list;
     }
@@ -193,8 +188,7 @@ public class ConfigData
             }
         }
 
-        // The sorted result is discarded here too, so scenes keep file order.
-        list.OrderBy(p => p.sort);
+        list = list.OrderBy(p => p.sort).ToList();
 
         return list;
     }
@@ -312,11 +306,9 @@ public class ConfigData
         {
             unitID = 1;
         }
-        // sceneID is not compared; the first row with a matching type and unit wins for every
-        // scene.
         foreach (GlobalDefine.ConfigData_SceneObject info in sceneObjects)
         {
-            if (info.Type == type && unitID == info.UnitID)
+            if (info.MapID == sceneID && info.Type == type && unitID == info.UnitID)
             {
                 return new float[3] {info.PowerValue1, info.PowerValue2, info.PowerValue3 };
             }
@@ -376,7 +368,6 @@ public class ConfigData
             }
         }
 
-        // Unlike the list getters above, this one keeps the sorted result.
         allItems = allItems.OrderBy(p => p.GoodsSort).ToList();
 
         return allItems;

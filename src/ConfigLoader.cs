@@ -88,15 +88,16 @@ public class ConfigLoader
             if(item.Type != currentType)
             {
                 currentType = item.Type;
-                // The counter restarts whenever the type changes, even inside one level. With A,
-                // B, A in one map, the second A is already known and gets 2.
-                currentUnitID = 1;
+                // The counter resumes after the rows of this type the level already has. With A,
+                // A, B, A in one map, the last A gets 3.
+                currentUnitID = Math.Max(1, currentMapObjectType.FindAll(p => p == item.Type).Count);
             }
 
             if (currentMapObjectType.Contains(item.Type))
             {
                 currentUnitID++;
                 item.UnitID = currentUnitID;
+                currentMapObjectType.Add(item.Type);
             }
             else
             {

@@ -106,6 +106,7 @@ public class DataTests : RunningGame
         Assert.Equal(10000f, ConfigData.GetSceneObjectConfig(1, SceneObjectType.BoxGloveInStage, 3)[0]);
         Assert.Equal(12500f, ConfigData.GetSceneObjectConfig(1, SceneObjectType.BoxGloveInStage, 0)[0]);
         Assert.Null(ConfigData.GetSceneObjectConfig(1, SceneObjectType.BoxGloveInStage, 4));
+        Assert.Null(ConfigData.GetSceneObjectConfig(2, SceneObjectType.BoxGloveInStage, 2));
     }
 
     [Fact]

@@ -188,6 +188,12 @@ public class RewardTests : RunningGame
         Restart();
         coins = UFSingleton<AchievementManager>.Instance.GetAchievement(AchievementType.AcquireCoins, 0);
         Assert.True(coins.IsComplete() && coins.alreadyAcquireReward);
+
+        // Paused, then killed by the OS: what was reached since the start is kept.
+        Data.Unlock(GlobalDefine.EntityType.Scene, 3);
+        EngineHost.SendApplicationPause(true);
+        Restart();
+        Assert.Equal(2, UFSingleton<AchievementManager>.Instance.GetAchievement(AchievementType.AllLevelUnlock, 0).progress);
     }
 
     static void ReachReviewTime(float seconds)
