@@ -132,6 +132,10 @@ public class AudioManager : UFSingleton<AudioManager>
     /// <param name="tag"></param>
     public void PlayAudioWithTag(string audioName, string tag)
     {
+        if (!soundOn)
+        {
+            return;
+        }
         // Each tag gets one source on first use. Later plays with the same tag reuse it, which
         // replaces its current clip.
         if (!audioSourcesWithTag.ContainsKey(tag))
@@ -154,7 +158,6 @@ public class AudioManager : UFSingleton<AudioManager>
         AudioClip a = GetAudioClipByName(audioName);
         s.clip = a;
         s.Play();
-        // Unlike PlayAudio, tagged playback ignores soundOn.
         s.volume = soundVolume;
     }
 
@@ -197,6 +200,10 @@ public class AudioManager : UFSingleton<AudioManager>
     public void LoopPlayAudio(string audioName, int times)
     {
         AudioClip audioClip = GetAudioClipByName(audioName);
+        if (audioClip == null)
+        {
+            return;
+        }
         StartCoroutine(IEnum_LoopPlayAudio(audioClip, times));
     }
 

@@ -1083,8 +1083,9 @@ public class GameDataManager : UFSingleton<GameDataManager>
         }
 
         string jsonString = JsonMapper.ToJson(gameData);
-        // No Save call here; Unity writes PlayerPrefs on quit.
+        // Written to disk at once: an app killed in the background never gets to quit.
         PlayerPrefs.SetString(GlobalDefine.PlayPrefsType.GameData.ToString(), jsonString);
+        PlayerPrefs.Save();
     }
 
     /// <summary>

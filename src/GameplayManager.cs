@@ -118,6 +118,7 @@ public class GameplayManager : UFSingleton<GameplayManager>
     {
         DebugTools.LogDetail("游戏时长:" + gameTimer.GetPastTime());
         UFEventCenter.RemoveListener<GlobalDefine.GameState>(UFGameEvent.OnGameStateChange, GameStateHandler);
+        UFEventCenter.RemoveListener<AnimationEventType>(UFGameEvent.GP_AnimationCB, AnimationCBHandler);
     }
 
     void Update()

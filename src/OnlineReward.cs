@@ -7,13 +7,13 @@ using UnityFramework.Timer;
 public class OnlineReward : MonoBehaviour
 {
     /// <summary>
-    /// Static, so the reward state is set up once per app run even if this component is created
-    /// again.
+    /// Per component, so one created again in the same app run (a scene reload) sets up its reward
+    /// state too.
     /// </summary>
-    private static bool INITIALED = false;
+    private bool INITIALED = false;
     /// <summary>
-    /// Seconds already run on the current reward timer, saved on pause or destroy so a restart
-    /// resumes the countdown.
+    /// Seconds already run on the current reward, saved on pause or destroy so a restart resumes
+    /// the countdown.
     /// </summary>
     private float lastTimerPassTime { get { return PlayerPrefs.GetFloat("lastTimerPassTime", 0); } set { PlayerPrefs.SetFloat("lastTimerPassTime", value); PlayerPrefs.Save(); } }
     /// <summary>
@@ -142,16 +142,18 @@ public class OnlineReward : MonoBehaviour
 
     private void OnApplicationPause(bool state)
     {
-        if(onlineTimer != null)
+        if(onlineTimer != null && !onlineTimer.data.firstLoop && todayRewardIndex < contents.Count)
         {
-            lastTimerPassTime = onlineTimer.GetPastTime();
+            // Taken from what is left: a timer resumed after a restart runs only the rest, so its own
+            // past time misses the seconds run before.
+            lastTimerPassTime = contents[todayRewardIndex].x - onlineTimer.GetRestTime();
         }
     }
     private void OnDestroy()
     {
-        if (onlineTimer != null)
+        if (onlineTimer != null && !onlineTimer.data.firstLoop && todayRewardIndex < contents.Count)
         {
-            lastTimerPassTime = onlineTimer.GetPastTime();
+            lastTimerPassTime = contents[todayRewardIndex].x - onlineTimer.GetRestTime();
         }
     }
 

@@ -95,7 +95,9 @@ public class TimeManager : UFSingleton<TimeManager>
 
     public void RecoverTime()
     {
+        // Taken once: the end of the continued slow motion calls this again, and must not restart it.
         slowTimer = slowTimerSaved;
+        slowTimerSaved = 0f;
         Time.timeScale = (1f);
         Time.fixedDeltaTime = (FIXED_DELTA_TIME);
     }

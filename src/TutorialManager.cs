@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
@@ -230,7 +231,7 @@ public class TutorialManager : UFSingleton<TutorialManager>
 
 				float startDelay;
 				// startDelay is an optional text field. Empty or unparsable text means no delay.
-				if(!string.IsNullOrEmpty(currentTutorial.stepList[currentStepIndex].startDelay) && float.TryParse(currentTutorial.stepList[currentStepIndex].startDelay, out startDelay))
+				if(!string.IsNullOrEmpty(currentTutorial.stepList[currentStepIndex].startDelay) && float.TryParse(currentTutorial.stepList[currentStepIndex].startDelay, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out startDelay))
 				{
 					yield return new WaitForSecondsRealtime(startDelay);
 				}
@@ -291,13 +292,13 @@ public class TutorialManager : UFSingleton<TutorialManager>
 		if(!string.IsNullOrEmpty(step.textOffset))
 		{
 			string[] pos = step.textOffset.Split(',');
-			textAreaOffset = new Vector2(float.Parse(pos[0]), float.Parse(pos[1]));
+			textAreaOffset = new Vector2(float.Parse(pos[0], CultureInfo.InvariantCulture), float.Parse(pos[1], CultureInfo.InvariantCulture));
 		}
 		Vector2 area = Vector2.zero;
 		if(!string.IsNullOrEmpty(step.tipAreaSize))
 		{
 			string[] sz = step.tipAreaSize.Split(',');
-			area = new Vector2(float.Parse(sz[0]), float.Parse(sz[1]));
+			area = new Vector2(float.Parse(sz[0], CultureInfo.InvariantCulture), float.Parse(sz[1], CultureInfo.InvariantCulture));
 		}
 		// With no explicit size, the area is the rect's size times every ancestor's scale. For
 		// example, a 200x80 rect under scales 0.5 and 2 gives 200x80.
@@ -326,7 +327,7 @@ public class TutorialManager : UFSingleton<TutorialManager>
 		if(!string.IsNullOrEmpty(step.tipPosition))
 		{
 			string[] pos = step.tipPosition.Split(',');
-			tipPosition = new Vector2(float.Parse(pos[0]), float.Parse(pos[1]));
+			tipPosition = new Vector2(float.Parse(pos[0], CultureInfo.InvariantCulture), float.Parse(pos[1], CultureInfo.InvariantCulture));
 			isAnchorPosition = true;
 		}
 		tipPage.ShowTips(tipPosition, area, description, icon, step.tipType, textAreaOffset, isAnchorPosition);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -117,6 +118,29 @@ public class PlayTests : RunningGame
         EngineHost.Run(1f);
         Assert.False(UFSingleton<TutorialManager>.Instance.isTutorialing);
         Assert.Equal(UIFormName.SceneForm, UFSingleton<UFUIManager>.Instance.currentNormalName);
+    }
+
+    [Fact]
+    public void TutorialTipTakesDecimalDataAsWrittenUnderACommaDecimalLocale()
+    {
+        SceneListContent();
+        TutorialStepUnit step = UFSingleton<TutorialManager>.Instance.tutorialData.tutorialList[0].stepList[0];
+        (step.startDelay, step.textOffset, step.tipAreaSize, step.tipPosition) = ("0.5", "0.5,-260.5", "100.5,40.5", "10.5,20.5");
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Menu.button_Start.onClick.Invoke();
+            EngineHost.Run(2f);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+        TutorialTipPage tip = UnityEngine.Object.FindObjectOfType<TutorialTipPage>();
+        Assert.Equal(new Vector2(10.5f, 20.5f), tip.tipArea.anchoredPosition);
+        Assert.Equal(new Vector2(11f, -240f), tip.textArea.anchoredPosition);
+        Assert.Equal(new Vector2(120.5f, 60.5f), tip.tipArea.sizeDelta);
     }
 
     // Each part of the settlement popup shows a Value and a Score.

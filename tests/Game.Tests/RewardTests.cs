@@ -162,6 +162,32 @@ public class RewardTests : RunningGame
     }
 
     [Fact]
+    public void PlayTimeRewardGoesOnWhenItsHostIsMadeAgainOrTheAppRestartsTwice()
+    {
+        OnlineReward reward = OnlineReward();
+        EngineHost.Run(20f, 0.5f);
+        UnityEngine.Object.Destroy(reward.gameObject);
+        EngineHost.Step();
+        reward = OnlineReward();
+        EngineHost.Run(60.5f, 0.5f);
+        Assert.True(reward.acquireRewardButton.interactable);
+        reward.acquireRewardButton.onClick.Invoke();
+        Assert.Equal((50, 0), Wallet());
+
+        // The next reward, 300 s, counted over two restarts.
+        for (int i = 0; i < 2; i++)
+        {
+            EngineHost.Run(100f, 0.5f);
+            PauseAndRestart();
+            reward = OnlineReward();
+        }
+        EngineHost.Run(97f, 0.5f);
+        Assert.False(reward.acquireRewardButton.interactable);
+        EngineHost.Run(5f, 0.5f);
+        Assert.True(reward.acquireRewardButton.interactable);
+    }
+
+    [Fact]
     public void AchievementsAdvanceOnTheGamesEventsAndPayOnceWhenClaimed()
     {
         AchievementManager achievements = UFSingleton<AchievementManager>.Instance;

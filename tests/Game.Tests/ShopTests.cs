@@ -56,6 +56,11 @@ public class ShopTests : RunningGame
         buy.onClick.Invoke();
         Assert.Equal(60 + 50, Diamonds);
         Assert.Equal(6f, GameDataManager.PlayerSpendMoney);
+
+        // Sent to the background and killed there: the bought diamonds are kept.
+        EngineHost.SendApplicationPause(true);
+        Restart();
+        Assert.Equal(60 + 50, Diamonds);
     }
 
     [Fact]

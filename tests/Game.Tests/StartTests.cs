@@ -127,6 +127,13 @@ public class StartTests : RunningGame
         Game.RecoverFromCountDown();
         Assert.True(Game.IsGamePlaying());
 
+        // Slow motion, as a fracture sets it off, paused half way.
+        TimeManager time = UFSingleton<TimeManager>.Instance;
+        (time.slowDuration, time.slowCurve) = (1f, new AnimationCurve(new Keyframe(0f, 0.5f), new Keyframe(1f, 0.5f)));
+        time.SlowTime(1f);
+        EngineHost.Run(0.5f);
+        Assert.Equal(0.5f, Time.timeScale);
+
         Game.PauseGame();
         Assert.Equal(GameState.GamePause, Game.gameState);
         Assert.Equal(0f, Time.timeScale);
@@ -141,6 +148,10 @@ public class StartTests : RunningGame
         Assert.Equal(UIFormName.None, UFSingleton<UFUIManager>.Instance.currentPopupName);
         Assert.Equal(new[] { GameState.OnGameStart, GameState.OnCountDown, GameState.OnRecoverFromCountDown,
             GameState.OnGamePause, GameState.OnGameResume }, seen);
+
+        // The rest of the slow motion runs out, and normal speed stays.
+        EngineHost.Run(0.9f);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
