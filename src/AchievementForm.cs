@@ -138,7 +138,7 @@ public class AchievementForm : UIFormBase
         }
         else
         {
-            if (currentAchievementIndex != AchievementManager.Instance.achievementList.Count - 1 - POOL_NUMBER)
+            if (currentAchievementIndex != AchievementManager.Instance.achievementList.Count - POOL_NUMBER)
             {
                 container.GetChild(0).SetAsLastSibling();
                 container.anchoredPosition = new Vector2(container.anchoredPosition.x, container.anchoredPosition.y - deltaHeight);
@@ -150,9 +150,9 @@ public class AchievementForm : UIFormBase
 
     private void UpdateInfo()
     {
-        // The highest start index is Count-1-POOL_NUMBER. With 100 items and a pool of 30, the
-        // start runs from 0 to 69, so the last item is never reached.
-        currentAchievementIndex = Mathf.Clamp(currentAchievementIndex, 0, AchievementManager.Instance.achievementList.Count - 1 - POOL_NUMBER);
+        // The highest start index is Count-POOL_NUMBER. With 100 items and a pool of 30, the
+        // start runs from 0 to 70, so the last row shows the last item.
+        currentAchievementIndex = Mathf.Clamp(currentAchievementIndex, 0, AchievementManager.Instance.achievementList.Count - POOL_NUMBER);
         for (var i = 0; i < POOL_NUMBER; i++)
         {
             container.GetChild(i).GetComponent<AchievementUnit>().Initial(AchievementManager.Instance.achievementList[currentAchievementIndex + i]);
@@ -163,5 +163,6 @@ public class AchievementForm : UIFormBase
     {
         if (container.childCount == 0) return;
         AchievementManager.Instance.OrderAchievement();
+        UpdateInfo();
     }
 }

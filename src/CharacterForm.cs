@@ -205,6 +205,8 @@ public class CharacterForm : UIFormBase
         // resetting the posture.
         if (characterType == oldValue)
         {
+            unlockArea.gameObject.SetActive(false);
+            playButton.gameObject.SetActive(true);
             ShowPanel("Vehicle");
             return;
         }

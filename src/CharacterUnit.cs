@@ -161,6 +161,9 @@ public class CharacterUnit : MonoBehaviour
                 // Cost children are cleared on each refresh so repeated updates do not stack
                 // entries.
                 UFUnityTools.DestroyAllChildObject(unlockCost);
+                CostTipLabel label = UFSingleton<UFResourcesManager>.Instance.LoadResources<CostTipLabel>("Prefabs/UI/CostTipLabel");
+                label.transform.SetParentAndInitial(unlockCost);
+                label.Initial(unlockInfo);
                 if (unlockInfo.ContainsKey(GlobalDefine.UnlockCondition.Star))
                 {
                     // The star marker is only ever turned on here, never off.

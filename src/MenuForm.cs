@@ -53,14 +53,16 @@ public class MenuForm : UnityFramework.UI.UIFormBase
         base.OnOpen();
 
         // Index 0 is the Chinese logo and 1 the other; the array needs at least two entries.
-        // Nothing hides the shown logo again, so a later language change would leave both active.
+        // The other logo is hidden, so a later language change leaves only one active.
         if (UFSingleton<UFLocalization>.Instance.IsChinese())
         {
             logo[0].SetActive(true);
+            logo[1].SetActive(false);
         }
         else
         {
             logo[1].SetActive(true);
+            logo[0].SetActive(false);
         }
     }
 

@@ -23,6 +23,7 @@ public class PackagePurchasePopupForm : UIFormBase
         {6,100f},
     };
     GlobalDefine.ConfigData_Item data;
+    GameObject bg;
     public Transform container;
     public Button closeButton;
     public Button purchaseButton;
@@ -120,9 +121,11 @@ public class PackagePurchasePopupForm : UIFormBase
             title.text = data.Column4;
         }
 
-        // A new background is added on each update and nothing here removes the previous one;
-        // SetAsFirstSibling draws it behind the rest, and zero offsets stretch it to fill Content.
-        GameObject bg = UFSingleton<UFResourcesManager>.Instance.LoadResources<GameObject>("Prefabs/UI/Packages/Package_" + data.SameTypeID);
+        // Each update replaces the previous background with a new one; SetAsFirstSibling draws it
+        // behind the rest, and zero offsets stretch it to fill Content.
+        if (bg != null)
+            Destroy(bg);
+        bg = UFSingleton<UFResourcesManager>.Instance.LoadResources<GameObject>("Prefabs/UI/Packages/Package_" + data.SameTypeID);
         bg.transform.SetParentAndInitial(base.transform.Find("Content"));
         bg.transform.SetAsFirstSibling();
         bg.GetComponent<RectTransform>().offsetMax = Vector2.zero;

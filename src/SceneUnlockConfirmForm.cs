@@ -27,7 +27,7 @@ public class SceneUnlockConfirmForm : UIFormBase
 
     void Awake()
     {
-        uiFormName = UIFormName.SceneUnlockForm;
+        uiFormName = UIFormName.SceneUnlockConfirmForm;
         uiFormType = UIFormType.Popup;
         closeByBlock = true;
         base.OnAwake();

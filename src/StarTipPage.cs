@@ -78,6 +78,8 @@ public class StarTipPage : MonoBehaviour
                     }
                 }
 
+                // The fade of an earlier gain is killed, so it cannot hide this flash early.
+                DOTween.Kill(starsContainer.GetComponent<CanvasGroup>());
                 starsContainer.GetComponent<CanvasGroup>().alpha = 1.0F;
                 // Shows fully, then fades out over 0.5s after a 0.9s hold; SetUpdate(true) keeps
                 // it running while time scale is zero.

@@ -80,6 +80,8 @@ public class TutorialTipPage : MonoBehaviour
 
 	public void HideTip()
 	{
+		// A tip still waiting for the end of the frame must not show again after this.
+		StopAllCoroutines();
 		characterIcon.enabled = false;
 		descriptionBG.enabled = false;
 		tipArea.gameObject.SetActive(false);

@@ -201,6 +201,9 @@ public class VehicleUnit : MonoBehaviour
                 var costs = data.GetUnlockInfo();
                 Transform costsContainer = transform.Find("LockState/Cost");
                 UFUnityTools.DestroyAllChildObject(costsContainer);
+                CostTipLabel label = UFSingleton<UFResourcesManager>.Instance.LoadResources<CostTipLabel>("Prefabs/UI/CostTipLabel");
+                label.transform.SetParentAndInitial(costsContainer);
+                label.Initial(costs);
             }
         }
 

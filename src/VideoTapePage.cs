@@ -88,6 +88,8 @@ public class VideoTapePage : MonoBehaviour
         videoTapeButton.gameObject.SetActive(false);
         finishButton.gameObject.SetActive(false);
 
+        // The state the page was hidden in is left first, so a recording still running stops.
+        OnStateExit(state);
         state = VideoTypeState.Disactive;
         // Enters directly rather than through SwitchState, since state may already read Disactive
         // and would be skipped.

@@ -190,6 +190,17 @@ public class RewardTests : RunningGame
         Assert.True(coins.IsComplete() && coins.alreadyAcquireReward);
     }
 
+    [Fact]
+    public void AchievementListScrollsOnToItsLastAchievement()
+    {
+        Resources.Load<AchievementForm>(UFUIDefine.GetUIFormPath(UIFormName.AchievementForm)).container.gameObject.AddComponent<GridLayoutGroup>();
+        UnityEngine.Object.FindObjectOfType<MenuForm>().button_Achievement.onClick.Invoke();
+        // The check bar reads near the list's end, so the rows move on one a frame as far as they go.
+        EngineHost.Run(1f);
+        Transform rows = UnityEngine.Object.FindObjectOfType<AchievementForm>().container;
+        Assert.Same(UFSingleton<AchievementManager>.Instance.achievementList[^1], rows.GetChild(rows.childCount - 1).GetComponent<AchievementUnit>().data);
+    }
+
     static void ReachReviewTime(float seconds)
     {
         EngineHost.Step(seconds);

@@ -103,6 +103,25 @@ public class ShopTests : RunningGame
     }
 
     [Fact]
+    public void PackagePopupShowsOnlyTheLastPackagesBackground()
+    {
+        GameObject form = Resources.Load<GameObject>(UFUIDefine.GetUIFormPath(UIFormName.PackagePurchasePopupForm));
+        Child(form, "Content");
+        Resources.Load<GameObject>("Prefabs/UI/Packages/Package_1").AddComponent<RectTransform>();
+        Resources.Load<GameObject>("Prefabs/UI/Packages/Package_2").AddComponent<RectTransform>();
+
+        UI.ShowUIForm(UIFormName.PackagePurchasePopupForm);
+        foreach (int id in new[] { 6, 7 })
+        {
+            UFEventCenter.BroadCast(UFGameEvent.UI_UpdateFormContent, new UpdateUIFormData { uiFormName = UIFormName.PackagePurchasePopupForm, content = Item(id) });
+        }
+        EngineHost.Run(0.5f);
+
+        Transform background = Assert.Single(Object.FindObjectOfType<PackagePurchasePopupForm>().transform.Find("Content").Cast<Transform>());
+        Assert.StartsWith("Package_2", background.name);
+    }
+
+    [Fact]
     public void TrialSetUnlocksUntilItsTimeIsUpAcrossARestart()
     {
         Data.AddCurrency(CurrencyType.Coins, 800);

@@ -165,6 +165,37 @@ public class UnlockTests : RunningGame
     }
 
     [Fact]
+    public void LockedCardsShowTheirUnlockCost()
+    {
+        CharacterForm form = OpenCharacterForm();
+
+        Transform characterCost = Card(form, CharacterType.OldMan).transform.Find("LockState/Cost");
+        Transform vehicleCost = form.GetComponentsInChildren<VehicleUnit>(true).Single(card => card.vehicleType == VehicleType.OfficeChair).transform.Find("LockState/Cost");
+        Assert.Single(characterCost.GetComponentsInChildren<CostTipLabel>(true));
+        Assert.Single(vehicleCost.GetComponentsInChildren<CostTipLabel>(true));
+    }
+
+    [Fact]
+    public void TappingTheSavedCharacterEndsALockedPreview()
+    {
+        CharacterForm form = OpenCharacterForm();
+
+        Card(form, CharacterType.OldMan).unlockButton.onClick.Invoke();
+        Card(form, CharacterType.Women).selectButton.onClick.Invoke();
+
+        Assert.False(form.unlockArea.activeSelf);
+        Assert.True(form.playButton.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void UnlockConfirmationIsAPopupOfItsOwn()
+    {
+        SceneUnlockConfirmForm.RegisterConfirmAction(Scene(2), null);
+        UI.ShowUIForm(UIFormName.SceneUnlockConfirmForm);
+        Assert.Equal(UIFormName.SceneUnlockConfirmForm, UI.currentPopupName);
+    }
+
+    [Fact]
     public void VehicleBoughtThroughTheUnlockFormIsSelected()
     {
         Data.AddCurrency(CurrencyType.Coins, 1500);
