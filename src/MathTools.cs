@@ -108,19 +108,19 @@ public class MathTools
         return result;
     }
     /// <summary>
-    /// Binomial probability C(total,num)·p^num·(1−p)^(total−num). The coefficient uses integer
-    /// division of factorials, so it is exact only while those factorials fit in an int.
+    /// Binomial probability C(total,num)·p^num·(1−p)^(total−num). The coefficient divides
+    /// factorials held as doubles, so it stays right up to 170 trials.
     /// </summary>
     public static float BinaryDistrubution(int total, int num, float possiblity)
     {
-        return (Factorial(total) / (Factorial(num) * Factorial(total - num))) * Mathf.Pow(possiblity, num) * Mathf.Pow(1 - possiblity, total - num);
+        return (float)(Factorial(total) / (Factorial(num) * Factorial(total - num))) * Mathf.Pow(possiblity, num) * Mathf.Pow(1 - possiblity, total - num);
     }
     /// <summary>
-    /// Zero or negative x returns 1. Int overflow starts at 13!, so results past 12! wrap.
+    /// Zero or negative x returns 1. Held as a double, so it does not wrap; past 170! it is infinity.
     /// </summary>
-    public static int Factorial(int x)
+    public static double Factorial(int x)
     {
-        int result = 1;
+        double result = 1;
         while (x > 0)
         {
             result *= x;
@@ -374,14 +374,14 @@ public class MathTools
         }
         for (int i = 0; i < result.Length; i++)
         {
-            int index = UnityEngine.Random.Range(0, result.Length);
-            Swap(result, index, result.Length - 1 - index);
+            int index = UnityEngine.Random.Range(i, result.Length);
+            Swap(result, i, index);
         }
         return result;
     }
     private static void QuickSort(int[] numArray, int left, int right)
     {
-        if (right <= left + 1)
+        if (right <= left)
         {
             return;
         }
@@ -544,18 +544,18 @@ public class MathTools
             values = new int[1];
         }
         /// <summary>
-        /// Remainders of a negative i are negative, so the digits of a negative input are negative.
+        /// Remainders of a negative i are negative, so their absolute values are stored as the digits.
         /// </summary>
         public InfiniteInt(int i)
         {
             sign = i >= 0;
             List<int> valueList = new List<int>();
-            while (i >= 10)
+            while (i >= 10 || i <= -10)
             {
-                valueList.Add(i % 10);
+                valueList.Add(Math.Abs(i % 10));
                 i /= 10;
             }
-            valueList.Add(i);
+            valueList.Add(Math.Abs(i));
             values = valueList.ToArray();
         }
         public InfiniteInt(int[] _values,bool _sign = true)
@@ -571,7 +571,7 @@ public class MathTools
         public static InfiniteInt operator +(InfiniteInt a, InfiniteInt b)
         {
             InfiniteInt maxLength = a.values.Length > b.values.Length ? a : b;
-            InfiniteInt minLength = a.values.Length < b.values.Length ? a : b;
+            InfiniteInt minLength = maxLength == a ? b : a;
             int[] result = new int[maxLength.values.Length];
             int addon = 0;
             for (int i = 0; i < maxLength.values.Length; i++)
@@ -588,6 +588,7 @@ public class MathTools
                         addon = 1;
                         value %= 10;
                     }
+                    result[i] = value;
                 }
                 else
                 {
@@ -596,12 +597,23 @@ public class MathTools
                     {
                         addon = 0;
                     }
+                    if (result[i] > 9)
+                    {
+                        addon = 1;
+                        result[i] %= 10;
+                    }
                 }
             }
-            return new InfiniteInt(result);
+            if (addon != 0)
+            {
+                Array.Resize(ref result, result.Length + 1);
+                result[result.Length - 1] = addon;
+            }
+            // Digits are added as magnitudes, so the sign is right when both signs agree.
+            return new InfiniteInt(result, a.sign);
         }
         /// <summary>
-        /// Prints the digits in stored order, which is least significant first.
+        /// Prints the digits from the last stored one, the most significant, to the first.
         /// </summary>
         public override string ToString()
         {
@@ -610,9 +622,9 @@ public class MathTools
             {
                 result += "-";
             }
-            foreach (var item in values)
+            for (int i = values.Length - 1; i >= 0; i--)
             {
-                result += item;
+                result += values[i];
             }
             return result;
         }

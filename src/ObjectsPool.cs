@@ -26,6 +26,8 @@ public class PoolObjectData
 public class CacheObjectData : MonoBehaviour
 {
     public string tags = string.Empty;
+    // Counts the times the pool has handed the object out, so a delayed release knows its use.
+    public int uses;
 }
 
 /// <summary>
@@ -223,10 +225,15 @@ public class UFObjectsPool : UFSingleton<UFObjectsPool>
     /// <returns></returns>
     private IEnumerator IEnum_ReplaceObjectWithDelay(GameObject go, float delayTime)
     {
+        CacheObjectData coData = go != null ? go.GetComponent<CacheObjectData>() : null;
+        int uses = coData != null ? coData.uses : 0;
         yield return new WaitForSeconds(delayTime);
-        // The object may have been returned, or taken again, during the delay. ReplaceObject then
-        // releases its current use.
-        ReplaceObject(go);
+        // The object may have been returned, or taken again, during the delay. Once taken again it
+        // belongs to its new holder and is left alone; if only returned, ReplaceObject ignores it.
+        if (coData == null || coData.uses == uses)
+        {
+            ReplaceObject(go);
+        }
     }
 
     //---------------------------对象池池对象的3种状态设置-------将环境设置和对象的添加解耦
@@ -256,6 +263,7 @@ public class UFObjectsPool : UFSingleton<UFObjectsPool>
     {
         if (go == null)
             return;
+        go.GetComponent<CacheObjectData>().uses++;
         go.SetActive(true);
     }
 

@@ -95,7 +95,7 @@ public class UFTextTools
             {
                 continue;
             }
-            if (!((ascii >= 48 && ascii <= 57) || (ascii >= 97 && ascii <= 123) || (ascii >= 65 && ascii <= 90) || ascii == 45))
+            if (!((ascii >= 48 && ascii <= 57) || (ascii >= 97 && ascii <= 122) || (ascii >= 65 && ascii <= 90) || ascii == 45))
             {
                 ch = chars[i];
                 return true;

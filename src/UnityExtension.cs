@@ -30,7 +30,7 @@ public static class UnityExtension
     {
         foreach (var temp in arr)
         {
-            if (temp.GetHashCode() == t.GetHashCode())
+            if (Equals(temp, t))
                 return true;
         }
         return false;
@@ -169,7 +169,7 @@ public static class UnityExtension
     {
         tran.SetParent(parent);
         tran.localPosition = Vector3.zero;
-        tran.eulerAngles = Vector3.zero;
+        tran.localEulerAngles = Vector3.zero;
         tran.localScale = Vector3.one;
     }
     /// <summary>

@@ -134,6 +134,36 @@ public class FrameworkTests : RunningGame
         Matrix a = new Matrix(new float[,] { { 1, 2 }, { 3, 4 } });
         Matrix product = a * new Matrix(new float[,] { { 5 }, { 6 } });
         Assert.Equal((17f, 39f), (product[0, 0], product[1, 0]));
+
+        int[] numbers = { 5, 3, 9, 1 };
+        MathTools.Sort(numbers);
+        Assert.Equal(new[] { 1, 3, 5, 9 }, numbers);
+        var orders = new HashSet<string>();
+        for (int i = 0; i < 200; i++)
+        {
+            orders.Add(string.Join(",", MathTools.GetNoRepeatRandomArray(1, 3)));
+        }
+        Assert.Equal(6, orders.Count);
+        Assert.Equal(184756 / 1048576f, MathTools.BinaryDistrubution(20, 10, 0.5f), 5);
+    }
+
+    [Fact]
+    public void InfiniteIntAddsAndPrintsMostSignificantFirst()
+    {
+        Assert.Equal("1234", new MathTools.InfiniteInt(1234).ToString());
+        Assert.Equal("-12", new MathTools.InfiniteInt(-12).ToString());
+        Assert.Equal("68", (new MathTools.InfiniteInt(25) + new MathTools.InfiniteInt(43)).ToString());
+        Assert.Equal("1006", (new MathTools.InfiniteInt(999) + new MathTools.InfiniteInt(7)).ToString());
+        Assert.Equal("-35", (new MathTools.InfiniteInt(-12) + new MathTools.InfiniteInt(-23)).ToString());
+    }
+
+    [Fact]
+    public void ArrayContainsMatchesEqualElementsOnly()
+    {
+        Collider2D box = new GameObject("Crate").AddComponent<BoxCollider2D>();
+        Assert.True(UnityExtension.Contains(new Collider2D[] { null, box }, box));
+        Assert.False(UnityExtension.Contains(new Collider2D[] { box }, null));
+        Assert.False(UnityExtension.Contains(new long[] { -1 }, 0L));
     }
 
     [Fact]
@@ -183,5 +213,17 @@ public class FrameworkTests : RunningGame
         Pool.ResetObject("Spark");
         Assert.False(first.activeSelf);
         Assert.False(grown.activeSelf);
+    }
+
+    [Fact]
+    public void PoolLeavesAnEffectTakenAgainToItsNewHolder()
+    {
+        Pool.AddObjectToCaches("Spark", Resources.Load<GameObject>("Prefabs/GameFx/Spark_2"), 1);
+        GameObject fx = UFSingleton<FxManager>.Instance.ShowFx("Spark", Vector3.zero);
+        EngineHost.Run(1f);
+        Pool.ReplaceObject(fx);
+        Assert.Same(fx, Pool.RequestObject("Spark"));
+        EngineHost.Run(2.5f);
+        Assert.True(fx.activeSelf);
     }
 }

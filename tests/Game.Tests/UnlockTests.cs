@@ -124,6 +124,15 @@ public class UnlockTests : RunningGame
     }
 
     [Fact]
+    public void CharacterPreviewSitsUnturnedInATurnedContainer()
+    {
+        Transform container = UFSingleton<DisplayManager>.Instance.container;
+        container.eulerAngles = new Vector3(0, 0, 30);
+        OpenCharacterForm();
+        Assert.Equal(Vector3.zero, container.GetChild(0).localEulerAngles);
+    }
+
+    [Fact]
     public void VehicleSelectionRefusesLockedVehicles()
     {
         var selections = new List<(VehicleType, VehicleType)>();

@@ -139,7 +139,7 @@ namespace UnityFramework.Tools
             Vector2 _size = canvas.GetComponent<RectTransform>().sizeDelta;
             // Width and height are fractions of the parent Canvas size, so the result is a
             // normalised rect. A Canvas must exist in the parents.
-            return new Rect(zero.x, zero.y, rect.rect.width / _size.x, rect.rect.height / _size.y);
+            return new Rect(zero.x, zero.y, rect.rect.width * Mathf.Abs(rect.localScale.x) / _size.x, rect.rect.height * Mathf.Abs(rect.localScale.y) / _size.y);
         }
 
         /// <summary>
