@@ -78,8 +78,7 @@ public class InlineAdjustForm : UnityFramework.UI.UIFormBase
         }
     }
 	/// <summary>
-	/// If any of the three fields fails to parse, the whole vector becomes zero, not only that
-	/// component.
+	/// If any of the three fields fails to parse, only that component becomes zero.
 	/// </summary>
 	private Vector3 GetValue(Transform tran_x, Transform tran_y, Transform tran_z)
 	{
@@ -91,7 +90,7 @@ public class InlineAdjustForm : UnityFramework.UI.UIFormBase
         }
         catch
         {
-            return Vector3.zero;
+            return new Vector3(this.GetValue(tran_x), this.GetValue(tran_y), this.GetValue(tran_z));
         }
 	}
 

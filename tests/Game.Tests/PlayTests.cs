@@ -335,7 +335,7 @@ public class PlayTests : RunningGame
             (field(panel.force_h).text, field(panel.force_v).text, field(panel.shake_time_y).text) = ("40", "10", "abc");
             GameObject.Find("RootCanvas/Popup/UIMask").GetComponent<Button>().onClick.Invoke();
             EngineHost.Run(1f);
-            Assert.Equal((new Vector3(40, 10, 0), Vector3.zero), (GlobalDefine.GameConfig.LAUNCH_FORCE, GlobalDefine.GameConfig.SHAKE_CAMERA_TIME));
+            Assert.Equal((new Vector3(40, 10, 0), new Vector3(.5f, 0, .5f)), (GlobalDefine.GameConfig.LAUNCH_FORCE, GlobalDefine.GameConfig.SHAKE_CAMERA_TIME));
         });
 
         // The Jump clip's keyframe.
