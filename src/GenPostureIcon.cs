@@ -206,6 +206,7 @@ public class GenPostureIcon : MonoBehaviour
         string fileName = _name;
 
         byte[] bytes = screenShot.EncodeToPNG();
+        Destroy(screenShot);
         // An existing file of the same name is overwritten.
         System.IO.File.WriteAllBytes(localPath + fileName + ".png", bytes);
     }

@@ -25,7 +25,7 @@ public class HiddenPassage_Destructible : HiddenPassageBase
 		// has been split.
 		backup = GameObject.Instantiate(destructible.gameObject).GetComponent<D2dDestructible>();
 		backup.name = "D2dDestructible";
-		backup.transform.SetParent(container.parent);
+		backup.transform.SetParent(transform);
 		backup.transform.position = destructible.transform.position;
 		backup.transform.eulerAngles = destructible.transform.eulerAngles;
 		backup.transform.localScale = destructible.transform.localScale;
@@ -98,7 +98,7 @@ public class HiddenPassage_Destructible : HiddenPassageBase
 
 		backup = GameObject.Instantiate(destructible.gameObject).GetComponent<D2dDestructible>();
 		backup.name = "D2dDestructible";
-		backup.transform.SetParent(container.parent);
+		backup.transform.SetParent(transform);
 		backup.transform.position = destructible.transform.position;
 		backup.transform.eulerAngles = destructible.transform.eulerAngles;
 		backup.transform.localScale = destructible.transform.localScale;

@@ -95,7 +95,7 @@ public static class SceneObjectActiveExtension
         // Avoids dividing by zero when the target is level; the angle is measured from +y.
         if (dy == 0)
         {
-            angle = 90;
+            angle = Mathf.Sign(dx) * 90;
         }
         else
         {

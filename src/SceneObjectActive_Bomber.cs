@@ -141,9 +141,8 @@ public class SceneObjectActive_Bomber : SceneObjectTriggerBase, SceneObjectActiv
         }
 
         var detX = targetPos.x - transform.position.x;
-        // Only the sign of the product matters, so the step is a whole unit per frame whatever
-        // moveSpeed and deltaTime are.
-        int dr = moveSpeed * Time.deltaTime * detX > 0 ? 1 : -1;
+        // Steps moveSpeed units per second toward the target.
+        float dr = moveSpeed * Time.deltaTime * (detX > 0 ? 1 : -1);
         transform.position += new Vector3(dr, 0, 0);
         transform.SetPosY(origionHeight + Mathf.Cos(3f * Time.time));
 

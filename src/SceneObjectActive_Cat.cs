@@ -82,9 +82,10 @@ public class SceneObjectActive_Cat : SceneObjectCollisionBase, SceneObjectActive
 
     void Update()
     {
-        if (UnityEngine.Input.GetKeyDown(KeyCode.T))
+        if (state != CatState.Dead && UnityEngine.Input.GetKeyDown(KeyCode.T))
         {
-            // Cycling mod 3 only reaches Idle, Walk and Scared, so this key never kills the cat.
+            // Cycling mod 3 only reaches Idle, Walk and Scared, so this key never kills the cat,
+            // and a dead cat is left dead.
             SwitchState((CatState)(((int)state + 1) % 3));
         }
 

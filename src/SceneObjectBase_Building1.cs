@@ -26,6 +26,7 @@ public class SceneObjectBase_Building1 : SceneObjectBase
                 OnCrash();
                 // Set so _OnActive fires only once even if several joints break.
                 crashed = true;
+                break;
             }
         }
     }

@@ -39,8 +39,8 @@ public class SceneObjectCollision_Bangalore : SceneObjectCollisionBase
 			// 道具只触发一次
 			return;
 		}
-		// When CheckCollision reports true for this collision, there is no explosion.
-		if (StickManUtils.CheckCollision (collision, 20)) {
+		// Only a collision that passes the strength check of 20 sets it off.
+		if (!StickManUtils.CheckCollision (collision, 20)) {
 			return;
 		}
 		base._OnCollisionEnter (collision);

@@ -43,9 +43,9 @@ public class SceneObjectCollision_Rocket : SceneObjectCollisionBase
                         }
                     }
                 }
-                // Intact vehicles attach too, after the figure check, in the same callback.
+                // An intact vehicle attaches when the figure check above did not.
                 VehicleBase vehicel = go.GetComponentInParent<VehicleBase>();
-                if (vehicel != null && vehicel.crashed == false)
+                if (isTopTriggered == false && vehicel != null && vehicel.crashed == false)
                 {
                     gameObject.AddComponent<FixedJoint2D>().breakForce = 10000f;
                     gameObject.GetComponent<FixedJoint2D>().connectedBody = vehicel.GetRigidBody();

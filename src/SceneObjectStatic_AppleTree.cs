@@ -86,6 +86,8 @@ public class SceneObjectStatic_AppleTree : SceneObjectStaticBase
 	{
 		if (!UFSingleton<GameplayManager>.Instance.CanSceneObjectActive ()) {
 			// 场景物体只在游戏过程中才有效
+			// Leaving still stops the apples.
+			stickManInTriggerArea = false;
 			return;
 		}
 		base._OnTriggerExit (targetGo);

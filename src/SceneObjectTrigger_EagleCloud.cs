@@ -42,7 +42,7 @@ public class SceneObjectTrigger_EagleCloud : SceneObjectTriggerBase
 	{
 		base.ResetData ();
 		if (pelican != null) {
-			Destroy (pelican);
+			Destroy (pelican.gameObject);
 		}
 	}
 

@@ -61,9 +61,10 @@ public class SceneObjectTrigger_WaveTower : SceneObjectTriggerBase
     protected override void _OnTriggerEnter(GameObject targetGo)
     {
         // While the beam is still showing, including the 2 s after exit, entering again does not
-        // restart it.
+        // restart it, but keeps it from hiding.
         if (fx.gameObject.activeSelf)
         {
+            CancelInvoke("HideLazer");
             return;
         }
         base._OnTriggerEnter(targetGo);

@@ -296,7 +296,7 @@ public class StickManBodyPart : MonoBehaviour
 
 	public void ShowBoneBG(float duration)
 	{
-		sprRenders[1].color = new Color(1f, 1f, 1f, GlobalDefine.GameConfig.FRACTURE_BG_ALPHA);
+		sprRenders[1].color = new Color(GlobalDefine.GameConfig.BONE_BG_COLOR.r, GlobalDefine.GameConfig.BONE_BG_COLOR.g, GlobalDefine.GameConfig.BONE_BG_COLOR.b, GlobalDefine.GameConfig.FRACTURE_BG_ALPHA);
 		boneBGTimer = duration;
 	}
 

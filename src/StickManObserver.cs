@@ -161,8 +161,8 @@ public class StickManObserver : MonoBehaviour
 		//倒计时检测
 		if (UFSingleton<GameplayManager>.Instance.IsFormalGameplaying ()) 
 		{
-            // Below 2 units/s the stick man counts as stopped; after 0.5 s of accumulated slowness
-            // the countdown starts, and the timer is reset only when motion resumes.
+            // Below 2 units/s the stick man counts as stopped; after 0.5 s of unbroken slowness
+            // the countdown starts, and moving again resets the timer.
             if(stickMan.GetRigidBody().velocity.magnitude < 2f)
             {
                 showCountDownTimer_Velocity -= Time.deltaTime; //0.5秒载具没动起来 显示倒计时
@@ -171,21 +171,24 @@ public class StickManObserver : MonoBehaviour
                     UFSingleton<GameController>.Instance.CountDown();
                 }
             }
+            else
+            {
+                showCountDownTimer_Velocity = 0.5f;
+            }
 
             // GetBody is dereferenced before the null check below, so that check only covers a
             // destroyed transform.
             Transform headTran = stickMan.GetBody("Head").transform;
             if (headTran != null)
             {  
-                // Sampled every 10th frame, so the distance is head travel over 10 frames, but
-                // only one frame's deltaTime is subtracted; the 3 s budget therefore lasts about
-                // 30 s of wall time at a steady frame rate.
+                // Sampled every 10th frame, so the distance is head travel over 10 frames and the
+                // time of those 10 frames is subtracted.
                 if(Time.frameCount % 10 == 0)
                 {  
                     float distance = Vector3.Distance(lastFrameHeadPosition, headTran.position);
                     if (distance < 0.5f)
                     {
-                        showCountDownTimer_Distance -= Time.deltaTime;
+                        showCountDownTimer_Distance -= Time.deltaTime * 10;
                         if (showCountDownTimer_Distance < 0)
                         {
                             UFSingleton<GameController>.Instance.CountDown();

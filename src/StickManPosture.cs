@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -51,7 +52,8 @@ public class StickManPosture : MonoBehaviour
 
         if(transform.Find("Extra") != null)
         {
-            foreach(Transform child in transform.Find("Extra"))
+            // A copy of the children, since moving a child out shifts the ones after it.
+            foreach(Transform child in transform.Find("Extra").Cast<Transform>().ToArray())
             {
                 // Each Extra child must match a body part name under Body; Sprite_1 exists only
                 // because the loop above ran first in Awake.

@@ -261,13 +261,12 @@ public class StickManUtils
         float angle = 0;
         if(dy == 0)
         {
-            angle = 90;
+            angle = Mathf.Sign(dx) * 90;
         }
         else
         {
             // Measures the angle clockwise from +Y; for example, dx 1 and dy 1 give 45, and the z
-            // rotation is the negated angle. dy == 0 always gives 90, even when the target is to
-            // the left.
+            // rotation is the negated angle. dy == 0 gives 90 to the right and -90 to the left.
             angle = Mathf.Atan(dx / dy) * 57.29578f;
         }
         if(dy<0)
@@ -294,7 +293,7 @@ public class StickManUtils
         float angle = 0;
         if (dy == 0)
         {
-            angle = 90;
+            angle = Mathf.Sign(dx) * 90;
         }
         else
         {

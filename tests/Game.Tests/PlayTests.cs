@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Destructible2D;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityFramework.UI;
@@ -257,6 +258,89 @@ public class PlayTests : RunningGame
         Send(glove, "OnTriggerEnter2D", head);
         Assert.Equal(new object[] { SceneObjectType.BoxGloveInStage, GlobalDefine.ExpressionEventType.Fracture, GlobalDefine.GameplayEvent.StickManFracture, GlobalDefine.GameplayEvent.HitByBoxGlove }, heard);
         Assert.Equal(1f, Settle().fracture[0]);
+    }
+
+    // A collision as the physics engine reports it to area: other hits it at speed.
+    static void Collide(CollisionArea2D area, GameObject other, float speed)
+    {
+        Collision2D collision = new Collision2D(other.GetComponent<Collider2D>(), area.GetComponent<Collider2D>(), Vector2.right * speed);
+        typeof(CollisionArea2D).GetMethod("OnCollisionEnter2D", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(area, new object[] { collision });
+    }
+
+    [Fact]
+    public void SceneObjectsOfARoundBlowUpOnAHardHitFlyAtTheirSpeedAndAreRebuiltOnReset()
+    {
+        var logged = new List<string>();
+        Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) logged.Add(text + stack); };
+        PlaySceneOne(() =>
+        {
+            // Scene 1 holds a bangalore, a bomber and a breakable wall in a passage without a Container.
+            GameObject scene = Resources.Load<GameObject>("Prefabs/Scenes/Scene_1");
+            foreach (string type in new[] { "Bangalore", "Bomber" })
+            {
+                SceneObjectHolder holder = Child(scene, "Layer_3/Holder_" + type + "_1", typeof(SceneObjectHolder)).GetComponent<SceneObjectHolder>();
+                (holder._type, holder.data) = (type, new SceneObjectData { id = 1 });
+            }
+            // Their prefabs' bodies.
+            GameObject bangalorePrefab = Resources.Load<SceneObjectCollision_Bangalore>(GlobalDefine.PrefabPath.SCENE_OBJECT + "Bangalore").gameObject;
+            bangalorePrefab.AddComponent<Rigidbody2D>();
+            Child(bangalorePrefab, "Body", typeof(BoxCollider2D), typeof(CollisionArea2D));
+            GameObject bomberPrefab = Resources.Load<SceneObjectActive_Bomber>(GlobalDefine.PrefabPath.SCENE_OBJECT + "Bomber").gameObject;
+            bomberPrefab.AddComponent<Rigidbody2D>();
+            bomberPrefab.AddComponent<BoxCollider2D>();
+            Child(scene, "Layer_3/Passage", typeof(HiddenPassage_Destructible));
+            Child(scene, "Layer_3/Passage/Content/Wall", typeof(BoxCollider2D), typeof(D2dDestructible));
+            Application.logMessageReceived += log;
+        });
+
+        // A light touch leaves the bangalore; a hard hit sets it off.
+        SceneObjectCollision_Bangalore bangalore = UnityEngine.Object.FindObjectOfType<SceneObjectCollision_Bangalore>();
+        CollisionArea2D area = bangalore.GetComponentInChildren<CollisionArea2D>();
+        GameObject rock = new GameObject("Rock", typeof(BoxCollider2D), typeof(Rigidbody2D));
+        Collide(area, rock, 1);
+        EngineHost.Step();
+        Assert.True(bangalore != null);
+        Collide(area, rock, 10);
+        EngineHost.Step();
+        Assert.True(bangalore == null);
+
+        // The bomber flies 4 units a second.
+        Transform bomber = UnityEngine.Object.FindObjectOfType<SceneObjectActive_Bomber>().transform;
+        float x = bomber.position.x;
+        EngineHost.Run(0.5f);
+        Assert.Equal(2f, Mathf.Abs(bomber.position.x - x), 3);
+
+        // The wall splits; a reset puts a whole one in its place and keeps a hidden copy.
+        HiddenPassage_Destructible passage = UnityEngine.Object.FindObjectOfType<HiddenPassage_Destructible>();
+        D2dDestructible wall = passage.GetComponentInChildren<D2dDestructible>();
+        wall.OnEndSplit.Invoke(new List<D2dDestructible> { wall });
+        UFSingleton<GameController>.Instance.ResetGame();
+        EngineHost.Step();
+        Application.logMessageReceived -= log;
+        Assert.Empty(logged);
+        Assert.True(wall == null);
+        Assert.Equal(new[] { true, false }, passage.GetComponentsInChildren<D2dDestructible>(true).Select(d => d.gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void TheCountdownStartsAfterHalfASecondSlowInARowOrThreeSecondsOfAStillHead()
+    {
+        PlaySceneOne(() => { });
+        Rigidbody2D body = UFSingleton<GameplayManager>.Instance.GetStickMan().GetRigidBody();
+        // The speed physics would give the stick man for a while; his head stays where it is.
+        Func<float, float, GameState> move = (speed, seconds) =>
+        {
+            body.velocity = new Vector2(speed, 0);
+            EngineHost.Run(seconds);
+            return UFSingleton<GameController>.Instance.gameState;
+        };
+        // Formal play starts 3 s after the game does; two short slow spells don't add up.
+        move(5, 3.1f);
+        move(0, 0.3f);
+        move(5, 0.1f);
+        Assert.Equal(GameState.GamePlaying, move(0, 0.3f));
+        Assert.Equal(GameState.GamePlaying, move(5, 1.5f));
+        Assert.Equal(GameState.CountDown, move(5, 1f));
     }
 
     [Fact]
