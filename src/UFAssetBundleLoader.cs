@@ -110,7 +110,10 @@ public class UFAssetBundleLoader : UFSingleton<UFAssetBundleLoader>
             cacheAssetbundleToLocal = true;
         }
 
-        bundle.assetBundle.Unload(false);
+        if (bundle.assetBundle != null)
+        {
+            bundle.assetBundle.Unload(false);
+        }
         OnUnloadAssetBundle();
     }
 
@@ -145,28 +148,34 @@ public class UFAssetBundleLoader : UFSingleton<UFAssetBundleLoader>
         {
             bundle = new WWW(SERVER_ASSETBUNDEL_PATH);
         }
-        catch
+        catch (Exception e)
         {
-            Debug.LogError("获取服务器版本信息出现错误:" + bundle.error);
+            Debug.LogError("获取服务器版本信息出现错误:" + e.Message);
             OnUnloadAssetBundle();
             yield break;
         }
         yield return bundle;
 
-        if (bundle.isDone)
+        if (bundle.isDone && bundle.error == null)
         {
             TextAsset versionFile = (TextAsset)bundle.assetBundle.LoadAsset(SERVER_VERSION_FILE_NAME);
             if (versionFile != null)
             {
                 // The version text is expected as "something:number", with the integer after the
-                // first colon. A missing colon or a non-integer throws.
+                // first colon. A missing colon or a non-integer leaves the server version unknown.
                 string[] tmpStrArr = (versionFile.text).Split(new char[1] { ':' });
-                _serverVersion = int.Parse(tmpStrArr[1]);
+                if (tmpStrArr.Length < 2 || !int.TryParse(tmpStrArr[1], out _serverVersion))
+                {
+                    _serverVersion = -1;
+                }
                 Debug.Log("服务器版本:" + _serverVersion);
             }
         }
 
-        bundle.assetBundle.Unload(false);
+        if (bundle.assetBundle != null)
+        {
+            bundle.assetBundle.Unload(false);
+        }
         OnUnloadAssetBundle();
 
         // Only a strictly greater server version causes a download. Equal or lower versions leave
@@ -201,7 +210,10 @@ public class UFAssetBundleLoader : UFSingleton<UFAssetBundleLoader>
             localVersion = _version;
         }
 
-        bundle.assetBundle.Unload(false);
+        if (bundle.assetBundle != null)
+        {
+            bundle.assetBundle.Unload(false);
+        }
         OnUnloadAssetBundle();
     }
 
@@ -227,12 +239,15 @@ public class UFAssetBundleLoader : UFSingleton<UFAssetBundleLoader>
         fileName = fileName.ToLower();
         fileName = "assets/" + fileName; //资源的名字前都是因为unity版本的测试问题加的assets
         Debug.Log(LOCAL_ASSETBUNDLE_PATH);
-        // The lookup uses the local bundle path with the saved version number, so it reads
-        // whatever version was last cached.
-        WWW bundle = WWW.LoadFromCacheOrDownload(LOCAL_ASSETBUNDLE_PATH, localVersion);
+        // The lookup reads whatever version was last cached: the server bundle under the saved
+        // version once a server update was cached (saved versions are above the default 1), else
+        // the local bundle under version 0.
+        WWW bundle = localVersion > 1
+            ? WWW.LoadFromCacheOrDownload(SERVER_ASSETBUNDEL_PATH, localVersion)
+            : WWW.LoadFromCacheOrDownload(LOCAL_ASSETBUNDLE_PATH, 0);
         yield return bundle;
 
-        if (bundle.isDone)
+        if (bundle.isDone && bundle.error == null)
         {
             string[] list = bundle.assetBundle.GetAllAssetNames();
             bool hasFileTag = false;
@@ -263,7 +278,10 @@ public class UFAssetBundleLoader : UFSingleton<UFAssetBundleLoader>
             }
         }
 
-        bundle.assetBundle.Unload(false);
+        if (bundle.assetBundle != null)
+        {
+            bundle.assetBundle.Unload(false);
+        }
         OnUnloadAssetBundle();
     }
 

@@ -193,10 +193,14 @@ public class UFUIManager : UFSingleton<UFUIManager>
     
     /// <summary>
     /// With Slide, both forms move one canvas width in 0.8 s: the old one to -width, the new one
-    /// from +width to 0. The old form closes only when its tween ends.
+    /// from +width to 0. The old form closes only when its tween ends. A form shown again is not
+    /// closed; if it is still sliding out, that slide stops before it closes the form, and the form
+    /// goes back to its place.
     /// </summary>
     private void SwitchNormalForm(UIFormBase closeForm, UIFormBase openForm)
     {
+        if (DOTween.Kill(openForm.rect) > 0) openForm.rect.anchoredPosition = Vector2.zero;
+        if (closeForm == openForm) closeForm = null;
         switch (openForm.animationType)
         {
             case UIFormAnimationType.None:

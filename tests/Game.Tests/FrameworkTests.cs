@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityFramework.Timer;
+using UnityFramework.UI;
 using Xunit;
 using GameState = GlobalDefine.GameState;
+using Object = UnityEngine.Object;
 
 public class FrameworkTests : RunningGame
 {
@@ -43,6 +46,47 @@ public class FrameworkTests : RunningGame
         Assert.InRange(rest, 597f, 599.5f);
         EngineHost.Run(1f);
         Assert.Equal(rest - 1f, gift.GetRestTime(), 0.05f);
+
+        // Resumed after a pause in the new session, its loop keeps its length on the new session's clock.
+        EngineHost.Run(30f);
+        EngineHost.SendApplicationPause(true);
+        EngineHost.SendApplicationPause(false);
+        Assert.Equal(600f, gift.GetPastTime() + gift.GetRestTime(), 0.1f);
+    }
+
+    [Fact]
+    public void ZeroLengthTimerCountingOverflowResumesOverdue()
+    {
+        int loops = 0;
+        float overflow = 0;
+        Timers.CreateTimer("Zero").SetDuration(0f).SetLoops(-1).SetAutoLoops(false).SetPersistent(true).SetOverFlow(true)
+            .OnOnceLoop(() => loops++).OnOverFlow(seconds => overflow = seconds);
+        EngineHost.Run(0.1f);
+        EngineHost.SendApplicationPause(true);
+        EngineHost.SendApplicationPause(false);
+        Assert.Equal(2, loops);
+        Assert.True(overflow > 0);
+    }
+
+    [Fact]
+    public void TimerCallbacksCreateTimersThatRun()
+    {
+        var thrown = new List<string>();
+        Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) thrown.Add(text); };
+        Application.logMessageReceived += log;
+        int nexts = 0, agains = 0;
+        Timers.CreateTimer("First").SetDuration(0.2f).OnLoopsOver(() =>
+        {
+            Timers.CreateTimer("Next").SetDuration(0.2f).OnLoopsOver(() => nexts++);
+            Timers.CreateTimer("First").SetDuration(0.2f).OnLoopsOver(() => agains++);
+        });
+        EngineHost.Run(0.3f);
+        Application.logMessageReceived -= log;
+        Assert.Empty(thrown);
+        Assert.True(Timers.ContainsTimer("First"));
+        EngineHost.Run(0.3f);
+        Assert.Equal((1, 1), (nexts, agains));
+        Assert.False(Timers.ContainsTimer("First"));
     }
 
     [Fact]
@@ -83,6 +127,77 @@ public class FrameworkTests : RunningGame
         Assert.Null(Timers.GetTimer("Killed"));
         Assert.True(Timers.ContainsTimer("Kept"));
         Assert.Equal(1, keptOvers);
+    }
+
+    [Fact]
+    public void ACachedSlidingFormShownAgainOrSwitchedBackToStaysOnScreen()
+    {
+        // As the forms' prefabs could hold them: UI roots, the logo and the scene list cached, the scene
+        // list and the menu sliding in.
+        var forms = new Dictionary<UIFormName, UIFormBase>();
+        foreach (UIFormName name in new[] { UIFormName.LogoForm, UIFormName.SceneForm, UIFormName.MenuForm })
+        {
+            GameObject prefab = Resources.Load<GameObject>(UFUIDefine.GetUIFormPath(name));
+            prefab.AddComponent<RectTransform>();
+            forms[name] = prefab.GetComponent<UIFormBase>();
+        }
+        new GameObject("Number", typeof(Text)).transform.SetParent(((SceneForm)forms[UIFormName.SceneForm]).tipsNode);
+        forms[UIFormName.LogoForm].needToCache = true;
+        forms[UIFormName.SceneForm].needToCache = true;
+        forms[UIFormName.SceneForm].animationType = UIFormAnimationType.Slide;
+        forms[UIFormName.MenuForm].animationType = UIFormAnimationType.Slide;
+        UFUIManager ui = UFSingleton<UFUIManager>.Instance;
+        ui.ShowUIForm(UIFormName.LogoForm);
+        LogoForm logo = Object.FindObjectOfType<LogoForm>();
+        ui.ShowUIForm(UIFormName.SceneForm);
+        EngineHost.Run(0.3f);
+        ui.ShowUIForm(UIFormName.LogoForm);
+        EngineHost.Run(1f);
+        Assert.True(logo.gameObject.activeSelf);
+        Assert.Equal(Vector2.zero, logo.rect.anchoredPosition);
+
+        ui.ShowUIForm(UIFormName.SceneForm);
+        EngineHost.Run(1f);
+        SceneForm shown = Object.FindObjectOfType<SceneForm>();
+
+        ui.ShowUIForm(UIFormName.SceneForm);
+        EngineHost.Run(1f);
+        Assert.True(shown.gameObject.activeSelf);
+
+        ui.ShowUIForm(UIFormName.MenuForm);
+        EngineHost.Run(0.3f);
+        ui.ShowUIForm(UIFormName.SceneForm);
+        EngineHost.Run(1f);
+        Assert.True(shown.gameObject.activeSelf);
+        Assert.Equal(Vector2.zero, shown.rect.anchoredPosition);
+        Assert.Equal(UIFormName.SceneForm, ui.currentNormalName);
+    }
+
+    [Fact]
+    public void TransformScaleAnimationCallsBackWhenItEnds()
+    {
+        Transform badge = new GameObject("Badge").transform;
+        bool shown = false;
+        UFUIAnimation.PlayAnimation(badge, () => shown = true, 0);
+        EngineHost.Run(1.1f);
+        Assert.True(shown);
+        Assert.Equal(Vector3.one, badge.localScale);
+    }
+
+    [Fact]
+    public void FailedAssetBundleLoadsLeaveTheLoaderFreeForTheNext()
+    {
+        var logged = new List<(LogType, string)>();
+        Application.LogCallback log = (text, stack, type) => logged.Add((type, text));
+        Application.logMessageReceived += log;
+        TextAsset loaded = null;
+        UFSingleton<UFAssetBundleLoader>.Instance.LoadDataFromServerAssetBundle("Data/Level.txt", text => loaded = text);
+        UFSingleton<UFAssetBundleLoader>.Instance.LoadDataFromServerAssetBundle("Data/Level.txt", text => loaded = text);
+        EngineHost.Run(0.5f);
+        Application.logMessageReceived -= log;
+        Assert.Null(loaded);
+        Assert.DoesNotContain(logged, entry => entry.Item1 == LogType.Exception);
+        Assert.Equal(2, logged.FindAll(entry => entry == (LogType.Log, UFAssetBundleLoader.LOCAL_ASSETBUNDLE_PATH)).Count);
     }
 
     [Fact]

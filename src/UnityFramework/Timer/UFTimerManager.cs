@@ -274,7 +274,7 @@ namespace UnityFramework.Timer
                     // Each whole duration still overdue fires one more onOnceLoop, and the
                     // leftover is taken off the new loop. Example: duration 10, overdue 25 gives
                     // two extra callbacks, and the loop ends 5 s early.
-                    while (over > data.duration)
+                    while (data.duration > 0 && over > data.duration)
                     {
                         onOnceLoop?.Invoke();
                         over -= (float)data.duration;
@@ -289,22 +289,26 @@ namespace UnityFramework.Timer
             {
                 data.running = true;
 
+                // startTime moves with endTime onto this session's clock, so the loop keeps its
+                // length and the time already past.
                 if (data.persistent)
                 {
                     data.currentTime = Time.realtimeSinceStartup;
+                    data.startTime += Time.realtimeSinceStartup + restTime - data.endTime;
                     data.endTime = Time.realtimeSinceStartup + restTime;
                 }
                 else
                 {
                     data.currentTime = Time.time;
+                    data.startTime += Time.time + restTime - data.endTime;
                     data.endTime = Time.time + restTime;
                 }
                 onStart?.Invoke();
             }
         }
         /// <summary>
-        /// Starts the next loop. If the count is used up, it stops, fires onLoopsOver instead and
-        /// queues removal when autoKill is set.
+        /// Starts the next loop. If the count is used up, it stops, queues removal when autoKill is
+        /// set and fires onLoopsOver instead, so a timer the callback creates by the same name is new.
         /// </summary>
         public void RestartTimer()
         {
@@ -313,11 +317,11 @@ namespace UnityFramework.Timer
                 if (data.loopTimes <= 0) //完成
                 {
                     data.running = false;
-                    onLoopsOver?.Invoke();
                     if (data.autoKill)
                     {
                         UFTimerManager.Instance.RemoveTimer(data.timerName);
                     }
+                    onLoopsOver?.Invoke();
                     return;
                 }
             }
@@ -407,8 +411,8 @@ namespace UnityFramework.Timer
     {
         Dictionary<string, UFTimer> timerList = new Dictionary<string, UFTimer>();
         /// <summary>
-        /// Removals wait until after the update loop. RestartTimer can call RemoveTimer while
-        /// timerList is being enumerated, and changing the dictionary then would throw.
+        /// Removals wait until after the update loop; RestartTimer can call RemoveTimer during
+        /// it.
         /// </summary>
         public List<string> toRemovedList = new List<string>();
 
@@ -484,15 +488,17 @@ namespace UnityFramework.Timer
         }
         /// <summary>
         /// Reuses an existing timer of that name, which is then started again, or resumed, at the
-        /// end of the frame.
+        /// end of the frame. A timer queued for removal is replaced by a new one, which stays.
         /// </summary>
         public UFTimer CreateTimer(String timerName)
         {
             UFTimer timer = GetTimer(timerName);
-            if (timer == null)
+            if (!ContainsTimer(timerName))
             {
+                toRemovedList.RemoveAll(name => name == timerName);
                 timer = new UFTimer();
                 timer.data.timerName = timerName;
+                timerList[timerName] = timer;
             }
             OnTimerCreate(timer);
             return timer;
@@ -571,7 +577,8 @@ namespace UnityFramework.Timer
         void Update()
         {
             timerNum = timerList.Count;
-            foreach (var timer in timerList.Values)
+            // A copy, so a callback may create timers while they update.
+            foreach (var timer in new List<UFTimer>(timerList.Values))
             {
                 timer.UpdateTimer();
             }

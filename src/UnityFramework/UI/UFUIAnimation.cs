@@ -126,9 +126,12 @@ namespace UnityFramework.UI
 
         public static void PlayAnimation(Transform tran, System.Action callback, int param)
         {
-            // Loops -1 with Yoyo ping-pongs between the current scale and one without end. Nothing
-            // is returned to stop it.
-            tran.DOScale(Vector3.one, 1f).SetLoops(-1, LoopType.Yoyo);
+            // param 0 scales up to one and 1 down to zero, as for the forms; callback runs when the
+            // tween ends.
+            tran.DOScale(param == 0 ? Vector3.one : Vector3.zero, 1f).OnComplete(() =>
+            {
+                callback();
+            });
         }
     }
 }

@@ -22,13 +22,15 @@ namespace UnityFramework.UI
 
         private void Awake()
         {
+            // Before OnAwake hides the object: Start runs only at the first ShowTransition, and would
+            // then end the transition just begun.
+            Initial();
             OnAwake();
         }
 
         void Start()
         {
             OnStart();
-            Initial();
         }
 
         /// <summary>
