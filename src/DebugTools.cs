@@ -24,7 +24,7 @@ public class DebugTools : UFSingleton<DebugTools>
     static StringBuilder errorInfo = new StringBuilder();
     public static void LogDetail(object message)
     {
-        if ((int)logLevel >= 4)
+        if (logLevel >= LogLevel.Detail)
         {
             Debug.Log(message.ToString());
         }
@@ -32,21 +32,21 @@ public class DebugTools : UFSingleton<DebugTools>
 
     public static void Log(object message)
     {
-        if ((int)logLevel >= 3)
+        if (logLevel >= LogLevel.Log)
         {
             Debug.Log(message.ToString());
         }
     }
     public static void Log(string tag, object message)
     {
-        if ((int)logLevel >= 3)
+        if (logLevel >= LogLevel.Log)
         {
             Debug.Log("<color=cyan>" + tag + "</color> : " + message.ToString());
         }
     }
     public static void LogWarning(object message)
     {
-        if ((int)logLevel >= 2)
+        if (logLevel >= LogLevel.Warning)
         {
             // Warnings go through Debug.Log, marked only by a yellow rich-text tag.
             Debug.Log("<color=yellow>[WARNING]</color> : " + message.ToString());
@@ -55,7 +55,7 @@ public class DebugTools : UFSingleton<DebugTools>
     public static void LogError(object message, bool pause = false)
     {
         errorInfo.Append(message.ToString() + "\n");
-        if ((int)logLevel >= 1)
+        if (logLevel >= LogLevel.ErrorOnly)
         {
             Debug.LogError(message.ToString());
         }
@@ -66,7 +66,7 @@ public class DebugTools : UFSingleton<DebugTools>
     /// </summary>
     public static void Log(params object[] messages)
     {
-        if ((int)logLevel >= 3)
+        if (logLevel >= LogLevel.Log)
         {
             string output = string.Empty;
             foreach (var item in messages)
