@@ -171,7 +171,7 @@ public class MathTools
     /// </summary>
     public static int SimilarFactorial(int x)
     {
-        return Mathf.RoundToInt(Mathf.Sqrt(2 * Mathf.PI * x) * Mathf.Pow((float)((double)x / Math.E), x));
+        return Mathf.RoundToInt(Mathf.Sqrt(2 * Mathf.PI * x) * Mathf.Pow((float)(x / Math.E), x));
     }
     /// <summary>
     /// Valid 1-D correlation with stride strips. Output length is (n−m)/strips+1: n=5, m=3,
