@@ -251,8 +251,7 @@ public class MathTools
             float num = 2 * A * currentX + B;
             currentX -= num * 0.01f;
         }
-        float result = A * currentX * currentX + B * currentX + C;
-        return result;
+        return A * currentX * currentX + B * currentX + C;
     }
     /// <summary>
     /// "=" returns value2. Any other symbol returns defaultVal.
@@ -330,16 +329,14 @@ public class MathTools
     /// </summary>
     public static int FloatToIntByDivisor(float number, int divisor)
     {
-        int result = Mathf.RoundToInt(number / divisor) * divisor;
-        return result;
+        return Mathf.RoundToInt(number / divisor) * divisor;
     }
     /// <summary>
     /// Floors toward negative infinity: -3 with divisor 10 gives -10.
     /// </summary>
     public static int FloorToIntByDivisor(float number, int divisor)
     {
-        int result = Mathf.FloorToInt(number / divisor) * divisor;
-        return result;
+        return Mathf.FloorToInt(number / divisor) * divisor;
     }
     public static float ClampAngleBetweenTwo(float angle, float lower, float upper)
     {

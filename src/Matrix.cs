@@ -134,13 +134,11 @@ public class Matrix
         {
             return null;
         }
-        Matrix result = null;
-        return result;
+        return null;
     }
     public float Det()
     {
-        float result = 0;
-        return result;
+        return 0;
     }
     public override string ToString()
     {
