@@ -12,9 +12,9 @@ public static class UnityExtension
     /// <returns></returns>
     public static bool Contains(this string[] arr, string s)
     {
-        foreach (var temp in arr)
+        foreach (var item in arr)
         {
-            if (temp == s)
+            if (item == s)
                 return true;
         }
         return false;
@@ -28,9 +28,9 @@ public static class UnityExtension
     /// <returns></returns>
     public static bool Contains<T>(this T[] arr, T t)
     {
-        foreach (var temp in arr)
+        foreach (var item in arr)
         {
-            if (Equals(temp, t))
+            if (Equals(item, t))
                 return true;
         }
         return false;
@@ -275,19 +275,19 @@ public static class UnityExtension
             return 0;
         }
 
-        AnimationClip ac2;
+        AnimationClip animationClip;
         for (int i = 0; i < clips.Length; i++)
         {
-            ac2 = ac.animationClips[i];
-            if (null != ac2 
+            animationClip = ac.animationClips[i];
+            if (null != animationClip 
 #if UNITY_ANDROID || (UNITY_IPHONE) 
-                && ac2.name == clip
+                && animationClip.name == clip
 #else
-                && ac2.name.Contains(clip)
+                && animationClip.name.Contains(clip)
 #endif
                 )
             {
-                return ac2.length;
+                return animationClip.length;
             }
         }
         return 0;
