@@ -40,11 +40,11 @@ public class UFUIManager : UFSingleton<UFUIManager>
     /// </summary>
     private const int ORDER_INTERVAL = 50;
 
-    public UIFormName currentNormalName => currentNormalForm == null ? UIFormName.None : (UIFormName)currentNormalForm.uiFormName;
+    public UIFormName currentNormalName => currentNormalForm == null ? UIFormName.None : currentNormalForm.uiFormName;
 
     public bool popupShowing => currentPopupForms.Count != 0;
 
-    public UIFormName currentPopupName => currentPopupForms.Count == 0 ? UIFormName.None : (UIFormName)currentPopupForms.Peek().uiFormName;
+    public UIFormName currentPopupName => currentPopupForms.Count == 0 ? UIFormName.None : currentPopupForms.Peek().uiFormName;
 
     /// <summary>
     /// Initial adds fixed keys to allUIForms, so a second run would throw on the duplicate key; the
