@@ -36,8 +36,7 @@ public class UFAssetBundleLoader : UFSingleton<UFAssetBundleLoader>
     {
         get
         {
-            int tag = (PlayerPrefs.GetInt("AlreadyCacheAssetbundleToLocal", 0));
-            return tag == 1 ? true : false;
+            return PlayerPrefs.GetInt("AlreadyCacheAssetbundleToLocal", 0) == 1 ? true : false;
         }
         set
         {

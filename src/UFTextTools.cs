@@ -23,8 +23,7 @@ public class UFTextTools
     /// <returns></returns>
     public static string GetCurrencyFormat(int number)
     {
-        string result = "$"+number.ToString("N0");
-        return result;
+        return "$"+number.ToString("N0");
     }
     /// <summary>
     /// 结果如：36,999,198
@@ -33,8 +32,7 @@ public class UFTextTools
     /// <returns></returns>
     public static string GetCurrencyFormatWithoutSymbol(int number)
     {
-        string result = number.ToString("N0");
-        return result;
+        return number.ToString("N0");
     }
     /// <summary>
     /// 结果如：02:00:42
@@ -44,8 +42,7 @@ public class UFTextTools
     public static string GetTimeFormat(float seconds)
     {
         TimeSpan timeSpan = TimeSpan.FromSeconds(seconds);
-        string result = timeSpan.Hours.ToString("D2") + ":" + timeSpan.Minutes.ToString("D2") + ":" + timeSpan.Seconds.ToString("D2");
-        return result;
+        return timeSpan.Hours.ToString("D2") + ":" + timeSpan.Minutes.ToString("D2") + ":" + timeSpan.Seconds.ToString("D2");
     }
     /// <summary>
     /// 根据间隔符号获取数字字符串
@@ -174,8 +171,7 @@ public class UFUnityTools
     public static Vector3 ScreenToUIPosition(Vector3 screenPosition)
     {
         Vector2 ui_size = UFSingleton<UFUIManager>.Instance.GetCanvasSize();
-        Vector3 result = new Vector3(ui_size.x * (screenPosition.x / Screen.width) - ui_size.x / 2, ui_size.y * (screenPosition.y / Screen.height) - ui_size.y / 2, 0);
-        return result;
+        return new Vector3(ui_size.x * (screenPosition.x / Screen.width) - ui_size.x / 2, ui_size.y * (screenPosition.y / Screen.height) - ui_size.y / 2, 0);
     }
     #endregion
     #region Geometry
@@ -220,8 +216,7 @@ public class UFUnityTools
     {
         try
         {
-            GameObject go = GameObject.Find(explicitPath).transform.Find(hiddenPath).gameObject;
-            return go;
+            return GameObject.Find(explicitPath).transform.Find(hiddenPath).gameObject;
         }
         catch
         {
@@ -232,8 +227,7 @@ public class UFUnityTools
     {
         try
         {
-            Transform result = GameObject.Find(explicitPath).transform.Find(hiddenPath);
-            return result;
+            return GameObject.Find(explicitPath).transform.Find(hiddenPath);
         }
         catch
         {
@@ -291,16 +285,14 @@ public class UFUnityTools
     public static Quaternion GetQuaternionByAxisAndAngle(Vector3 axis, float angle)
     {
         angle /= 2;
-        Quaternion quaternion = new Quaternion(axis.x * Mathf.Sin(Mathf.Deg2Rad * angle), axis.y * Mathf.Sin(Mathf.Deg2Rad * angle), axis.z * Mathf.Sin(Mathf.Deg2Rad * angle), Mathf.Cos(Mathf.Deg2Rad * angle));
-        return quaternion;
+        return new Quaternion(axis.x * Mathf.Sin(Mathf.Deg2Rad * angle), axis.y * Mathf.Sin(Mathf.Deg2Rad * angle), axis.z * Mathf.Sin(Mathf.Deg2Rad * angle), Mathf.Cos(Mathf.Deg2Rad * angle));
     }
     #endregion
     #region File
 
     public static void GenerateTextFile(string content, string fileSavePath)
     {
-        string path = fileSavePath;
-        FileStream fileStream = new FileStream(path, FileMode.Create);
+        FileStream fileStream = new FileStream(fileSavePath, FileMode.Create);
         byte[] bytes = System.Text.Encoding.UTF8.GetBytes(content);
         fileStream.Write(bytes, 0, bytes.Length);
         fileStream.Close();
@@ -411,8 +403,7 @@ public class UFUnityTools
         DateTime weekStart = dt.AddDays(-(int)(dt.DayOfWeek)).Date;
         DateTime weekStart2 = dt2.AddDays(-(int)(dt2.DayOfWeek)).Date;
 
-        bool result = weekStart != weekStart2;
-        return result;
+        return weekStart != weekStart2;
     }
 
 #endregion

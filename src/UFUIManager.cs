@@ -224,9 +224,8 @@ public class UFUIManager : UFSingleton<UFUIManager>
                     
                 openForm.rect.anchoredPosition = new Vector2(GetCanvasSize().x, 0);
                     
-                var openTween =
-                    openForm.rect.DOAnchorPos(Vector2.zero, 0.8f)
-                        .SetEase(Ease.OutQuart);
+                openForm.rect.DOAnchorPos(Vector2.zero, 0.8f)
+                    .SetEase(Ease.OutQuart);
                 break;
         }
     }

@@ -117,8 +117,7 @@ namespace UnityFramework.Timer
         public String GetRestTimeInFormat(String format = "H:M:S")
         {
             var timeSpan = TimeSpan.FromSeconds(GetRestTime());
-            var timeString = UFTimerManager.GetFormatSeconds(timeSpan.TotalSeconds, format);
-            return timeString;
+            return UFTimerManager.GetFormatSeconds(timeSpan.TotalSeconds, format);
         }
         public float GetPastTime()
         {
@@ -127,8 +126,7 @@ namespace UnityFramework.Timer
         public String GetPastTimeInFormat(String format = "H:M:S")
         {
             var timeSpan = TimeSpan.FromSeconds(GetPastTime());
-            var timeString = UFTimerManager.GetFormatSeconds(timeSpan.TotalSeconds, format);
-            return timeString;
+            return UFTimerManager.GetFormatSeconds(timeSpan.TotalSeconds, format);
         }
         public float progress
         {
