@@ -398,12 +398,12 @@ public class UFUnityTools
     /// <returns></returns>
     public static bool IsNextWeek()
     {
-        DateTime dt = DateTime.Now;
-        DateTime dt2 = DateTime.Now.AddDays(-1);
-        DateTime weekStart = dt.AddDays(-(int)(dt.DayOfWeek)).Date;
-        DateTime weekStart2 = dt2.AddDays(-(int)(dt2.DayOfWeek)).Date;
+        DateTime now = DateTime.Now;
+        DateTime yesterday = DateTime.Now.AddDays(-1);
+        DateTime weekStart = now.AddDays(-(int)(now.DayOfWeek)).Date;
+        DateTime yesterdayWeekStart = yesterday.AddDays(-(int)(yesterday.DayOfWeek)).Date;
 
-        return weekStart != weekStart2;
+        return weekStart != yesterdayWeekStart;
     }
 
 #endregion

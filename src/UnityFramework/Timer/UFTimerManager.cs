@@ -454,17 +454,17 @@ namespace UnityFramework.Timer
             foreach (var timer in timersData.timersDic)
             {
                 Debug.Log("读取计时器:" + timer.Key);
-                UFTimer u = new UFTimer(timer.Value);
+                UFTimer loadedTimer = new UFTimer(timer.Value);
                 // Names not yet present are added with their saved state and are not started here.
                 // A name already present takes the saved data and resumes through Start.
-                if (!timerList.ContainsKey(u.data.timerName))
+                if (!timerList.ContainsKey(loadedTimer.data.timerName))
                 {
-                    timerList.Add(u.data.timerName, u);
+                    timerList.Add(loadedTimer.data.timerName, loadedTimer);
                 }
                 else
                 {
-                    timerList[u.data.timerName].data = timer.Value;
-                    timerList[u.data.timerName].Start();
+                    timerList[loadedTimer.data.timerName].data = timer.Value;
+                    timerList[loadedTimer.data.timerName].Start();
                 }
             }
         }

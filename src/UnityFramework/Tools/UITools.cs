@@ -136,10 +136,10 @@ namespace UnityFramework.Tools
 
             // 计算屏幕位置
             Canvas canvas = rect.GetComponentInParent<Canvas>();
-            Vector2 _size = canvas.GetComponent<RectTransform>().sizeDelta;
+            Vector2 canvasSize = canvas.GetComponent<RectTransform>().sizeDelta;
             // Width and height are fractions of the parent Canvas size, so the result is a
             // normalised rect. A Canvas must exist in the parents.
-            return new Rect(zero.x, zero.y, rect.rect.width * Mathf.Abs(rect.localScale.x) / _size.x, rect.rect.height * Mathf.Abs(rect.localScale.y) / _size.y);
+            return new Rect(zero.x, zero.y, rect.rect.width * Mathf.Abs(rect.localScale.x) / canvasSize.x, rect.rect.height * Mathf.Abs(rect.localScale.y) / canvasSize.y);
         }
 
         /// <summary>

@@ -19,9 +19,9 @@ namespace UnityFramework.UI
 
         public void Initial()
         {
-			Transform bg = GameObject.Find("RootCanvas/Roll").transform;
-			rollTextBG = bg.Find("BG").GetComponent<Image>();
-			rollTextList = bg.GetComponentsInChildren<Text>();
+			Transform rollContainer = GameObject.Find("RootCanvas/Roll").transform;
+			rollTextBG = rollContainer.Find("BG").GetComponent<Image>();
+			rollTextList = rollContainer.GetComponentsInChildren<Text>();
 			rollTextBG.gameObject.SetActive(false);
 			for (int i = 0; i < rollTextList.Length; i++)
 				rollTextList[i].gameObject.SetActive(false);
@@ -87,9 +87,9 @@ namespace UnityFramework.UI
             {
                 if (rollTextList[i].gameObject.activeSelf)
                 {
-                    Text tempText = rollTextList[i];
+                    Text shownText = rollTextList[i];
                     // A new line starts only after every showing line's right edge has passed 350.
-                    if (tempText.GetComponent<RectTransform>().anchoredPosition.x + tempText.GetComponent<RectTransform>().sizeDelta.x > 350)//当前显示文本的右端大于350则不显示新文本
+                    if (shownText.GetComponent<RectTransform>().anchoredPosition.x + shownText.GetComponent<RectTransform>().sizeDelta.x > 350)//当前显示文本的右端大于350则不显示新文本
                     {
                         canShow = false;
                     }
