@@ -120,7 +120,7 @@ namespace UnityFramework.UI
             float distance = Mathf.Abs(targetPosX - text.transform.GetComponent<RectTransform>().anchoredPosition.x);
             // Constant speed of 60 units per second: a 400 wide text on an 1100 canvas travels
             // 1600 units in about 26.7 s.
-            float duration = distance * (1 / 60f);
+            float duration = distance * (1 / UFUIDefine.ROLL_TEXT_SPEED);
             var tw = text.GetComponent<RectTransform>().DOAnchorPos(
                 new Vector2(targetPosX, text.GetComponent<RectTransform>().anchoredPosition.y), duration).SetEase(Ease.Linear);
             tw.OnComplete(() =>
