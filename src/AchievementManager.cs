@@ -780,13 +780,13 @@ public class AchievementManager : UFSingleton<AchievementManager>
             // Selects the character after the form is shown, then resets the posture to match it.
             UFSingleton<GameplayManager>.Instance.OnCharacterSelect((GlobalDefine.CharacterType)aData.jumpValue);
             UFSingleton<GameplayManager>.Instance.SetDefaultPosture();
-            UpdateUIFormData aabc = new UpdateUIFormData()
+            UpdateUIFormData updateUIFormData = new UpdateUIFormData()
             {
                 uiFormName = UIFormName.CharacterForm,
                 uiFormEvent = UIFormEvent.ShowPanel,
                 content = "Character"
             };
-            UFEventCenter.BroadCast<UpdateUIFormData>(UFGameEvent.UI_UpdateFormContent, aabc);
+            UFEventCenter.BroadCast<UpdateUIFormData>(UFGameEvent.UI_UpdateFormContent, updateUIFormData);
         }
         else if (aData.jumpPage == GlobalDefine.JumpPage.VehicleForm)
         {
@@ -801,13 +801,13 @@ public class AchievementManager : UFSingleton<AchievementManager>
             UFSingleton<UFUIManager>.Instance.ShowUIForm(UIFormName.CharacterForm);
             UFSingleton<GameplayManager>.Instance.OnVehicleSelect((GlobalDefine.VehicleType)aData.jumpValue);
             UFSingleton<GameplayManager>.Instance.SetDefaultPosture();
-            UpdateUIFormData a = new UpdateUIFormData()
+            UpdateUIFormData updateUIFormData = new UpdateUIFormData()
             {
                 uiFormName = UIFormName.CharacterForm,
                 uiFormEvent = UIFormEvent.ShowPanel,
                 content = "Vehicle"
             };
-            UFEventCenter.BroadCast<UpdateUIFormData>(UFGameEvent.UI_UpdateFormContent, a);
+            UFEventCenter.BroadCast<UpdateUIFormData>(UFGameEvent.UI_UpdateFormContent, updateUIFormData);
         }
     }
     #endregion

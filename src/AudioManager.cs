@@ -154,11 +154,11 @@ public class AudioManager : UFSingleton<AudioManager>
             }
             audioSourcesWithTag.Add(tag, audio);
         }
-        AudioSource s = audioSourcesWithTag[tag];
+        AudioSource taggedSource = audioSourcesWithTag[tag];
         AudioClip a = GetAudioClipByName(audioName);
-        s.clip = a;
-        s.Play();
-        s.volume = soundVolume;
+        taggedSource.clip = a;
+        taggedSource.Play();
+        taggedSource.volume = soundVolume;
     }
 
     /// <summary>
@@ -359,17 +359,17 @@ public class AudioManager : UFSingleton<AudioManager>
     void CacheAudiosFromResources()
     {
         audioFilePath = "Audios"; //Resources下的声音所有存储在Auids下
-        AudioClip[] acs = Resources.LoadAll<AudioClip>(audioFilePath);
-        for (int i = 0; i < acs.Length; i++)
+        AudioClip[] audioClips = Resources.LoadAll<AudioClip>(audioFilePath);
+        for (int i = 0; i < audioClips.Length; i++)
         {
             // On duplicate clip names, the first loaded clip wins.
-            if (!allAudios.ContainsKey(acs[i].name))
+            if (!allAudios.ContainsKey(audioClips[i].name))
             {
-                allAudios.Add(acs[i].name, acs[i]);
+                allAudios.Add(audioClips[i].name, audioClips[i]);
             }
             else
             {
-                DebugTools.LogWarning("存在同名音效:" + acs[i].name);
+                DebugTools.LogWarning("存在同名音效:" + audioClips[i].name);
             }
         }
         DebugTools.Log("Audio", "缓存完成,数量:" + allAudios.Count);

@@ -63,7 +63,7 @@ public class ConfigLoader
 
         // Renumber UnitID per level. Rows are walked in file order, so the result depends on rows
         // of one level and one type being adjacent.
-        List<GlobalDefine.ConfigData_SceneObject> List = JsonMapper.ToObject<List<GlobalDefine.ConfigData_SceneObject>>(textAsset.text);
+        List<GlobalDefine.ConfigData_SceneObject> sceneObjects = JsonMapper.ToObject<List<GlobalDefine.ConfigData_SceneObject>>(textAsset.text);
         //重排UnitID
         int currentMapID = -1;
         int currentUnitID = 1;
@@ -73,7 +73,7 @@ public class ConfigLoader
         // The first row of a type within a level keeps its configured UnitID. Each following row
         // of that type gets the counter value. For example, rows in map 1 of types A, A, A, B give
         // A(kept), A=2, A=3, B(kept).
-        foreach (var item in List)
+        foreach (var item in sceneObjects)
         {
             //遍历到新关卡
             if(item.MapID != currentMapID)
@@ -105,6 +105,6 @@ public class ConfigLoader
             }
         }
                 
-        return List;
+        return sceneObjects;
     }
 }

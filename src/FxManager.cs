@@ -133,19 +133,19 @@ public class FxManager : UFSingleton<FxManager>
             // instances.
             var result = prefabName.Split('_');
             var realPrefabName = result[0];
-            int ret;
+            int cacheNumber;
             if(result.Length == 2)
             {
-                if (!int.TryParse(result[1], out ret))
+                if (!int.TryParse(result[1], out cacheNumber))
                 {
-                    ret = DEFAULT_FX_CACHE_NUMBER;
+                    cacheNumber = DEFAULT_FX_CACHE_NUMBER;
                 }                
             }
             else
             {
-                ret = DEFAULT_FX_CACHE_NUMBER;
+                cacheNumber = DEFAULT_FX_CACHE_NUMBER;
             }            
-            UFSingleton<UFObjectsPool>.Instance.AddObjectToCaches(realPrefabName, gameFx[i], ret);
+            UFSingleton<UFObjectsPool>.Instance.AddObjectToCaches(realPrefabName, gameFx[i], cacheNumber);
         }
     }
 }

@@ -682,8 +682,8 @@ public class GameDataManager : UFSingleton<GameDataManager>
     public bool GetStarSpawnState(int sceneID, int id)
     {
         // Key set to 1 means collected, so the star should no longer spawn.
-        var spawn = PlayerPrefs.GetInt("Star" + sceneID + "_" + id, 0) == 1;
-        return !spawn;
+        var collected = PlayerPrefs.GetInt("Star" + sceneID + "_" + id, 0) == 1;
+        return !collected;
     }
 
     public void SaveStarSpawnState(int sceneID, int id)

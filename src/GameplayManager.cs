@@ -60,9 +60,9 @@ public class GameplayManager : UFSingleton<GameplayManager>
         }
         if (Input.GetKeyDown(KeyCode.F6))
         {
-            float _v;
-            UFSingleton<GameDataManager>.Instance.GetTempUnlockState(EntityType.Vehicle, 1, out _v);
-            DebugTools.Log(_v);
+            float restTime;
+            UFSingleton<GameDataManager>.Instance.GetTempUnlockState(EntityType.Vehicle, 1, out restTime);
+            DebugTools.Log(restTime);
         }
         if (Input.GetKeyDown(KeyCode.F4))
         {

@@ -70,8 +70,8 @@ public class TimeManager : UFSingleton<TimeManager>
         }
         // Curve input runs from 0 when slow motion starts to 1 when it ends; e.g. 0.25 s left of 1
         // s gives 0.75.
-        float _u = (1 - Mathf.Clamp01(currentTime / duration));
-        return Mathf.Clamp01(slowCurve.Evaluate(_u));
+        float curveTime = (1 - Mathf.Clamp01(currentTime / duration));
+        return Mathf.Clamp01(slowCurve.Evaluate(curveTime));
     }
 
     public void SlowTime(float duration)

@@ -306,12 +306,12 @@ public class TutorialManager : UFSingleton<TutorialManager>
 		{
 			float scaleX = 1f;
 			float scaleY = 1f;
-			Transform temp = rect;
-			while(temp.parent != null)
+			Transform current = rect;
+			while(current.parent != null)
 			{
-				scaleX *= temp.localScale.x;
-				scaleY *= temp.localScale.y;
-				temp = temp.parent;
+				scaleX *= current.localScale.x;
+				scaleY *= current.localScale.y;
+				current = current.parent;
 			}
 			area = new Vector2(rect.sizeDelta.x * scaleX, rect.sizeDelta.y * scaleY);
 		}
