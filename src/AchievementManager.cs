@@ -834,8 +834,7 @@ public class AchievementManager : UFSingleton<AchievementManager>
         if (achievementList == null)
         {
             achievementList = new List<AchievementData>();
-            var aConfigData = ConfigData.achievements;
-            foreach (var item in aConfigData)
+            foreach (var item in ConfigData.achievements)
             {
                 achievementList.Add(new AchievementData(item));
             }

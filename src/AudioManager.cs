@@ -155,8 +155,7 @@ public class AudioManager : UFSingleton<AudioManager>
             audioSourcesWithTag.Add(tag, audio);
         }
         AudioSource taggedSource = audioSourcesWithTag[tag];
-        AudioClip a = GetAudioClipByName(audioName);
-        taggedSource.clip = a;
+        taggedSource.clip = GetAudioClipByName(audioName);
         taggedSource.Play();
         taggedSource.volume = soundVolume;
     }

@@ -15,8 +15,7 @@ public class ConfigLoader
 
         // The text must be a JSON array whose element fields match T, because LitJson maps it
         // straight into a list.
-        List<T> List = JsonMapper.ToObject<List<T>>(textAsset.text);
-        return List;
+        return JsonMapper.ToObject<List<T>>(textAsset.text);
     }
 
     public static GlobalDefine.ConfigData_Game LoadGameConfig()
@@ -35,8 +34,7 @@ public class ConfigLoader
         if (textAsset == null)
             return null;
 
-        List<GlobalDefine.ConfigData_Achievement> List = JsonMapper.ToObject<List<GlobalDefine.ConfigData_Achievement>>(textAsset.text);
-        return List;
+        return JsonMapper.ToObject<List<GlobalDefine.ConfigData_Achievement>>(textAsset.text);
     }
 
     /// <summary>
@@ -50,8 +48,7 @@ public class ConfigLoader
         if (textAsset == null)
             return null;
 
-        List<GlobalDefine.ConfigData_Expression> List = JsonMapper.ToObject<List<GlobalDefine.ConfigData_Expression>>(textAsset.text);
-        return List;
+        return JsonMapper.ToObject<List<GlobalDefine.ConfigData_Expression>>(textAsset.text);
     }
 
     public static List<GlobalDefine.ConfigData_SceneObject> LoadSceneObjectConfig()

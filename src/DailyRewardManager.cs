@@ -53,8 +53,7 @@ public class DailyRewardManager : UFSingleton<DailyRewardManager>
         // Iterates over a copy because AcquireDailyReward can remove finished units from the list.
         foreach (var item in dailyRewardList.ToArray())
         {
-            bool result = AcquireDailyReward(item);
-            if (result)
+            if (AcquireDailyReward(item))
             {
                 if(item.currencyType == CurrencyType.Coins)
                 {

@@ -75,8 +75,7 @@ public class FxManager : UFSingleton<FxManager>
 
         // Sorting order matches the form's current order, so the effect draws at that form's
         // depth.
-        var layer = uiForm.currentOrder;
-        StickManUtils.SetFxSortingOrder(ret, layer, "=");
+        StickManUtils.SetFxSortingOrder(ret, uiForm.currentOrder, "=");
         return ret;
     }
 

@@ -38,8 +38,7 @@ public class GameAnalystic : MonoBehaviour
 
         if (gameState == GlobalDefine.GameState.OnReset)
         {
-            string key = "Reset";
-            Singleton<SDKBinding>.Instance.Analystic_EventCount(AnalysticSDKType.Umeng, key);
+            Singleton<SDKBinding>.Instance.Analystic_EventCount(AnalysticSDKType.Umeng, "Reset");
         }
     }
 
