@@ -398,9 +398,9 @@ public class GlobalDefine
         /// </summary>
         public static int[] BODY_SPRITES_ORDER = new int[]
         {
-            (int)SortingLayer.VEHICLE_ORDER,
-            (int)SortingLayer.VEHICLE_ORDER + 7,
-            (int)SortingLayer.VEHICLE_ORDER + 8
+            SortingLayer.VEHICLE_ORDER,
+            SortingLayer.VEHICLE_ORDER + 7,
+            SortingLayer.VEHICLE_ORDER + 8
         };
         public const int STICK_MAN_FOR_DISPLAY = 0;
         /// <summary>
