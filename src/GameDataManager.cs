@@ -468,7 +468,7 @@ public class GameDataManager : UFSingleton<GameDataManager>
 
         // Vehicle ids 0 to 8 are scanned with Cannon skipped, matching the count of 8 in
         // GetVehicleNumber.
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < (int)GlobalDefine.VehicleType.Length; i++)
         {
             GlobalDefine.VehicleType type = (GlobalDefine.VehicleType) i;
 
@@ -488,7 +488,7 @@ public class GameDataManager : UFSingleton<GameDataManager>
 
     public int GetPostureNumber()
     {
-        return 325;
+        return (int)GlobalDefine.PostureType.Length;
     }
 
     public int GetVehicleNumber()
@@ -499,7 +499,7 @@ public class GameDataManager : UFSingleton<GameDataManager>
     public void UnlockAllPosture()
     {
         // Saves once after the loop instead of once per posture.
-        for (int i = 0; i < 325; i++)
+        for (int i = 0; i < (int)GlobalDefine.PostureType.Length; i++)
         {
             GlobalDefine.PostureType posture = (GlobalDefine.PostureType) i;
 
@@ -547,7 +547,7 @@ public class GameDataManager : UFSingleton<GameDataManager>
     {
         var num = 0;
 
-        for (int i = 0; i < 325; i++)
+        for (int i = 0; i < (int)GlobalDefine.PostureType.Length; i++)
         {
             GlobalDefine.PostureType posture = (GlobalDefine.PostureType) i;
 
@@ -740,7 +740,7 @@ public class GameDataManager : UFSingleton<GameDataManager>
     {
         var list = new List<GlobalDefine.PostureType>();
 
-        for (int i = 0; i < 325; i++)
+        for (int i = 0; i < (int)GlobalDefine.PostureType.Length; i++)
         {
             GlobalDefine.PostureType posture = (GlobalDefine.PostureType) i;
 

@@ -156,7 +156,7 @@ public class GameplayManager : UFSingleton<GameplayManager>
         }
         else
         {
-            gameplayData.countDownTimer = 2.5f;
+            gameplayData.countDownTimer = GameConfig.COUNT_DOWN_TIME;
         }
     }
 
@@ -164,7 +164,7 @@ public class GameplayManager : UFSingleton<GameplayManager>
     {
         // The first 3 seconds after OnGameStart do not count as formal play, even though the game
         // already reports playing.
-        return UFSingleton<GameController>.Instance.IsGamePlaying() && Time.time - gameplayData.gameStartTime > 3f;
+        return UFSingleton<GameController>.Instance.IsGamePlaying() && Time.time - gameplayData.gameStartTime > GameConfig.GAME_FORMAL_START_AFTER_TIME;
     }
 
 
@@ -179,7 +179,7 @@ public class GameplayManager : UFSingleton<GameplayManager>
         {
             // Same 1.8-second delay as on first scene entry, so a reset or replay shows the launch
             // button at the same moment.
-            gameplayData.launchTimer = 1.8f;
+            gameplayData.launchTimer = GameConfig.LAUNCH_BUTTON_SHOW_TIME;
             CheckClearStickManAndVehicle();
             if (gameplayData.selectedVehicle == VehicleType.None)
             {
@@ -305,7 +305,7 @@ public class GameplayManager : UFSingleton<GameplayManager>
         }
         UFSingleton<ScenesManager>.Instance.LoadScene(gameplayData.selectedScene);
         gameCamera.SetRange(UFSingleton<ScenesManager>.Instance.GetSceneOrigion(), UFSingleton<ScenesManager>.Instance.GetSceneDest());
-        gameplayData.launchTimer = 1.8f;
+        gameplayData.launchTimer = GameConfig.LAUNCH_BUTTON_SHOW_TIME;
         CreateCharacter();
     }
     /// <summary>
@@ -506,10 +506,10 @@ public class GameplayManager : UFSingleton<GameplayManager>
         StickManStateData data = gameplayData.ob.stateData;
 
         // Each entry pairs the raw count with its points, e.g. 2.5 s airtime gives {2.5, 740}.
-        output.flying = new float[] { (data.flyingTotalTime).RoundTo(2), (int)(data.flyingTotalTime * 296f) };
-        output.rotation = new float[] { data.rotateTimes, data.rotateTimes * 395f };
-        output.fracture = new float[] { data.fractureTimes, data.fractureTimes * 98f };
-        output.destroy = new float[] { data.vehicleDestroyTimes, data.vehicleDestroyTimes * 197f };
+        output.flying = new float[] { (data.flyingTotalTime).RoundTo(2), (int)(data.flyingTotalTime * Score.FLYING) };
+        output.rotation = new float[] { data.rotateTimes, data.rotateTimes * Score.ROTATION };
+        output.fracture = new float[] { data.fractureTimes, data.fractureTimes * Score.FRACTURE };
+        output.destroy = new float[] { data.vehicleDestroyTimes, data.vehicleDestroyTimes * Score.VEHICLE_DESTROY };
 
 
         float score = output.CalcTotalScore();
@@ -537,18 +537,18 @@ public class GameplayManager : UFSingleton<GameplayManager>
         GameSettlingArgs output = new GameSettlingArgs();
         StickManStateData data = gameplayData.ob.stateData;
 
-        output.flying = new float[] { (data.flyingTotalTime).RoundTo(2), (int)(data.flyingTotalTime * 296f) };
-        output.rotation = new float[] { data.rotateTimes, data.rotateTimes * 395f };
-        output.fracture = new float[] { data.fractureTimes, data.fractureTimes * 98f };
-        output.destroy = new float[] { data.vehicleDestroyTimes, data.vehicleDestroyTimes * 197f };
+        output.flying = new float[] { (data.flyingTotalTime).RoundTo(2), (int)(data.flyingTotalTime * Score.FLYING) };
+        output.rotation = new float[] { data.rotateTimes, data.rotateTimes * Score.ROTATION };
+        output.fracture = new float[] { data.fractureTimes, data.fractureTimes * Score.FRACTURE };
+        output.destroy = new float[] { data.vehicleDestroyTimes, data.vehicleDestroyTimes * Score.VEHICLE_DESTROY };
 
 
         output.CalcTotalScore();
         // Coins are 4% of the total score, capped at 666; e.g. 10000 points pay 400 coins.
-        output.acquireCoins = (int)(output.totalScore * 0.04f);
-        if(output.acquireCoins > 666)
+        output.acquireCoins = (int)(output.totalScore * Score.SCORE_TO_COIN);
+        if(output.acquireCoins > Score.MAX_COINS)
         {
-            output.acquireCoins = 666;
+            output.acquireCoins = Score.MAX_COINS;
         }
         UFSingleton<UFUIManager>.Instance.ShowUIForm(UIFormName.GameEndForm);
         UpdateUIFormData updateUIFormData = new UpdateUIFormData();

@@ -347,7 +347,7 @@ public class TutorialManager : UFSingleton<TutorialManager>
 			canvas.overrideSorting = true;
 			// An override sorting order of 1030 draws the target above the blocking layers. The
 			// raycaster keeps it clickable.
-			canvas.sortingOrder = 1030;
+			canvas.sortingOrder = GlobalDefine.UIOrder.TUTORIAL_HIGH_LIGHT_ORDER;
 			if(go.GetComponent<GraphicRaycaster>() == null)
 			{
 				go.AddComponent<GraphicRaycaster>();
