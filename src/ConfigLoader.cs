@@ -15,8 +15,7 @@ public class ConfigLoader
 
         // The text must be a JSON array whose element fields match T, because LitJson maps it
         // straight into a list.
-        List<T> List = JsonMapper.ToObject<List<T>>(textAsset.text);
-        return List;
+        return JsonMapper.ToObject<List<T>>(textAsset.text);
     }
 
     public static GlobalDefine.ConfigData_Game LoadGameConfig()
@@ -35,8 +34,7 @@ public class ConfigLoader
         if (textAsset == null)
             return null;
 
-        List<GlobalDefine.ConfigData_Achievement> List = JsonMapper.ToObject<List<GlobalDefine.ConfigData_Achievement>>(textAsset.text);
-        return List;
+        return JsonMapper.ToObject<List<GlobalDefine.ConfigData_Achievement>>(textAsset.text);
     }
 
     /// <summary>
@@ -50,8 +48,7 @@ public class ConfigLoader
         if (textAsset == null)
             return null;
 
-        List<GlobalDefine.ConfigData_Expression> List = JsonMapper.ToObject<List<GlobalDefine.ConfigData_Expression>>(textAsset.text);
-        return List;
+        return JsonMapper.ToObject<List<GlobalDefine.ConfigData_Expression>>(textAsset.text);
     }
 
     public static List<GlobalDefine.ConfigData_SceneObject> LoadSceneObjectConfig()
@@ -63,7 +60,7 @@ public class ConfigLoader
 
         // Renumber UnitID per level. Rows are walked in file order, so the result depends on rows
         // of one level and one type being adjacent.
-        List<GlobalDefine.ConfigData_SceneObject> List = JsonMapper.ToObject<List<GlobalDefine.ConfigData_SceneObject>>(textAsset.text);
+        List<GlobalDefine.ConfigData_SceneObject> sceneObjects = JsonMapper.ToObject<List<GlobalDefine.ConfigData_SceneObject>>(textAsset.text);
         //重排UnitID
         int currentMapID = -1;
         int currentUnitID = 1;
@@ -73,7 +70,7 @@ public class ConfigLoader
         // The first row of a type within a level keeps its configured UnitID. Each following row
         // of that type gets the counter value. For example, rows in map 1 of types A, A, A, B give
         // A(kept), A=2, A=3, B(kept).
-        foreach (var item in List)
+        foreach (var item in sceneObjects)
         {
             //遍历到新关卡
             if(item.MapID != currentMapID)
@@ -105,6 +102,6 @@ public class ConfigLoader
             }
         }
                 
-        return List;
+        return sceneObjects;
     }
 }

@@ -75,8 +75,7 @@ public class FxManager : UFSingleton<FxManager>
 
         // Sorting order matches the form's current order, so the effect draws at that form's
         // depth.
-        var layer = uiForm.currentOrder;
-        StickManUtils.SetFxSortingOrder(ret, layer, "=");
+        StickManUtils.SetFxSortingOrder(ret, uiForm.currentOrder, "=");
         return ret;
     }
 
@@ -133,19 +132,19 @@ public class FxManager : UFSingleton<FxManager>
             // instances.
             var result = prefabName.Split('_');
             var realPrefabName = result[0];
-            int ret;
+            int cacheNumber;
             if(result.Length == 2)
             {
-                if (!int.TryParse(result[1], out ret))
+                if (!int.TryParse(result[1], out cacheNumber))
                 {
-                    ret = DEFAULT_FX_CACHE_NUMBER;
+                    cacheNumber = DEFAULT_FX_CACHE_NUMBER;
                 }                
             }
             else
             {
-                ret = DEFAULT_FX_CACHE_NUMBER;
+                cacheNumber = DEFAULT_FX_CACHE_NUMBER;
             }            
-            UFSingleton<UFObjectsPool>.Instance.AddObjectToCaches(realPrefabName, gameFx[i], ret);
+            UFSingleton<UFObjectsPool>.Instance.AddObjectToCaches(realPrefabName, gameFx[i], cacheNumber);
         }
     }
 }
