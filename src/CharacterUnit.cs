@@ -97,21 +97,21 @@ public class CharacterUnit : MonoBehaviour
 		unlockButton.onClick.AddListener(()=> {
             UFSingleton<AudioManager>.Instance.PlayAudio("OnClick");
 
-            UpdateUIFormData data = new UpdateUIFormData()
+            UpdateUIFormData uifData = new UpdateUIFormData()
 			{
 				uiFormName = UIFormName.SceneUnlockForm,
 				content = this.data
 			};
 			// The unlock form is sent this character's config first, then CharacterForm handles
 			// the unlock request.
-			UFEventCenter.BroadCast<UpdateUIFormData>(UFGameEvent.UI_UpdateFormContent, data);
+			UFEventCenter.BroadCast<UpdateUIFormData>(UFGameEvent.UI_UpdateFormContent, uifData);
 
             var characterForm = GetComponentInParent<CharacterForm>();
             if(characterForm != null)
             {
                 characterForm.OnEntityUnlockClick(GlobalDefine.EntityType.Character, (int)characterType, ()=> {
 					UFSingleton<UFUIManager>.Instance.ShowUIForm(UIFormName.SceneUnlockForm);
-					UFEventCenter.BroadCast<UpdateUIFormData>(UFGameEvent.UI_UpdateFormContent, data);
+					UFEventCenter.BroadCast<UpdateUIFormData>(UFGameEvent.UI_UpdateFormContent, uifData);
 				});
             }
 

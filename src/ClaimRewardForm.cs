@@ -61,11 +61,11 @@ public class ClaimRewardForm : UIFormBase
         foreach(var kv in args.content)
         {
             // The container needs at least as many children as reward entries, or GetChild throws.
-            Transform arrow = container.GetChild(index);
-            arrow.gameObject.SetActive(true);
+            Transform row = container.GetChild(index);
+            row.gameObject.SetActive(true);
             // Icons are looked up by currency name with the "Icon" suffix.
-            arrow.GetComponentInChildren<Image>().sprite = TextureData.GetTexture(kv.Key+"Icon");
-            arrow.GetComponentInChildren<Text>().text = "+"+kv.Value;
+            row.GetComponentInChildren<Image>().sprite = TextureData.GetTexture(kv.Key+"Icon");
+            row.GetComponentInChildren<Text>().text = "+"+kv.Value;
             index++;
         }
     }

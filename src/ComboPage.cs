@@ -155,8 +155,8 @@ public class ComboPage : MonoBehaviour
 
         // Travel time scales with distance at 400 units per second, so 200 units away takes half a
         // second.
-        float delay = Mathf.Abs(this.icon.rectTransform.anchoredPosition.x - iconTargetPos.anchoredPosition.x) / 400f;
-        sequence.Append(this.icon.rectTransform.DOAnchorPos(iconTargetPos.anchoredPosition, delay).SetUpdate(true)).
+        float duration = Mathf.Abs(this.icon.rectTransform.anchoredPosition.x - iconTargetPos.anchoredPosition.x) / 400f;
+        sequence.Append(this.icon.rectTransform.DOAnchorPos(iconTargetPos.anchoredPosition, duration).SetUpdate(true)).
                 Append(this.icon.rectTransform.DOAnchorPos(iconTargetPos.anchoredPosition + new Vector2(200, 0), 0.5f).SetDelay(2)).SetUpdate(true).
                 OnComplete(delegate { sequence = null; });
 

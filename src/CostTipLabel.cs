@@ -18,17 +18,17 @@ public class CostTipLabel : MonoBehaviour
     {
         UFUnityTools.SetChildObjectState(transform, false);
 
-        Transform go = null;
+        Transform layout = null;
 
         // Child n-1 is the layout for n conditions, so the label needs at least as many layouts as
         // conditions.
         if (unlockInfo.Count != 0 && transform.childCount >= unlockInfo.Count)
         {
-            go = transform.GetChild(unlockInfo.Count - 1);
-            go.gameObject.SetActive(true);
+            layout = transform.GetChild(unlockInfo.Count - 1);
+            layout.gameObject.SetActive(true);
             for (int i = 0; i < unlockInfo.Count; i++)
             {
-                Transform _child = go.GetChild(i);
+                Transform _child = layout.GetChild(i);
                 // Relies on the dictionary's enumeration order; the icon sprite name is the
                 // condition name plus "Icon".
                 _child.GetComponentInChildren<Image>().sprite = TextureData.GetTexture(unlockInfo.ElementAt(i).Key.ToString() + "Icon");

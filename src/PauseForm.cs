@@ -83,10 +83,10 @@ public class PauseForm : UIFormBase
         {
             button_Videotape.gameObject.SetActive(false);
         }
-        RectTransform pos = button_Vibration.GetComponent<RectTransform>();
-        Vector2 rectPos = pos.anchoredPosition;
+        RectTransform vibrationRect = button_Vibration.GetComponent<RectTransform>();
+        Vector2 rectPos = vibrationRect.anchoredPosition;
         rectPos.x = 50;
-        pos.anchoredPosition = rectPos;
+        vibrationRect.anchoredPosition = rectPos;
     }
 
     void Start()

@@ -38,15 +38,15 @@ public class PostureForm : UIFormBase
         UFUnityTools.DestroyAllChildObject(container);
         List<GlobalDefine.PostureType> list = UFSingleton<GameDataManager>.Instance.GetPostureList(UFSingleton<GameplayManager>.Instance.gameplayData.selectedCharacter,UFSingleton<GameplayManager>.Instance.gameplayData.selectedVehicle);
         int spaceIndex = 0;
-        foreach (GlobalDefine.PostureType temp in list)
+        foreach (GlobalDefine.PostureType postureType in list)
         {
             string filePath = "Prefabs/UI/PostureUnit";
-            PostureUnit continueUnit = UFSingleton<UFResourcesManager>.Instance.LoadResources<PostureUnit>(filePath, true);
-            continueUnit.Initial(temp);
-            continueUnit.transform.SetParentAndInitial(container);
+            PostureUnit postureUnit = UFSingleton<UFResourcesManager>.Instance.LoadResources<PostureUnit>(filePath, true);
+            postureUnit.Initial(postureType);
+            postureUnit.transform.SetParentAndInitial(container);
             // Units are named by list position (PostureUnit_0, _1, ...) so they can be found by
             // name.
-            continueUnit.name = "PostureUnit_" + spaceIndex;
+            postureUnit.name = "PostureUnit_" + spaceIndex;
             spaceIndex++;
         }
     }

@@ -44,10 +44,10 @@ public class VehicleUnit : MonoBehaviour
         {
             UFSingleton<AudioManager>.Instance.PlayAudio("OnClick");
 
-            UpdateUIFormData form = new UpdateUIFormData();
-            form.uiFormName = UIFormName.SceneUnlockForm;
-            form.content = data;
-            UFEventCenter.BroadCast(UFGameEvent.UI_UpdateFormContent, form);
+            UpdateUIFormData uifData = new UpdateUIFormData();
+            uifData.uiFormName = UIFormName.SceneUnlockForm;
+            uifData.content = data;
+            UFEventCenter.BroadCast(UFGameEvent.UI_UpdateFormContent, uifData);
 
 
             // Only cards placed under a CharacterForm forward the unlock click; elsewhere only the
@@ -58,7 +58,7 @@ public class VehicleUnit : MonoBehaviour
                 charForm.OnEntityUnlockClick(GlobalDefine.EntityType.Vehicle, (int)vehicleType, () =>
                 {
                     UFSingleton<UFUIManager>.Instance.ShowUIForm(UIFormName.SceneUnlockForm);
-                    UFEventCenter.BroadCast(UFGameEvent.UI_UpdateFormContent, form);
+                    UFEventCenter.BroadCast(UFGameEvent.UI_UpdateFormContent, uifData);
                 });
             }
         });
