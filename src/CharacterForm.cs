@@ -348,7 +348,7 @@ public class CharacterForm : UIFormBase
         path = "Prefabs/UI/VehicleUnit";
 
         // Vehicle types 0 to 8, so index 0 (likely None) gets its own unit too.
-        for (int i = 0; i < 9; i++)//创建底盘选择列表
+        for (int i = 0; i < (int)GlobalDefine.VehicleType.Length; i++)//创建底盘选择列表
         {
             GlobalDefine.VehicleType type = (GlobalDefine.VehicleType)i;
 
@@ -365,7 +365,7 @@ public class CharacterForm : UIFormBase
         path = "Prefabs/UI/CharacterUnit";
 
         // Character types 1 to 5; unit names are shifted to start at 0.
-        for (int i = 1; i < 6; i++)
+        for (int i = 1; i < (int)GlobalDefine.CharacterType.Length; i++)
         {
             GlobalDefine.CharacterType type = (GlobalDefine.CharacterType)i;
 

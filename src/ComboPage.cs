@@ -83,14 +83,14 @@ public class ComboPage : MonoBehaviour
             combo ++;
             OnComboChanged(combo);
             ShowComboInfo(1);
-            comboTimer = 2;
+            comboTimer = GlobalDefine.GameConfig.COMBO_DURATION;
         }
         else if (gameplayEvent == GlobalDefine.GameplayEvent.StickManFracture)
         {
             combo++;
             OnComboChanged(combo);
             ShowComboInfo(0);
-            comboTimer = 2;
+            comboTimer = GlobalDefine.GameConfig.COMBO_DURATION;
         }
     }
 
