@@ -177,8 +177,7 @@ public class GameplayForm : UnityFramework.UI.UIFormBase
 
         // Opening shows the minimum of the bar's range rather than zero; ResetData, by contrast,
         // sets the fill to 0.
-        float force_coef = this.progressRange.x;
-        this.launchForceProgress.fillAmount = force_coef;
+        this.launchForceProgress.fillAmount = this.progressRange.x;
 
         launchButton.gameObject.SetActive(false);
         countDownTimer.gameObject.SetActive(false);
