@@ -28,13 +28,11 @@ public class SceneObjectActiveBase : SceneObjectTriggerBase
         // step.
         if (transform.position.x > activityRange.y)
         {
-            var x = activityRange.x;
-            targetPos = new Vector3(x, transform.position.y, transform.position.z).ToVector2();
+            targetPos = new Vector3(activityRange.x, transform.position.y, transform.position.z).ToVector2();
         }
         if (transform.position.x < activityRange.x)
         {
-            var x = activityRange.y;
-            targetPos = new Vector3(x, transform.position.y, transform.position.z).ToVector2();
+            targetPos = new Vector3(activityRange.y, transform.position.y, transform.position.z).ToVector2();
         }
 
         float origionX = targetPos.x - transform.position.x;

@@ -43,13 +43,11 @@ public static class SceneObjectActiveExtension
         }
         if (t._transform.position.x > t.activityRange.y)
         {
-            var x = t.activityRange.x;
-            t.targetPos = new Vector3(x, t._transform.position.y, t._transform.position.z).ToVector2();
+            t.targetPos = new Vector3(t.activityRange.x, t._transform.position.y, t._transform.position.z).ToVector2();
         }
         if (t._transform.position.x < t.activityRange.x)
         {
-            var x = t.activityRange.y;
-            t.targetPos = new Vector3(x, t._transform.position.y, t._transform.position.z).ToVector2();
+            t.targetPos = new Vector3(t.activityRange.y, t._transform.position.y, t._transform.position.z).ToVector2();
         }
 
         float origionX = t.targetPos.x - t._transform.position.x;

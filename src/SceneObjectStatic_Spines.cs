@@ -13,8 +13,7 @@ public class SceneObjectStatic_Spines : SceneObjectTriggerBase
 	protected override void InitialComponent ()
 	{
 		base.InitialComponent ();
-		Rigidbody2D _rigidbody = GetComponent<Rigidbody2D> ();
-		_rigidbody.isKinematic = true;
+		GetComponent<Rigidbody2D> ().isKinematic = true;
 	}
 
 	protected override void OnStart ()
@@ -76,8 +75,7 @@ public class SceneObjectStatic_Spines : SceneObjectTriggerBase
 		Vector2 vector = new Vector2(0, 1);
 		Matrix m = Matrix.RotationMatrix2D(transform.eulerAngles.z);
 		Matrix f = m * new Matrix (new float[,]{ { vector.x }, { vector.y } });
-		Vector2 vt = new Vector2 (f [0, 0], f [1, 0] ) * _velocity;
-		rigidbody.velocity = vt;
+		rigidbody.velocity = new Vector2 (f [0, 0], f [1, 0] ) * _velocity;
 		rigidbody.mass = 10;
 	}
 }
