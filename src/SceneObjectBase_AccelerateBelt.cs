@@ -63,7 +63,7 @@ public class SceneObjectBase_AccelerateBelt : SceneObjectTriggerBase
             // Zero, from data or from the prefab, falls back to 100 times the coefficient.
             if (triggerArea.GetComponent<AreaEffector2D>().forceMagnitude == 0)
             {
-                triggerArea.GetComponent<AreaEffector2D>().forceMagnitude = 100f * GlobalDefine.GameConfig.GLOBAL_FORCE_COEF;
+                triggerArea.GetComponent<AreaEffector2D>().forceMagnitude = GlobalDefine.SceneObjectData.ACCELERATE_BELT_FORCE * GlobalDefine.GameConfig.GLOBAL_FORCE_COEF;
             }
             triggerArea.GetComponent<AreaEffector2D>().forceMagnitude *= GetDirection();
             // When configData is present it overrides everything above; it must then have at least

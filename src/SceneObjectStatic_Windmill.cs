@@ -44,7 +44,7 @@ public class SceneObjectStatic_Windmill : SceneObjectTriggerBase
 			}
 			Matrix m = Matrix.RotationMatrix2D (angle);
 			Matrix f = m * new Matrix (new float[,]{ { v.x }, { v.y } });
-			stickman.AddRigidbodyVelocity (new Vector2 (f [0, 0], f [1, 0] ) * 50 * GlobalDefine.GameConfig.GLOBAL_FORCE_COEF);
+			stickman.AddRigidbodyVelocity (new Vector2 (f [0, 0], f [1, 0] ) * GlobalDefine.SceneObjectData.WINDMILL_FORCE * GlobalDefine.GameConfig.GLOBAL_FORCE_COEF);
 			lastActiveTime = Time.time;
 		}
 	}

@@ -30,7 +30,7 @@ public class SceneObjectTrigger_Gear : SceneObjectStaticBase
         base.OnStart();
         if (data != null && data.inHiddenPassage)
         {
-            gearAnim.GetComponent<SpriteRenderer>().sortingOrder = 80;
+            gearAnim.GetComponent<SpriteRenderer>().sortingOrder = GlobalDefine.SortingLayer.SCENE_OBJECT_ORDER;
         }
     }
 
