@@ -109,12 +109,12 @@ public class SceneObjectBase_AccelerateBelt : SceneObjectTriggerBase
             {
                 Transform bodyPart = GameplayManager.Instance.GetStickMan().GetBody(GlobalDefine.BodyType.Spine.ToString()).transform;
                 // Effect follows the spine and is returned to the pool after 2 seconds.
-                GameObject obj = UFObjectsPool.Instance.RequestObject(ResourceManager.EffectsResName.StickManAccBelt.ToString());
-                if (obj.GetComponent<FxScript_FollowTarget>() != null)
+                GameObject followFx = UFObjectsPool.Instance.RequestObject(ResourceManager.EffectsResName.StickManAccBelt.ToString());
+                if (followFx.GetComponent<FxScript_FollowTarget>() != null)
                 {
-                    obj.GetComponent<FxScript_FollowTarget>().Initial(bodyPart, GameplayManager.Instance.GetStickMan().GetRigidBody());
+                    followFx.GetComponent<FxScript_FollowTarget>().Initial(bodyPart, GameplayManager.Instance.GetStickMan().GetRigidBody());
                 }
-                UFObjectsPool.Instance.ReplaceObject(obj, 2);
+                UFObjectsPool.Instance.ReplaceObject(followFx, 2);
             }
             AudioManager.Instance.PlayAudio(SoundName.AccBelt.ToString());
             anim.SetBool("Accelerate", true);

@@ -67,21 +67,21 @@ public class SceneObjectHolder : MonoBehaviour
 		if (targetSceneObj != null && NeedToRespawn(type)) {
 			targetSceneObj.DestroySelf (true);
 		}
-		SceneObjectBase _object = EntityFactory.CreateSceneObject (type);
-		_object.transform.position = transform.position;
-		_object.transform.rotation = transform.rotation;
-		_object.transform.localScale = transform.localScale;
+		SceneObjectBase sceneObject = EntityFactory.CreateSceneObject (type);
+		sceneObject.transform.position = transform.position;
+		sceneObject.transform.rotation = transform.rotation;
+		sceneObject.transform.localScale = transform.localScale;
 		// Parenting comes after the world position is set, so the object keeps the holder's world
 		// placement.
-		_object.transform.SetParent(transform.parent);
+		sceneObject.transform.SetParent(transform.parent);
 		if (scaleWithMap) {
-			_object.transform.localScale = transform.localScale;
+			sceneObject.transform.localScale = transform.localScale;
 		}
 		// The config is looked up by the selected scene, the type and this holder's data id;
 		// SetData receives the result whether or not it is null.
 		float[] configData = ConfigData.GetSceneObjectConfig(UFSingleton<GameplayManager>.Instance.gameplayData.selectedScene,type,data.id);
-		_object.SetData (data,configData);
-		targetSceneObj = _object;
+		sceneObject.SetData (data,configData);
+		targetSceneObj = sceneObject;
 	}
 
 	private bool NeedToRespawn(SceneObjectType _type){

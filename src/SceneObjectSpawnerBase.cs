@@ -42,24 +42,24 @@ public class SceneObjectSpawnerBase : MonoBehaviour {
 	/// Spawn the configured scene object.
 	/// </summary>
 	protected virtual void Spawn(){
-		SceneObjectBase _object = EntityFactory.CreateSceneObject (data.spawnObjType);
-		_object.transform.position = data.spawnPos.position;
-		_object.transform.rotation = data.spawnPos.rotation;
-		_object.transform.localScale = data.spawnPos.localScale;
-		_object.transform.SetParent(transform.parent);
+		SceneObjectBase sceneObject = EntityFactory.CreateSceneObject (data.spawnObjType);
+		sceneObject.transform.position = data.spawnPos.position;
+		sceneObject.transform.rotation = data.spawnPos.rotation;
+		sceneObject.transform.localScale = data.spawnPos.localScale;
+		sceneObject.transform.SetParent(transform.parent);
 		if (data.scaleWithMap) {
-			_object.transform.localScale = data.spawnPos.localScale;
+			sceneObject.transform.localScale = data.spawnPos.localScale;
 		}
 		// Objects spawned left of their target have their x scale mirrored so they face the way
 		// they travel.
 		if (data.spawnPos.position.x < data.targetPos.position.x) {
 			//当出生地和目标位置的方向不一致时，会根据出生地的方向翻转模型;当出生点比目标点向左时，翻转模型
-			_object.transform.localScale = new Vector3(-_object.transform.localScale.x,_object.transform.localScale.y,_object.transform.localScale.z);
+			sceneObject.transform.localScale = new Vector3(-sceneObject.transform.localScale.x,sceneObject.transform.localScale.y,sceneObject.transform.localScale.z);
 		} 
 		// Spawned objects always read config id 0, since they are not individual placed objects.
 		float[] configData = ConfigData.GetSceneObjectConfig (UFSingleton<GameplayManager>.Instance.gameplayData.selectedScene, data.spawnObjType, 0);
-		_object.SetData (data.objData, configData);
-		_object.SingleDirectionMove(data.targetPos.position,10,true);
+		sceneObject.SetData (data.objData, configData);
+		sceneObject.SingleDirectionMove(data.targetPos.position,10,true);
 
 		// There is a 20% chance that a bird carries the scene's id-4 star, but only while that
 		// star is still spawnable and only when no star has been spawned yet.
@@ -72,7 +72,7 @@ public class SceneObjectSpawnerBase : MonoBehaviour {
 			SceneObjectBase _objStar = EntityFactory.CreateSceneObject (SceneObjectType.Star);
 			_objStar.transform.localScale = Vector3.one;
 			// The star is parented at local zero so that it rides along with the bird.
-			_objStar.transform.SetParent (_object.transform);
+			_objStar.transform.SetParent (sceneObject.transform);
 			_objStar.transform.localPosition = Vector3.zero;
 			starObj = _objStar;
 			// 命中某一场景的id==4的星星
