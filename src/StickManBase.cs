@@ -20,7 +20,7 @@ public abstract class StickManBase : MonoBehaviour
 	/// When false, ground triggers leave stickManState unchanged and broadcast nothing.
 	/// </summary>
 	public abstract bool CanCheckCollision();
-	public abstract void SetAppearance(object arg1, int arg2);
+	public abstract void SetAppearance(object sprites, int slot);
 	protected abstract void ExpressionEventHandler(GlobalDefine.ExpressionEventType expressionEvent);
 	public abstract void ShowAllBones(float duration);
 	public abstract void ShowBodyColor(Color color, float duration);
@@ -134,9 +134,9 @@ public abstract class StickManBase : MonoBehaviour
 		Vector3 force = GlobalDefine.GameConfig.LAUNCH_FORCE * coef;
 		//发射过程中，速度反而越来越慢的解决方法，不要调低刚体阻力
 		_rigidbody.AddForce(force * 100);
-		foreach (StickManBodyPart rb in stickManBody.Values)
+		foreach (StickManBodyPart stickManBodyPart in stickManBody.Values)
 		{
-			rb._rigidbody.velocity = force * 0.5f;
+			stickManBodyPart._rigidbody.velocity = force * 0.5f;
 		}
 	}
 
@@ -157,27 +157,27 @@ public abstract class StickManBase : MonoBehaviour
 	{
 		// Scales the current velocity, so 0 stops every body and 1 leaves it unchanged.
 		_rigidbody.velocity *= coef;
-		foreach (StickManBodyPart rb in stickManBody.Values)
+		foreach (StickManBodyPart stickManBodyPart in stickManBody.Values)
 		{
-			rb._rigidbody.velocity *= coef;
+			stickManBodyPart._rigidbody.velocity *= coef;
 		}
 	}
 
 	public void SetRigidbodyVelocity(Vector2 velocity)
 	{
 		_rigidbody.velocity = velocity;
-		foreach (StickManBodyPart rb in stickManBody.Values)
+		foreach (StickManBodyPart stickManBodyPart in stickManBody.Values)
 		{
-			rb._rigidbody.velocity = velocity;
+			stickManBodyPart._rigidbody.velocity = velocity;
 		}
 	}
 
 	public void AddRigidbodyVelocity(Vector2 velocity)
 	{
 		_rigidbody.velocity += velocity;
-		foreach (StickManBodyPart rb in stickManBody.Values)
+		foreach (StickManBodyPart stickManBodyPart in stickManBody.Values)
 		{
-			rb._rigidbody.velocity += velocity;
+			stickManBodyPart._rigidbody.velocity += velocity;
 		}
 	}
 

@@ -152,15 +152,15 @@ public class StickManBodyPart : MonoBehaviour
 		}
 	}
 
-	public void SetAppearance(Sprite sprite, int param)
+	public void SetAppearance(Sprite sprite, int slot)
 	{
 		Asserts.Assert(sprite != null);
 
 		// Out-of-range slots are ignored rather than throwing, so only 0, 1 and 2 take effect.
-		if (param < 0 || param > sprRenders.Length - 1)
+		if (slot < 0 || slot > sprRenders.Length - 1)
 			return;
 
-		sprRenders[param].sprite = sprite;
+		sprRenders[slot].sprite = sprite;
 	}
 
 	SpriteRenderer[] fractureLayerSprites;

@@ -61,23 +61,23 @@ public class StickManExpression : MonoBehaviour
 	private void Initial()
 	{
 		organsColorTimer = new Dictionary<FaceOrginsType, float>();
-		foreach (FaceOrginsType postureType in System.Enum.GetValues(typeof(FaceOrginsType)))
+		foreach (FaceOrginsType organ in System.Enum.GetValues(typeof(FaceOrginsType)))
 		{
 			// Timers start at -1 so every organ is in the recovering state from the first frame.
-			organsColorTimer.Add(postureType, -1f);
+			organsColorTimer.Add(organ, -1f);
 		}
 		expressionObjects = new Dictionary<string, ExpressionUnitData>();
-		Transform captain = transform.Find("Container");
-		for(int i = 0; i < captain.childCount; ++i)
+		Transform container = transform.Find("Container");
+		for(int i = 0; i < container.childCount; ++i)
 		{
-			var sets = captain.GetChild(i).name.Split('_');
+			var sets = container.GetChild(i).name.Split('_');
 			var expressionType = (GlobalDefine.ExpressionType)System.Enum.Parse(typeof(GlobalDefine.ExpressionType), sets[0]);
 
 			ExpressionUnitData unitData = new ExpressionUnitData();
-			unitData.expressionGo = captain.GetChild(i).gameObject;
+			unitData.expressionGo = container.GetChild(i).gameObject;
 			
 			Dictionary<FaceOrginsType, List<Anima2D.SpriteMeshInstance>> faceOrgansDic = new Dictionary<FaceOrginsType, List<Anima2D.SpriteMeshInstance>>();
-			Transform faceOrgans = captain.GetChild(i).Find(FACE_ORGANS_PATH);
+			Transform faceOrgans = container.GetChild(i).Find(FACE_ORGANS_PATH);
 
 			// The eye boundary prefab is picked by this object's name with "(Clone)" removed, and
 			// one copy is added to every expression.
@@ -87,7 +87,7 @@ public class StickManExpression : MonoBehaviour
 			glass.transform.localScale = Vector3.one;
 			// Subtracting the child's local position keeps the boundary at the same spot whichever
 			// expression is shown.
-			glass.transform.localPosition = eyesBoundaryPosition - captain.GetChild(i).localPosition;
+			glass.transform.localPosition = eyesBoundaryPosition - container.GetChild(i).localPosition;
 
 			//初始化各部件数据
 			if (faceOrgans != null)
@@ -129,7 +129,7 @@ public class StickManExpression : MonoBehaviour
 			}
 
 			unitData.faceOrgansDic = faceOrgansDic;
-			expressionObjects.Add(captain.GetChild(i).name, unitData);
+			expressionObjects.Add(container.GetChild(i).name, unitData);
 		}
 
 		foreach (var item in expressionObjects.Values)
@@ -176,20 +176,20 @@ public class StickManExpression : MonoBehaviour
 		foreach (var item in expressionObjects)
 		{
 			Dictionary<FaceOrginsType, List<Anima2D.SpriteMeshInstance>> faceOrgansDic = item.Value.faceOrgansDic;
-			foreach (var item2 in faceOrgansDic)
+			foreach (var organ in faceOrgansDic)
 			{
-				if (item2.Key == FaceOrginsType.Face || item2.Key == FaceOrginsType.Eyebrows)
+				if (organ.Key == FaceOrginsType.Face || organ.Key == FaceOrginsType.Eyebrows)
 				{
-					foreach (var item3 in item2.Value)
+					foreach (var organMesh in organ.Value)
 					{
 						// Face and eyebrows sort 2 above the body and the eye boundary 1 above it,
 						// so the boundary lies between the body and those organs.
-						item3.sortingOrder = GlobalDefine.SortingLayer.BODY_SPRITES_ORDER[0] + 2;
+						organMesh.sortingOrder = GlobalDefine.SortingLayer.BODY_SPRITES_ORDER[0] + 2;
 
-						Anima2D.SpriteMeshInstance[] smis = item3.GetComponentsInChildren<Anima2D.SpriteMeshInstance>();
-						foreach (var item4 in smis)
+						Anima2D.SpriteMeshInstance[] smis = organMesh.GetComponentsInChildren<Anima2D.SpriteMeshInstance>();
+						foreach (var mesh in smis)
 						{
-							item4.sortingOrder = GlobalDefine.SortingLayer.BODY_SPRITES_ORDER[0] + 2;
+							mesh.sortingOrder = GlobalDefine.SortingLayer.BODY_SPRITES_ORDER[0] + 2;
 						}
 					}
 				}

@@ -55,15 +55,15 @@ public class StickManHumanoid : StickManBase
 		return false;
 	}
 
-	public override void SetAppearance(object arg1, int arg2)
+	public override void SetAppearance(object sprites, int slot)
 	{
-		Dictionary<string, Sprite> spriteDic = (Dictionary<string, Sprite>)arg1;
+		Dictionary<string, Sprite> spriteDic = (Dictionary<string, Sprite>)sprites;
 		
 		foreach (var item in stickManBody)
 		{
 			if (spriteDic.ContainsKey(item.Key))
 			{
-				item.Value.SetAppearance(spriteDic[item.Key], arg2);
+				item.Value.SetAppearance(spriteDic[item.Key], slot);
 			}
 		}
 	}
@@ -105,12 +105,12 @@ public class StickManHumanoid : StickManBase
 
 	protected override void ExpressionEventHandler(GlobalDefine.ExpressionEventType expressionEvent)
 	{
-		int param = ConfigData.GetStickManExpressionByCondition(characterType, expressionEvent);
+		int expressionType = ConfigData.GetStickManExpressionByCondition(characterType, expressionEvent);
 
 		// -1 means this character has no expression for the event.
-		if (param != -1)
+		if (expressionType != -1)
 		{
-			expression.ShowExpression((GlobalDefine.ExpressionType)param);
+			expression.ShowExpression((GlobalDefine.ExpressionType)expressionType);
 		}
 	}
 }
