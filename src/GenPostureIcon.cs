@@ -51,7 +51,7 @@ public class GenPostureIcon : MonoBehaviour
                 // names the saved file and picks the vehicle's posture transform.
                 int index = 1;
 
-                foreach (var v in allPostures)
+                foreach (var posture in allPostures)
                 {
                     // Only one posture is on screen at a time; the previous capture's object is
                     // removed before the next is spawned.
@@ -59,7 +59,7 @@ public class GenPostureIcon : MonoBehaviour
                     // Realtime wait, because scaled waits would never finish with timeScale at 0.
                     yield return new WaitForSecondsRealtime(0.1f);
                     
-                    current = Instantiate(v.gameObject);
+                    current = Instantiate(posture.gameObject);
                     
                     //定义外观
                     current.GetComponent<StickManBase>().SetAppearance(characterTextures[characterType], 0);

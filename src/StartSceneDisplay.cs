@@ -99,7 +99,7 @@ public class StartSceneDisplay : MonoBehaviour
         GlobalDefine.VehicleType vehicleType = (GlobalDefine.VehicleType)Random.Range(1, (int)GlobalDefine.VehicleType.Length);
         GlobalDefine.CharacterType characterType = (GlobalDefine.CharacterType)UnityEngine.Random.Range(1, (int)GlobalDefine.CharacterType.Length);
 
-        int line = 1;
+        int postureIndex = 1;
 
         // A vehicle set in the inspector wins over the random one.
         if(this._vehicleType != GlobalDefine.VehicleType.None)
@@ -118,10 +118,10 @@ public class StartSceneDisplay : MonoBehaviour
             UnityEngine.LayerMask.NameToLayer("Vehicle"), true);
         }
 
-        stickMan = EntityFactory.CreateStickMan(vehicleType, characterType, line);
+        stickMan = EntityFactory.CreateStickMan(vehicleType, characterType, postureIndex);
         vehicle.transform.position = scene.GetStickManSpawnPosWithVehicle().position;
 
-        stickMan.GetComponent<StickManPosture>().Initial(vehicle,characterType,line,false);
+        stickMan.GetComponent<StickManPosture>().Initial(vehicle,characterType,postureIndex,false);
 
         //不需要Physics的部分
         stickMan.SetKinematic(true);

@@ -70,8 +70,8 @@ public class Waterfall : MonoBehaviour
 			lastPosX = x;
 			GameObject Line;
 			// Width and colour are each picked independently with a 50/50 chance.
-			int temp = Random.Range(0,2);
-			if(temp==0)
+			int lineChoice = Random.Range(0,2);
+			if(lineChoice==0)
 			{
 				Line = line1;
 			}
@@ -81,8 +81,8 @@ public class Waterfall : MonoBehaviour
 			}
 			
 			Color c;
-			int temp2 =Random.Range(0,2);
-			if(temp2==0)
+			int colorChoice =Random.Range(0,2);
+			if(colorChoice==0)
 			{
 				c=lineColor_1;
 			}

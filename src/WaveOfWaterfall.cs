@@ -16,24 +16,24 @@ public class WaveOfWaterfall : MonoBehaviour
 		sprite = GetComponent<SpriteRenderer>();
 
 		size = sprite.size;
-		int temp = Random.Range(0,2);
-		float lenghtTemp = Random.Range(0f,0.25f);
-		if(temp==0)
+		int direction = Random.Range(0,2);
+		float rangeFraction = Random.Range(0f,0.25f);
+		if(direction==0)
 		{
 			// The start and turn-around targets are taken from the outer quarter of the 0.16 to
 			// 0.75 range. Growing targets fall in 0.6025 to 0.75, shrinking ones in 0.16 to
 			// 0.3075, so each swing covers at least about 0.3.
-			size.y = (0.75f-minLength)*lenghtTemp + minLength;
+			size.y = (0.75f-minLength)*rangeFraction + minLength;
 			sprite.size = size;
 			lengthening = true;
-			targetLength = maxLength-(0.75f-minLength)*lenghtTemp;
+			targetLength = maxLength-(0.75f-minLength)*rangeFraction;
 		}
 		else
 		{
-			size.y = maxLength-(0.75f-minLength)*lenghtTemp;
+			size.y = maxLength-(0.75f-minLength)*rangeFraction;
 			sprite.size = size;
 			lengthening = false;
-			targetLength = (0.75f-minLength)*lenghtTemp + minLength;
+			targetLength = (0.75f-minLength)*rangeFraction + minLength;
 		}
 	}
 
@@ -50,8 +50,8 @@ public class WaveOfWaterfall : MonoBehaviour
 				sprite.size = size;
 
 				lengthening = false;
-				float lenghtTemp = Random.Range(0f,0.25f);
-				targetLength = (0.75f-minLength)*lenghtTemp + minLength;
+				float rangeFraction = Random.Range(0f,0.25f);
+				targetLength = (0.75f-minLength)*rangeFraction + minLength;
 			}
 			else
 			{
@@ -67,8 +67,8 @@ public class WaveOfWaterfall : MonoBehaviour
 				sprite.size = size;
 			
 				lengthening = true;
-				float lenghtTemp = Random.Range(0f,0.25f);
-				targetLength = maxLength-(0.75f-minLength)*lenghtTemp;
+				float rangeFraction = Random.Range(0f,0.25f);
+				targetLength = maxLength-(0.75f-minLength)*rangeFraction;
 			}
 			else
 			{
