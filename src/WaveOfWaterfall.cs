@@ -23,17 +23,17 @@ public class WaveOfWaterfall : MonoBehaviour
 			// The start and turn-around targets are taken from the outer quarter of the 0.16 to
 			// 0.75 range. Growing targets fall in 0.6025 to 0.75, shrinking ones in 0.16 to
 			// 0.3075, so each swing covers at least about 0.3.
-			size.y = (0.75f-minLength)*rangeFraction + minLength;
+			size.y = (maxLength-minLength)*rangeFraction + minLength;
 			sprite.size = size;
 			lengthening = true;
-			targetLength = maxLength-(0.75f-minLength)*rangeFraction;
+			targetLength = maxLength-(maxLength-minLength)*rangeFraction;
 		}
 		else
 		{
-			size.y = maxLength-(0.75f-minLength)*rangeFraction;
+			size.y = maxLength-(maxLength-minLength)*rangeFraction;
 			sprite.size = size;
 			lengthening = false;
-			targetLength = (0.75f-minLength)*rangeFraction + minLength;
+			targetLength = (maxLength-minLength)*rangeFraction + minLength;
 		}
 	}
 
@@ -51,7 +51,7 @@ public class WaveOfWaterfall : MonoBehaviour
 
 				lengthening = false;
 				float rangeFraction = Random.Range(0f,0.25f);
-				targetLength = (0.75f-minLength)*rangeFraction + minLength;
+				targetLength = (maxLength-minLength)*rangeFraction + minLength;
 			}
 			else
 			{
@@ -68,7 +68,7 @@ public class WaveOfWaterfall : MonoBehaviour
 			
 				lengthening = true;
 				float rangeFraction = Random.Range(0f,0.25f);
-				targetLength = maxLength-(0.75f-minLength)*rangeFraction;
+				targetLength = maxLength-(maxLength-minLength)*rangeFraction;
 			}
 			else
 			{
