@@ -17,10 +17,8 @@ public class LogoScene : MonoBehaviour
     }
     private void LaunchGame()
     {
-        var GameController = Resources.Load<GameObject>("Prefabs/Core/GameController");
-        GameObject gameController = Instantiate(GameController);
+        Instantiate(Resources.Load<GameObject>("Prefabs/Core/GameController"));
 
-        var SceneCamera = Resources.Load<GameObject>("Prefabs/Display/DisplayManager");
-        GameObject sceneCamera = Instantiate(SceneCamera);
+        Instantiate(Resources.Load<GameObject>("Prefabs/Display/DisplayManager"));
     }
 }

@@ -234,8 +234,7 @@ public class StickManUtils
 	{
 		string result = vehicleType.ToString() + "_" + characterType.ToString() + "_" + index;
 		// Enum.Parse throws if no PostureType is named Vehicle_Character_index.
-		GlobalDefine.PostureType outType = (GlobalDefine.PostureType)System.Enum.Parse(typeof(GlobalDefine.PostureType), result);
-		return outType;
+		return (GlobalDefine.PostureType)System.Enum.Parse(typeof(GlobalDefine.PostureType), result);
 	}
 
 	public static Vector3Int GetPostureData(GlobalDefine.PostureType postureType)
